@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Soomla.Store;
-using SimpleJSON;
 /// <summary>
 /// Hooks Soomla Store events and hands completed market purchases to StoreManager. The other
 /// handlers are empty, so those events have no effect here.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
-using Spine.Unity;
 using UnityEngine.UI;
 
 public class PanelLevelUp : MonoBehaviour {
