@@ -16,6 +16,10 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
+        /// <summary>The game's own components that the scene put on the objects the scripts look them up on (set by the
+        /// host, which stands in for the scene): GetComponent of such a type that the object lacks adds it.</summary>
+        public static Func<Type, bool> SceneHolds;
+
         /// <summary>Set by Application.Quit: the host's loop ends and OnApplicationQuit has run.</summary>
         public static bool QuitRequested { get; private set; }
         /// <summary>Every exception a script threw inside the loop (logged as Unity logs it, and kept for the tests).</summary>

@@ -105,7 +105,8 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component c = m_Components.FirstOrDefault(x => type.IsInstanceOfType(x) && !x.m_Destroyed);
-            if (c == null && Engine.IsEngineComponent(type) && !m_Destroyed) c = AddComponent(type);
+            if (c == null && !m_Destroyed && (Engine.IsEngineComponent(type) || (Engine.SceneHolds != null && Engine.SceneHolds(type))))
+                c = AddComponent(type);
             return c;
         }
         public Component GetComponent(string type) { return m_Components.FirstOrDefault(x => x.GetType().Name == type); }

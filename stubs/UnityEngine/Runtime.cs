@@ -189,7 +189,8 @@ namespace UnityEngine
             o.name = path;
             return o;
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[] { Load<T>(path) }; }
+        /// <summary>A sprite sheet: the sheet's texture's place, then its sprite, both blank and named by the path.</summary>
+        public static T[] LoadAll<T>(string path) where T : Object { return new T[] { Load<T>(path), Load<T>(path) }; }
         public static void UnloadUnusedAssets() { }
     }
 

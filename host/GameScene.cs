@@ -1,0 +1,131 @@
+// The host's stand-in for the game's one Unity scene: it makes the scene's objects with their components, wires the
+// few references between the game's own components that the jobs need, and wakes them all as Unity loads a scene.
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static class GameScene
+{
+    /// <summary>The game's own components that the scene put on the children and prefabs where the scripts look them
+    /// up with GetComponent (the widgets, seats, rows and tiles); a look-up of one of these makes it.</summary>
+    static readonly Type[] s_Held =
+    {
+        typeof(ImageSelecter), typeof(ImageFont), typeof(SpriteFont), typeof(MyButton), typeof(ImageFade), typeof(FingerAnimation),
+        typeof(AnimationSpriteSheet), typeof(PlayerUIManager), typeof(PlayerResultUIManager), typeof(RemainCardManager),
+        typeof(ReadyCounter), typeof(ResultCounter), typeof(PanelLevelUp), typeof(PanelAchie), typeof(TurnLightUIManger),
+        typeof(Piece), typeof(RoomItem), typeof(BannerItem), typeof(StoreItem), typeof(MailItem), typeof(AchieveItem),
+        typeof(CharacterItem), typeof(CharacterTicketItem), typeof(TableTileItem), typeof(RankingItem), typeof(RankingListManager),
+    };
+
+    static Transform s_Root;
+
+    /// <summary>Builds the scene and wakes it. Engine.Reset is done first, so a test may build it again.</summary>
+    public static GameObject Build()
+    {
+        Engine.Reset();
+        Engine.SceneHolds = t => s_Held.Contains(t);
+        GameObject root = new GameObject("Scene");
+        root.SetActive(false);
+        s_Root = root.transform;
+
+        // Managers with no place on screen.
+        foreach (Type t in new[] { typeof(ServerInfoLoader), typeof(StageInfoLoader), typeof(AIInfoLoader), typeof(RankingInfoLoader),
+                                   typeof(FaceBookManager), typeof(InAppManager), typeof(AndroidManager), typeof(AnalyticsManager) })
+            Go(t.Name, s_Root, t);
+
+        // The menu.
+        GameObject mainUI = Go("MainUI", s_Root, typeof(CanvasGroup), typeof(MainUIManager));
+        Canvas lobby = Go("LobbyCanvas", mainUI.transform, typeof(Canvas), typeof(LobbyUIManager)).GetComponent<Canvas>();
+        Go("Panel_TableTile", lobby.transform, typeof(TableTileUIManager));
+        Go("Panel_CharacterTicket", lobby.transform, typeof(CharacterTicketUIManager));
+        Go("Panel_Vip", lobby.transform, typeof(VipUIManager));
+        Go("Banner", lobby.transform, typeof(BannerUIManager));
+        Canvas single = Go("SingleCanvas", mainUI.transform, typeof(Canvas), typeof(SingleUIManager)).GetComponent<Canvas>();
+        Canvas multi = Go("MultiCanvas", mainUI.transform, typeof(Canvas), typeof(MultiUIManager)).GetComponent<Canvas>();
+        ChannelManager channels = Go("RoomList", multi.transform, typeof(ChannelManager)).GetComponent<ChannelManager>();
+        channels.pool = Go("RoomPool", multi.transform);
+        channels.tempChannel = Go("RoomFiltered", multi.transform);
+        Canvas shop = Go("ShopCanvas", mainUI.transform, typeof(Canvas)).GetComponent<Canvas>();
+        Go("Store", shop.transform, typeof(StoreManager));
+        Canvas character = Go("CharacterCanvas", mainUI.transform, typeof(Canvas), typeof(CharacterUIManager)).GetComponent<Canvas>();
+        Transform charMain = character.transform.Find("Panel_CharacterMain");
+        charMain.Find("Panel_CharacterBag").gameObject.AddComponent<CharacterBagManager>();
+        charMain.Find("Panel_CharacterIntensify").gameObject.AddComponent<CharacterIntensifyManager>();
+        charMain.Find("Panel_CharacterPromotion").gameObject.AddComponent<CharacterPromotionManager>();
+        character.transform.Find("Panel_PromotionPopup").gameObject.AddComponent<CharacterPromotionPopup>();
+        Go("Top", Go("TopCanvas", mainUI.transform, typeof(Canvas)).transform, typeof(TopUIManaer));
+        Canvas lower = Go("CanvasLowerButtons", mainUI.transform, typeof(Canvas), typeof(LowerButtonsUIManager)).GetComponent<Canvas>();
+        Canvas mail = Popup("CanvasMailBox", mainUI.transform);
+        Go("Contents", Go("Panel_MailBox", mail.transform).transform, typeof(MailBoxManager));
+        Canvas achieve = Popup("CanvasAchieve", mainUI.transform);
+        Go("Contents", Go("Panel_Achieve", achieve.transform).transform, typeof(AchieveManager));
+        Canvas ranking = Popup("CanvasRanking", mainUI.transform);
+        Go("Ranking", ranking.transform, typeof(RankingUIManager));
+        Canvas howTo = Popup("CanvasHowToPlay", mainUI.transform);
+        Go("HowToPlay", howTo.transform, typeof(HowToPlayUIManager));
+        Canvas setting = Popup("CanvasSetting", mainUI.transform);
+        Go("Setting", setting.transform, typeof(SettingUIManager));
+        Popup("MakeRoom", mainUI.transform).gameObject.AddComponent<MakeRoomUIManager>();
+        Go("Join", Go("JoinCanvas", mainUI.transform, typeof(Canvas)).transform, typeof(JoinManager));
+        Go("CharacterTicketPopup", mainUI.transform, typeof(Canvas), typeof(CharacterTicketPopupManager));
+        Go("Particles", mainUI.transform, typeof(ParticleUIManager));
+
+        // The game.
+        GameObject gameUI = Go("GameUI", s_Root, typeof(CanvasGroup));
+        GameUIManager gameUIManager = Go("GameCanvas", gameUI.transform, typeof(Canvas), typeof(GameUIManager)).GetComponent<GameUIManager>();
+        Transform chatLines = gameUIManager.transform.Find("Panel_Chatting");
+        for (int i = 0; i < 5; i++) Go("Text_Chat" + i, chatLines, typeof(UnityEngine.UI.Text));
+        Go("Tutorial", gameUI.transform, typeof(TutorialManager)).transform.Find("Panel_Message").gameObject.SetActive(false);
+        Popup("Chatting", gameUI.transform).gameObject.AddComponent<ChattingUIManager>();
+        Go("Result", gameUI.transform, typeof(Canvas), typeof(ResultUIManager));
+        Go("NumberPannel", gameUI.transform, typeof(NumberPannel));
+        Go("LastPai", gameUI.transform, typeof(LastPaiUIManager));
+        Go("GameEffect", gameUI.transform, typeof(GameEffectManager));
+        Go("Table", s_Root, typeof(TableUIManager));
+        Go("CameraRig", s_Root, typeof(CameraManager));
+        GameDealer dealer = Go("GameDealer", s_Root, typeof(GameDealer)).GetComponent<GameDealer>();
+        GamePlayer[] seats = new GamePlayer[4];
+        string[] seatNames = { "PlayerUser", "PlayerLeft", "PlayerFront", "PlayerRight" };
+        for (int i = 0; i < 4; i++) seats[i] = Go(seatNames[i], dealer.transform, typeof(GamePlayer)).GetComponent<GamePlayer>();
+        dealer.PlayerUser = seats[0]; dealer.PlayerLeft = seats[1]; dealer.PlayerFront = seats[2]; dealer.PlayerRight = seats[3];
+        string[] panels = { "Panel_PlayerHome", "Panel_PlayerLeft", "Panel_PlayerFront", "Panel_PlayerRight" };
+        for (int i = 0; i < 4; i++) seats[i].m_PlayerUIManager = gameUIManager.transform.Find(panels[i]).gameObject.AddComponent<PlayerUIManager>();
+
+        // Over everything.
+        Go("Login", s_Root, typeof(Canvas), typeof(LoginManager));
+        GameObject splash = Go("Splash", s_Root, typeof(UnityEngine.UI.Image), typeof(SplashLoading));
+        splash.GetComponent<UnityEngine.UI.Image>().enabled = false;
+        Go("MessageBox", Go("MessageBoxCanvas", s_Root, typeof(Canvas)).transform, typeof(MessageBoxManager));
+        Go("LoadingCircle", s_Root, typeof(Canvas), typeof(LoadingCircleManager));
+        Popup("Fade", s_Root).gameObject.AddComponent<FadeManager>();
+        Go("BGM", s_Root, typeof(AudioSource), typeof(BGMManager));
+        Go("SFX", s_Root, typeof(AudioSource), typeof(GameSoundManager)).transform.Find("loopsound").gameObject.AddComponent<AudioSource>();
+
+        StateManager state = Go("StateManager", s_Root, typeof(StateManager)).GetComponent<StateManager>();
+        state.canvas = new[] { lobby, single, multi, shop, character };
+        state.CanvasLowerButtons = lower;
+        state.CanvasMailBox = mail; state.CanvasAchieve = achieve; state.CanvasRanking = ranking;
+        state.CanvasHowToPlay = howTo; state.CanvasSetting = setting;
+        state.MainUI = mainUI.GetComponent<CanvasGroup>();
+        state.GameUI = gameUI.GetComponent<CanvasGroup>();
+
+        root.SetActive(true);
+        return root;
+    }
+
+    static GameObject Go(string name, Transform parent, params Type[] components)
+    {
+        GameObject g = new GameObject(name);
+        g.transform.SetParent(parent, false);
+        foreach (Type t in components) g.AddComponent(t);
+        return g;
+    }
+
+    /// <summary>A canvas that the scene holds disabled until its view opens it.</summary>
+    static Canvas Popup(string name, Transform parent)
+    {
+        Canvas c = Go(name, parent, typeof(Canvas)).GetComponent<Canvas>();
+        c.enabled = false;
+        return c;
+    }
+}

@@ -1,0 +1,175 @@
+// The host: does Unity's part. It builds the scene, runs the engine stand-in's loop in real time (GAME_SPEED
+// multiplies it for scripted runs) and reads typed lines from standard input:
+//   Type.Method [arg] | Type[n].Method [arg]   what a wired button does
+//   tap Type[n]                                a touch on that object's collider (OnMouseDown, then OnMouseUp)
+//   key NAME                                   a key pressed for one frame (e.g. key Escape)
+//   show                                       the screen: texts of enabled canvases, and the visible tiles
+//   wait S                                     let S seconds of game time run
+//   quit                                       quits the application (so does the end of input)
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        float speed = 1f;
+        float.TryParse(Environment.GetEnvironmentVariable("GAME_SPEED"), NumberStyles.Float, CultureInfo.InvariantCulture, out speed);
+        if (speed <= 0) speed = 1f;
+
+        BlockingCollection<string> lines = new BlockingCollection<string>();
+        new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
+
+        GameScene.Build();
+        Stopwatch clock = Stopwatch.StartNew();
+        double last = 0;
+        float waitUntil = 0;
+        while (!Engine.QuitRequested)
+        {
+            double now = clock.Elapsed.TotalSeconds;
+            Engine.Frame((float)Math.Min(now - last, 0.1) * speed);
+            last = now;
+            string line;
+            if (UnityEngine.Time.time >= waitUntil && lines.TryTake(out line))
+            {
+                Console.WriteLine("> " + line);
+                float w = Command.Run(line.Trim());
+                if (w > 0) waitUntil = UnityEngine.Time.time + w;
+            }
+            else if (UnityEngine.Time.time >= waitUntil && lines.IsCompleted) Application.Quit();
+            Thread.Sleep(15);
+        }
+        return 0;
+    }
+}
+
+/// <summary>The typed lines, shared with the tests, which drive the same commands in game time.</summary>
+public static class Command
+{
+    /// <summary>Runs one line; returns the seconds to wait for a `wait` line, else 0.</summary>
+    public static float Run(string line)
+    {
+        if (line.Length == 0 || line.StartsWith("#")) return 0;
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        string arg = parts.Length > 1 ? parts[1].Trim() : null;
+        try
+        {
+            switch (parts[0])
+            {
+                case "quit": Application.Quit(); return 0;
+                case "wait": return float.Parse(arg, CultureInfo.InvariantCulture);
+                case "show": Console.Write(Show()); return 0;
+                case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); return 0;
+                case "tap":
+                    Component c = Find(arg);
+                    Engine.CallByName(c, "OnMouseDown", null);
+                    Engine.CallByName(c, "OnMouseUp", null);
+                    return 0;
+            }
+            int dot = parts[0].LastIndexOf('.');
+            if (dot < 0) throw new ArgumentException("unknown command");
+            Call(Find(parts[0].Substring(0, dot)), parts[0].Substring(dot + 1), arg);
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("! " + line + ": " + (e is TargetInvocationException ? e.InnerException : e).Message);
+        }
+        return 0;
+    }
+
+    static readonly Assembly[] s_Assemblies = { typeof(GameDealer).Assembly, typeof(GameObject).Assembly };
+
+    /// <summary>The live instance named `Type` or `Type[n]`: the n-th active one, else the n-th of all.</summary>
+    public static Component Find(string spec)
+    {
+        int n = 0, b = spec.IndexOf('[');
+        if (b >= 0) { n = int.Parse(spec.Substring(b + 1, spec.IndexOf(']') - b - 1)); spec = spec.Substring(0, b); }
+        Type t = s_Assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(x => x.Name == spec);
+        if (t == null) throw new ArgumentException("no type " + spec);
+        Component[] live = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToArray();
+        if (n >= live.Length) live = Engine.AllGameObjects().SelectMany(g => g.GetComponents<Component>()).Where(t.IsInstanceOfType).ToArray();
+        if (n >= live.Length) throw new ArgumentException("no " + spec + "[" + n + "]");
+        return live[n];
+    }
+
+    static void Call(Component target, string name, string arg)
+    {
+        MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == (arg == null ? 0 : 1));
+        if (m == null) throw new ArgumentException("no method " + name + (arg == null ? "()" : "(arg)"));
+        object[] a = null;
+        if (arg != null)
+        {
+            Type p = m.GetParameters()[0].ParameterType;
+            a = new[] { p.IsEnum ? Enum.Parse(p, arg, true) : p == typeof(string) ? arg : Convert.ChangeType(arg, p, CultureInfo.InvariantCulture) };
+        }
+        object r = m.Invoke(m.IsStatic ? null : target, a);
+        if (r is IEnumerator && target is MonoBehaviour) ((MonoBehaviour)target).StartCoroutine((IEnumerator)r);
+    }
+
+    /// <summary>The screen: each visible canvas with its texts and picture numbers, then the visible tiles.</summary>
+    public static string Show()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (Canvas canvas in UnityEngine.Object.FindObjectsOfType<Canvas>().Where(Visible))
+        {
+            List<string> items = new List<string>();
+            foreach (Component c in canvas.GetComponentsInChildren<Component>())
+            {
+                if (Owner(c) != canvas || !Visible(c)) continue;
+                UnityEngine.UI.Text text = c as UnityEngine.UI.Text;
+                if (text != null && text.enabled && text.text.Length > 0) items.Add(Path(c, canvas) + ": " + text.text.Replace("\n", " / "));
+                ImageFont font = c as ImageFont;
+                if (font != null && font.enabled) items.Add(Path(c, canvas) + " = " + font.m_TrueValue);
+            }
+            sb.AppendLine("[" + Path(canvas, null) + "]");
+            foreach (string s in items) sb.AppendLine("  " + s);
+        }
+        Piece[] pieces = UnityEngine.Object.FindObjectsOfType<Piece>();
+        for (int i = 0; i < pieces.Length; i++)
+        {
+            Renderer r = pieces[i].GetComponentsInChildren<Renderer>().FirstOrDefault(x => x.material.mainTexture != null);
+            string tex = r == null ? "-" : r.material.mainTexture.name;
+            sb.AppendLine("  tap Piece[" + i + "] " + pieces[i].transform.parent.name + " " + tex.Substring(tex.LastIndexOf('/') + 1)
+                          + " at " + pieces[i].transform.position);
+        }
+        return sb.ToString();
+    }
+
+    static Canvas Owner(Component c)
+    {
+        for (Transform t = c.transform; t != null; t = t.parent)
+        {
+            Canvas k = t.GetComponents<Canvas>().FirstOrDefault();
+            if (k != null) return k;
+        }
+        return null;
+    }
+
+    static bool Visible(Component c)
+    {
+        for (Transform t = c.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponents<Canvas>().Any(k => !k.enabled)) return false;
+            if (t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)) return false;
+        }
+        return c.gameObject.activeInHierarchy;
+    }
+
+    static string Path(Component c, Component stop)
+    {
+        string p = c.name;
+        for (Transform t = c.transform.parent; t != null && (stop == null || t != stop.transform) && t.parent != null; t = t.parent) p = t.name + "/" + p;
+        return p;
+    }
+}
