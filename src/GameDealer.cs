@@ -842,7 +842,7 @@ public class GameDealer : MonoBehaviour
 
                     // The one-tile cue plays only when the turn put tiles down. A pass that leaves
                     // one tile stays silent.
-                    if (((GamePlayer)sender).m_HandPai.Count == 1 && e.m_Jokbo.m_eType != E_JOKBO_TYPE.NOTHING)
+                    if (((GamePlayer)sender).m_HandPai.Count == 1 && e.m_Jokbo.m_eType != Jokbo.E_TYPE.NONE)
                     {
                         GameSoundManager.instance.PlayOneShot(E_SOUND.SND_ONE_TILE);
                         BGMManager.instance.SetOnePai();
@@ -872,9 +872,9 @@ public class GameDealer : MonoBehaviour
                     }
                     else
                     {
-                        // A pass carries a NOTHING play and leaves jokbo unchanged. The next
+                        // A pass carries a NONE play and leaves jokbo unchanged. The next
                         // player still has to beat the last real play.
-                        if (e.m_Jokbo != null && e.m_Jokbo.m_eType != E_JOKBO_TYPE.NOTHING)
+                        if (e.m_Jokbo != null && e.m_Jokbo.m_eType != Jokbo.E_TYPE.NONE)
                         {
                             jokbo = e.m_Jokbo;
                         }
@@ -884,7 +884,7 @@ public class GameDealer : MonoBehaviour
                 case SingGameEventArgs.E_ID.TURN_DONE_ALLPASS:
                     GD.LOG(TAG, "Received EVENT = " + e.eId);
 
-                    if (((GamePlayer)sender).m_HandPai.Count == 1 && e.m_Jokbo.m_eType != E_JOKBO_TYPE.NOTHING)
+                    if (((GamePlayer)sender).m_HandPai.Count == 1 && e.m_Jokbo.m_eType != Jokbo.E_TYPE.NONE)
                     {
                         GameSoundManager.instance.PlayOneShot(E_SOUND.SND_ONE_TILE);
                         BGMManager.instance.SetOnePai();

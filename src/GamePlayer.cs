@@ -196,7 +196,7 @@ public class GamePlayer : MonoBehaviour
     IEnumerator AITurn(Jokbo jokbo)
     {
         yield return new WaitForSeconds(AI.GetThinkTime());
-        if(GD.g_GameType != E_GAME_TYPE.NONE)
+        if(GD.g_GameType != E_GAME_TYPE.NO_PLAY)
         {
         	ThinkAITurnState(jokbo);
         }
@@ -306,7 +306,7 @@ public class GamePlayer : MonoBehaviour
     IEnumerator AIFirst()
     {
         yield return new WaitForSeconds(AI.GetThinkTime());
-        if (GD.g_GameType != E_GAME_TYPE.NONE)
+        if (GD.g_GameType != E_GAME_TYPE.NO_PLAY)
         {
 	        Jokbo jokbo = ThinkAIFirstState();
 	        GameSoundManager.instance.PlaySound(jokbo);

@@ -548,7 +548,7 @@ internal class GameUIManager : MonoBehaviour
     {
         if (ResultUIManager.instance.active)
         {
-            if (GameDealer.instance.m_EPlayState == GameDealer.E_PLAYSTATE.IDLE)
+            if (GameDealer.instance.m_EPlayState == GameDealer.E_PLAYSTATE.WAIT)
             {
                 SetReadyCounter(this.GetPlayerCount() > 1);
             }

@@ -32,15 +32,15 @@ public class TableUIManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		Quids[(int)GamePlayer.E_POSITION.POS_HOME] = transform.FindChild("Quad_Sun");
-		Quids[(int)GamePlayer.E_POSITION.POS_LEFT]= transform.FindChild("Quad_Moon");
-		Quids[(int)GamePlayer.E_POSITION.POS_FRONT]= transform.FindChild("Quad_Star");
-		Quids[(int)GamePlayer.E_POSITION.POS_RIGHT] = transform.FindChild("Quad_Cloud");
+		Quids[(int)GamePlayer.E_POSITION.HOME] = transform.FindChild("Quad_Sun");
+		Quids[(int)GamePlayer.E_POSITION.LEFT]= transform.FindChild("Quad_Moon");
+		Quids[(int)GamePlayer.E_POSITION.FRONT]= transform.FindChild("Quad_Star");
+		Quids[(int)GamePlayer.E_POSITION.RIGHT] = transform.FindChild("Quad_Cloud");
 
-		TurnLight[(int)GamePlayer.E_POSITION.POS_HOME] = transform.FindChild("table").FindChild("Object010").FindChild("HOME").GetComponent<TurnLightUIManger>();
-		TurnLight[(int)GamePlayer.E_POSITION.POS_LEFT] = transform.FindChild("table").FindChild("Object010").FindChild("LEFT").GetComponent<TurnLightUIManger>();
-		TurnLight[(int)GamePlayer.E_POSITION.POS_FRONT] = transform.FindChild("table").FindChild("Object010").FindChild("FRONT").GetComponent<TurnLightUIManger>();
-		TurnLight[(int)GamePlayer.E_POSITION.POS_RIGHT] = transform.FindChild("table").FindChild("Object010").FindChild("RIGHT").GetComponent<TurnLightUIManger>();
+		TurnLight[(int)GamePlayer.E_POSITION.HOME] = transform.FindChild("table").FindChild("Object010").FindChild("HOME").GetComponent<TurnLightUIManger>();
+		TurnLight[(int)GamePlayer.E_POSITION.LEFT] = transform.FindChild("table").FindChild("Object010").FindChild("LEFT").GetComponent<TurnLightUIManger>();
+		TurnLight[(int)GamePlayer.E_POSITION.FRONT] = transform.FindChild("table").FindChild("Object010").FindChild("FRONT").GetComponent<TurnLightUIManger>();
+		TurnLight[(int)GamePlayer.E_POSITION.RIGHT] = transform.FindChild("table").FindChild("Object010").FindChild("RIGHT").GetComponent<TurnLightUIManger>();
 
 		SetTableThema();
 	}
