@@ -42,7 +42,7 @@ public class CharacterTicketItem : MonoBehaviour
 		// The ten-open label is capped at 10: 25 tickets shows 10, 7 shows 7.
 		m_ButtonCountN.text = (nValue > 10 ? "10" : nValue.ToString()) + MyLocalize.Get("개");
 
-		GD.LOG ("CharacterTicketItem", new object[1] { nIdx + ":" + nItemIdx+ ":" + nValue+ ":" + nLvTop+ ":" + nLvLow+ ":" + strItemName+ ":" + strItemDesc+ ":" + strIconName});
+		GD.LOG ("CharacterTicketItem", nIdx + ":" + nItemIdx+ ":" + nValue+ ":" + nLvTop+ ":" + nLvLow+ ":" + strItemName+ ":" + strItemDesc+ ":" + strIconName);
 	}
 
 	public void OnClickOpenOne() {

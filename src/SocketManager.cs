@@ -274,7 +274,7 @@ class SocketManager
                     CSR_LP_MAKE_FIELD.Add(packet);
                     break;
                 }
-            case COMM_MSG.CSR_LP_SINGLE_MODE_UPDATE:
+            case COMM_MSG.CSN_LP_SINGLE_MODE_UPDATE:
                 {
                     GD.LOG(TAG, CSR_LP_SINGLE_MODE_UPDATE.GetInfoString());
 
@@ -1510,7 +1510,7 @@ class SocketManager
             // Only the player sitting in the DOWN position sets bMeWin, and only when nWinType is
             // 1. If no entry matches, the result stays false. If more than one matches, the last
             // one decides.
-            if (IsPlayerIndex(nGameIdx) && GameDealer.instance.PlayerList[nGameIdx].m_ePosition == E_POSITION.E_POSITION_DOWN)
+            if (IsPlayerIndex(nGameIdx) && GameDealer.instance.PlayerList[nGameIdx].m_ePosition == GamePlayer.E_POSITION.HOME)
             {
                 if (nWinType == 1)
                 {

@@ -34,7 +34,7 @@ public class TableTileItem : MonoBehaviour
 		}
 		m_Name.text = strItemName;
 
-		GD.LOG ("TableTileItem", new object[1] { nIdx + ":" + nItemIdx+ ":" + strItemName+ ":" + strItemDesc+ ":" + strIconName});
+		GD.LOG ("TableTileItem", nIdx + ":" + nItemIdx+ ":" + strItemName+ ":" + strItemDesc+ ":" + strIconName);
 	}
 
 	public void OnClickItem() {
