@@ -179,14 +179,14 @@ public class CharacterItem : MonoBehaviour {
         }
     }
 
-    internal void setDisable(bool b,int p)
+    internal void setDisable(bool b,int p = 0)
     {
         m_objDisable.GetComponent<Image>().enabled = b;
         m_SelectImage.GetComponent<Image>().enabled = b;
         if (b)
         {
             // p is the image index: the strengthening screen uses 1 for the main character and 2
-            // for an ingredient. Turning off keeps the last index.
+            // for an ingredient, the grid 0 (the default). Turning off keeps the last index.
             m_SelectImage.SetImageIndex(p);
         }
     }

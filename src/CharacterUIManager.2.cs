@@ -11,7 +11,7 @@ using System.Collections.Generic;
 /// objects are reused through the pool, and the grid is kept in descending ComparerCharcter order
 /// by inserting one item at a time.
 /// </summary>
-public class CharacterUIManager : MonoBehaviour {
+public partial class CharacterUIManager : MonoBehaviour {
 
     enum State
     {

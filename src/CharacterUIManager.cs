@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class CharacterUIManager : MonoBehaviour
+public partial class CharacterUIManager : MonoBehaviour
 {
     [SerializeField]
     GameObject m_objContentForCharacter = null;
@@ -17,19 +17,6 @@ public class CharacterUIManager : MonoBehaviour
     GameObject m_ImageEquip = null;
 
     private List<GameObject> m_character = new List<GameObject>();
-    private static CharacterUIManager m_instance = null;
-
-    public static CharacterUIManager instance
-    {
-        get
-        {
-            // Unity treats a destroyed object as null here too, so the lookup runs again once the
-            // cached object is gone.
-            if (!m_instance)
-                m_instance = FindObjectOfType<CharacterUIManager>();
-            return m_instance;
-        }
-    }
 
     void Start()
     {
@@ -46,7 +33,7 @@ public class CharacterUIManager : MonoBehaviour
 
         m_character.Clear();
 
-        foreach (CharacterInfo item in CharacterManager.instance.listCharacter)
+        foreach (CharacterInfo item in CharacterInfoList)
         {
             GameObject objNew = Instantiate(m_prefabCharacterItem);
             CharacterItem newCharacterItem = objNew.GetComponent<CharacterItem>();
@@ -73,15 +60,6 @@ public class CharacterUIManager : MonoBehaviour
             // n indexes m_character, so it must be within 0..Count-1.
             CharacterBagManager.instance.Set(m_character[n].GetComponent<CharacterItem>().m_charcter);
         }
-    }
-
-    internal void RecvCharacterEquip()
-    {
-        m_ImageEquip.transform.SetParent(m_objContentForCharacter.transform.GetChild(0));
-        m_ImageEquip.transform.SetParent(m_objContentForCharacter.transform);
-
-        // Leaves the equip image as the first child of the content.
-        m_ImageEquip.transform.SetSiblingIndex(0);
     }
 
     internal void RemoveItem(int n)

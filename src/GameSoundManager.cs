@@ -56,41 +56,41 @@ public class GameSoundManager : MonoBehaviour
         // The size must stay above every E_SOUND value used as an index, or loading or playing
         // that sound throws IndexOutOfRangeException.
         snd = new AudioClip[47];
-        snd[(int)E_SOUND.SND_TITLE_BGM] = Resources.Load<AudioClip>("Sound/0 타일 분출 시 - 패 생성");
-        snd[(int)E_SOUND.SND_GAME_BGM] = Resources.Load<AudioClip>("Sound/ingame/타일착지3");
-        snd[(int)E_SOUND.SND_OUTGAME_BGM] = Resources.Load<AudioClip>("Sound/ingame/타일착지1");
-        snd[(int)E_SOUND.SND_TURN] = Resources.Load<AudioClip>("Sound/ingame/턴알림");
-        snd[(int)E_SOUND.SND_5SEC_COUNTING] = Resources.Load<AudioClip>("Sound/ingame/5초남음(1초)");
-        snd[(int)E_SOUND.SND_ONECARD] = Resources.Load<AudioClip>("Sound/누군가 타일이 한개 남은경우");
-        snd[(int)E_SOUND.SND_BUTTONCLICK] = Resources.Load<AudioClip>("Sound/ButtonClick");
+        snd[(int)E_SOUND.SND_PAI_CREATE] = Resources.Load<AudioClip>("Sound/0 타일 분출 시 - 패 생성");
+        snd[(int)E_SOUND.SND_PAI_DROP] = Resources.Load<AudioClip>("Sound/ingame/타일착지3");
+        snd[(int)E_SOUND.SND_PAI_TAKE_OUT] = Resources.Load<AudioClip>("Sound/ingame/타일착지1");
+        snd[(int)E_SOUND.SND_MY_TURN] = Resources.Load<AudioClip>("Sound/ingame/턴알림");
+        snd[(int)E_SOUND.SND_5SEC_COUNT] = Resources.Load<AudioClip>("Sound/ingame/5초남음(1초)");
+        snd[(int)E_SOUND.SND_ONE_TILE] = Resources.Load<AudioClip>("Sound/누군가 타일이 한개 남은경우");
+        snd[(int)E_SOUND.SND_BUTTON] = Resources.Load<AudioClip>("Sound/ButtonClick");
         snd[(int)E_SOUND.SND_LOSE] = Resources.Load<AudioClip>("Sound/게임졌을대");
         snd[(int)E_SOUND.SND_WIN] = Resources.Load<AudioClip>("Sound/Win");
-        snd[(int)E_SOUND.SND_COUNTER_1SEC] = Resources.Load<AudioClip>("Sound/CounterSec");
+        snd[(int)E_SOUND.SND_COUNTER] = Resources.Load<AudioClip>("Sound/CounterSec");
         snd[(int)E_SOUND.SND_EXIT_R] = Resources.Load<AudioClip>("Sound/ExitR");
         snd[(int)E_SOUND.SND_OTHER_PLAYER_IN] = Resources.Load<AudioClip>("Sound/OtherPlayerIn");
         snd[(int)E_SOUND.SND_OTHER_PLAYER_OUT] = Resources.Load<AudioClip>("Sound/OtherPlayerOut");
-        snd[(int)E_SOUND.SND_CARD_SELECT] = Resources.Load<AudioClip>("Sound/ingame/타일선택");
-        snd[(int)E_SOUND.SND_CARD_SELECT_CANCEL] = Resources.Load<AudioClip>("Sound/ingame/타일선택취소");
-        snd[(int)E_SOUND.SND_EFECT_FIRE_WEEK] = Resources.Load<AudioClip>("Sound/ingame/타일착지_불_약");
-        snd[(int)E_SOUND.SND_EFECT_FIRE_BG] = Resources.Load<AudioClip>("Sound/ingame/타일착지_불_배경");
-        snd[(int)E_SOUND.SND_EFECT_COLD_WEEK] = Resources.Load<AudioClip>("Sound/ingame/타일착지_얼음_약");
-        snd[(int)E_SOUND.SND_EFECT_COLD_BG] = Resources.Load<AudioClip>("Sound/ingame/타일착지_얼음_배경");
-        snd[(int)E_SOUND.SND_EFECT_METEO_WEEK] = Resources.Load<AudioClip>("Sound/ingame/타일착지_유성_약");
-        snd[(int)E_SOUND.SND_EFECT_METEO_BG] = Resources.Load<AudioClip>("Sound/ingame/타일착지_유성_배경");
-        snd[(int)E_SOUND.SND_EFECT_THUNDER_WEEK] = Resources.Load<AudioClip>("Sound/ingame/타일착지_번개_약");
-        snd[(int)E_SOUND.SND_EFECT_THUNDER_BG] = Resources.Load<AudioClip>("Sound/ingame/타일착지_번개_배경");
-        snd[(int)E_SOUND.SND_DRAW_EXPER] = Resources.Load<AudioClip>("Sound/outgame/뽑기연출");
-        snd[(int)E_SOUND.SND_DRAW_RESULT] = Resources.Load<AudioClip>("Sound/outgame/뽑기결과");
+        snd[(int)E_SOUND.SND_TILE_SELECT] = Resources.Load<AudioClip>("Sound/ingame/타일선택");
+        snd[(int)E_SOUND.SND_TILE_UNSELECT] = Resources.Load<AudioClip>("Sound/ingame/타일선택취소");
+        snd[(int)E_SOUND.SND_EFECT_SUN] = Resources.Load<AudioClip>("Sound/ingame/타일착지_불_약");
+        snd[(int)E_SOUND.SND_EFECT_SUN_BG] = Resources.Load<AudioClip>("Sound/ingame/타일착지_불_배경");
+        snd[(int)E_SOUND.SND_EFECT_MOON] = Resources.Load<AudioClip>("Sound/ingame/타일착지_얼음_약");
+        snd[(int)E_SOUND.SND_EFECT_MOON_BG] = Resources.Load<AudioClip>("Sound/ingame/타일착지_얼음_배경");
+        snd[(int)E_SOUND.SND_EFECT_STAR] = Resources.Load<AudioClip>("Sound/ingame/타일착지_유성_약");
+        snd[(int)E_SOUND.SND_EFECT_STAR_BG] = Resources.Load<AudioClip>("Sound/ingame/타일착지_유성_배경");
+        snd[(int)E_SOUND.SND_EFECT_CLOUD] = Resources.Load<AudioClip>("Sound/ingame/타일착지_번개_약");
+        snd[(int)E_SOUND.SND_EFECT_CLOUD_BG] = Resources.Load<AudioClip>("Sound/ingame/타일착지_번개_배경");
+        snd[(int)E_SOUND.SND_CHARACTER_BBOBGI_DO] = Resources.Load<AudioClip>("Sound/outgame/뽑기연출");
+        snd[(int)E_SOUND.SND_CHARACTER_BBOBGI_COMPLETE] = Resources.Load<AudioClip>("Sound/outgame/뽑기결과");
 
-        snd[(int)E_SOUND.SND_COMP_TARGET] = Resources.Load<AudioClip>("Sound/outgame/합성대상빛남");
-        snd[(int)E_SOUND.SND_COMP_CLEAR] = Resources.Load<AudioClip>("Sound/outgame/합성완료");
-        snd[(int)E_SOUND.SND_COMP_RESOURCE] = Resources.Load<AudioClip>("Sound/outgame/합성재료흡수");
-        snd[(int)E_SOUND.SND_GROWUP] = Resources.Load<AudioClip>("Sound/outgame/강화작동");
-        snd[(int)E_SOUND.SND_GROWUP_COMPLITE] = Resources.Load<AudioClip>("Sound/outgame/강화완료");
-        snd[(int)E_SOUND.SND_SET_ROLL] = Resources.Load<AudioClip>("Sound/outgame/케릭터장착");
-        snd[(int)E_SOUND.SND_SET_ROLL_OFF] = Resources.Load<AudioClip>("Sound/outgame/케릭터장착취소");
+        snd[(int)E_SOUND.SND_CHARACTER_SHINY] = Resources.Load<AudioClip>("Sound/outgame/합성대상빛남");
+        snd[(int)E_SOUND.SND_CHARACTER_PROMOTION_COMPLETE] = Resources.Load<AudioClip>("Sound/outgame/합성완료");
+        snd[(int)E_SOUND.SND_CHARACTER_ABSORB] = Resources.Load<AudioClip>("Sound/outgame/합성재료흡수");
+        snd[(int)E_SOUND.SND_CHARACTER_INTENSIFY_DO] = Resources.Load<AudioClip>("Sound/outgame/강화작동");
+        snd[(int)E_SOUND.SND_CHARACTER_INTENSIFY_COMPLETE] = Resources.Load<AudioClip>("Sound/outgame/강화완료");
+        snd[(int)E_SOUND.SND_CHARACTER_EQUIP] = Resources.Load<AudioClip>("Sound/outgame/케릭터장착");
+        snd[(int)E_SOUND.SND_CHARACTER_UNEQUIP] = Resources.Load<AudioClip>("Sound/outgame/케릭터장착취소");
         snd[(int)E_SOUND.SND_LEVELUP] = Resources.Load<AudioClip>("Sound/outgame/레벨업");
-        snd[(int)E_SOUND.SND_LEVELUP_MISSION] = Resources.Load<AudioClip>("Sound/outgame/업적달성");
+        snd[(int)E_SOUND.SND_ACHIE] = Resources.Load<AudioClip>("Sound/outgame/업적달성");
 
         snd[(int)E_SOUND.SND_READY] = Resources.Load<AudioClip>("Sound/ingame/Ready");
         snd[(int)E_SOUND.SND_START] = Resources.Load<AudioClip>("Sound/ingame/Start");
@@ -151,7 +151,7 @@ public class GameSoundManager : MonoBehaviour
     public void PlayButtonClick()
     {
         if (!SettingData.SE) return;
-        this.audio.PlayOneShot(snd[(int)E_SOUND.SND_BUTTONCLICK]);
+        this.audio.PlayOneShot(snd[(int)E_SOUND.SND_BUTTON]);
     }
 
     /// <summary>

@@ -135,12 +135,12 @@ public class MessageBoxManager : MonoBehaviour
 
     /// <summary>
     /// Yields once per frame until a button sets a result on this message. The message must start
-    /// out as NONE.
+    /// out as WAIT.
     /// </summary>
     internal IEnumerator AddMessageCoroutine(BoxMessage boxMessage)
     {
         MessageQueue.Enqueue(boxMessage);
-        while (boxMessage.m_eReturn == BoxMessage.E_MSG_RETRUN.NONE)
+        while (boxMessage.m_eReturn == BoxMessage.E_MSG_RETRUN.WAIT)
         {
             yield return null;
         }
@@ -199,7 +199,7 @@ public class MessageBoxManager : MonoBehaviour
 
         MessageQueue.Enqueue(boxMessage);
         print("게임종료"+msg.ToString());
-        while (boxMessage.m_eReturn == BoxMessage.E_MSG_RETRUN.NONE)
+        while (boxMessage.m_eReturn == BoxMessage.E_MSG_RETRUN.WAIT)
         {
             yield return null;
         }

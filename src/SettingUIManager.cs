@@ -131,7 +131,7 @@ public class SettingUIManager : MonoBehaviour {
     internal void OpenSetting()
     {
         // The logout button is hidden when there is no login.
-        if (GD.g_eLoginType == E_LOGIN_TYPE.NONE)
+        if (GD.g_eLoginType == E_LOGIN_TYPE.GUEST)
             Button_LogOut.gameObject.SetActive(false);
         else
             Button_LogOut.gameObject.SetActive(true);
