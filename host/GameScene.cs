@@ -14,7 +14,7 @@ public static class GameScene
         typeof(AnimationSpriteSheet), typeof(PlayerUIManager), typeof(PlayerResultUIManager), typeof(RemainCardManager),
         typeof(ReadyCounter), typeof(ResultCounter), typeof(PanelLevelUp), typeof(PanelAchie), typeof(TurnLightUIManger),
         typeof(Piece), typeof(RoomItem), typeof(BannerItem), typeof(StoreItem), typeof(MailItem), typeof(AchieveItem),
-        typeof(CharacterItem), typeof(CharacterTicketItem), typeof(TableTileItem), typeof(RankingItem), typeof(RankingListManager),
+        typeof(CharacterItem), typeof(CharacterTicketItem), typeof(DragSnapper), typeof(TableTileItem), typeof(RankingItem), typeof(RankingListManager),
     };
 
     static Transform s_Root;

@@ -82,7 +82,8 @@ public static class Command
         }
         catch (Exception e)
         {
-            Console.WriteLine("! " + line + ": " + (e is TargetInvocationException ? e.InnerException : e).Message);
+            Exception inner = e is TargetInvocationException ? e.InnerException : e;
+            Console.WriteLine("! " + line + ": " + inner.GetType().Name + ": " + inner.Message + "\n" + inner.StackTrace);
         }
         return 0;
     }
@@ -128,11 +129,12 @@ public static class Command
             {
                 if (Owner(c) != canvas || !Visible(c)) continue;
                 UnityEngine.UI.Text text = c as UnityEngine.UI.Text;
-                if (text != null && text.enabled && text.text.Length > 0) items.Add(Path(c, canvas) + ": " + text.text.Replace("\n", " / "));
+                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) items.Add(Path(c, canvas) + ": " + text.text.Replace("\n", " / "));
                 ImageFont font = c as ImageFont;
                 if (font != null && font.enabled) items.Add(Path(c, canvas) + " = " + font.m_TrueValue);
             }
-            sb.AppendLine("[" + Path(canvas, null) + "]");
+            string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
+            sb.AppendLine("[" + Path(canvas, null) + "] " + managers);
             foreach (string s in items) sb.AppendLine("  " + s);
         }
         Piece[] pieces = UnityEngine.Object.FindObjectsOfType<Piece>();

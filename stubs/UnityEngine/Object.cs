@@ -14,9 +14,8 @@ namespace UnityEngine
         static int s_NextId = 1;
         readonly int m_Id = s_NextId++;
         internal bool m_Destroyed;
-        public string name { get; set; }
-
-        public Object() { name = ""; }
+        string m_Name = "";
+        public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
         public int GetInstanceID() { return m_Id; }
 
@@ -153,6 +152,7 @@ namespace UnityEngine
     {
         internal GameObject m_GameObject;
         public GameObject gameObject { get { return m_GameObject; } }
+        public override string name { get { return m_GameObject == null ? base.name : m_GameObject.name; } set { if (m_GameObject == null) base.name = value; else m_GameObject.name = value; } }
         public Transform transform { get { return m_GameObject.transform; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
@@ -188,7 +188,12 @@ namespace UnityEngine
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
         public int GetChildCount() { return childCount; }
-        public Transform GetChild(int index) { return m_Children[index]; }
+        /// <summary>The index-th child; where the scene would have held more children than are here, blank ones are made.</summary>
+        public Transform GetChild(int index)
+        {
+            while (index >= m_Children.Count && index >= 0) new GameObject("Child" + m_Children.Count).transform.SetParent(this, false);
+            return m_Children[index];
+        }
         public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }

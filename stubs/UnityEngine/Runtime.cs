@@ -308,10 +308,15 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        Material m_Material;
-        public Material material { get { return m_Material ?? (m_Material = new Material { name = gameObject.name }); } set { m_Material = value; } }
+        Material[] m_Materials;
+        /// <summary>A blank renderer has three material slots (the table model's count).</summary>
+        public Material[] materials
+        {
+            get { return m_Materials ?? (m_Materials = new[] { new Material { name = gameObject.name }, new Material { name = gameObject.name }, new Material { name = gameObject.name } }); }
+            set { m_Materials = value; }
+        }
+        public Material material { get { return materials[0]; } set { materials[0] = value; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] materials { get { return new[] { material }; } }
         public int sortingOrder;
     }
     public class MeshRenderer : Renderer { }

@@ -33,21 +33,28 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 object v = f.GetValue(mb);
+                Array arr = v as Array;
+                if (arr != null && typeof(Object).IsAssignableFrom(t.GetElementType()))
+                    for (int i = 0; i < arr.Length; i++)
+                        if (!(Object)arr.GetValue(i)) arr.SetValue(BlankValue(mb, t.GetElementType(), f.Name + i), i);
                 if (v is Object ? (Object)v : v != null) continue;
                 if (t == typeof(string)) f.SetValue(mb, "");
-                else if (t == typeof(GameObject)) f.SetValue(mb, Blank(mb, f.Name).gameObject);
-                else if (typeof(Component).IsAssignableFrom(t) && t.Assembly == typeof(Engine).Assembly && !t.IsAbstract)
-                    f.SetValue(mb, t == typeof(Transform) || t == typeof(RectTransform) ? Blank(mb, f.Name) : Blank(mb, f.Name).gameObject.GetComponent(t));
-                else if (typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
-                {
-                    Object o = (Object)Activator.CreateInstance(t, true);
-                    o.name = f.Name;
-                    f.SetValue(mb, o);
-                }
+                else if (typeof(Object).IsAssignableFrom(t)) { object o = BlankValue(mb, t, f.Name); if (o != null) f.SetValue(mb, o); }
                 else if (t.IsArray) f.SetValue(mb, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(t));
                 else if (typeof(UnityEventBase).IsAssignableFrom(t)) f.SetValue(mb, Activator.CreateInstance(t));
             }
+        }
+
+        static object BlankValue(MonoBehaviour mb, Type t, string name)
+        {
+            if (t == typeof(GameObject)) return Blank(mb, name).gameObject;
+            if (typeof(Component).IsAssignableFrom(t) && t.Assembly == typeof(Engine).Assembly && !t.IsAbstract)
+                return t == typeof(Transform) || t == typeof(RectTransform) ? Blank(mb, name) : Blank(mb, name).gameObject.GetComponent(t);
+            if (typeof(Component).IsAssignableFrom(t) || t.IsAbstract) return null;
+            Object o = (Object)Activator.CreateInstance(t, true);
+            o.name = name;
+            return o;
         }
 
         static Transform Blank(MonoBehaviour mb, string name)
