@@ -30,6 +30,11 @@ namespace UnityEngine
         /// <summary>Forgets every object and all time, as a fresh start of the player.</summary>
         public static void Reset()
         {
+            foreach (GameObject g in s_Objects)
+            {
+                foreach (Component c in g.m_Components) c.m_Destroyed = true;
+                g.m_Destroyed = true;
+            }
             s_Objects.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear();
             QuitRequested = false;
             Time.Reset();

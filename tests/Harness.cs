@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>What the README's start does, in game time: the server stand-in in-process on free loopback ports,
+/// the web setting pointing at it, a fresh data folder, and the host's scene; then the player's taps.</summary>
+public static class Harness
+{
+    static GameServer.Server s_Server;
+
+    public static GameServer.Server Server { get { return s_Server; } }
+
+    /// <summary>Starts the program as the README does (a running one quits first, as a restart).</summary>
+    public static void Start(string language = "English", bool keepData = false)
+    {
+        if (Engine.AllGameObjects().Any()) Application.Quit();
+        if (s_Server == null) s_Server = GameServer.Server.Start();
+        Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:" + s_Server.HttpPort);
+        Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
+        if (!keepData)
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "test-" + Guid.NewGuid().ToString("N"));
+        }
+        PlayerPrefs.Reload();
+        GameScene.Build();
+    }
+
+    /// <summary>Runs the loop in game time until the condition holds; fails the test if it never does.</summary>
+    public static void Until(Func<bool> condition, float seconds = 30f, string what = null)
+    {
+        if (!Engine.RunUntil(condition, seconds))
+            throw new Xunit.Sdk.XunitException("Timed out waiting for " + (what ?? "the condition") + "\n" + string.Join("\n", Debug.Logs.Skip(Math.Max(0, Debug.Logs.Count - 30))));
+    }
+
+    /// <summary>A typed line, as the host takes it.</summary>
+    public static void Do(string line) { Command.Run(line); Engine.Frame(0.05f); }
+
+    /// <summary>Waits for the loaders, then signs in as a guest (filling the first-login profile form) and waits for the lobby.</summary>
+    public static void LoginAsGuest(string nickname = "Tester")
+    {
+        Until(() => ServerInfoLoader.m_bInited && StageInfoLoader.m_bInited && AIInfoLoader.m_bInited, 10, "the loaders");
+        Do("LoginManager.OnClickGuest");
+        Until(() => SocketManager.m_LoginOk, 10, "the login reply");
+        if (LoginInfo.nSex == 0)
+        {
+            JoinManager join = UnityEngine.Object.FindObjectOfType<JoinManager>();
+            join.transform.Find("Panel_Input/InputField/Text").GetComponent<UnityEngine.UI.Text>().text = nickname;
+            Do("JoinManager.OnClickOk");
+            Until(() => LoginInfo.nSex != 0, 10, "the member update");
+        }
+        Until(() => !UnityEngine.Object.FindObjectOfType<LoginManager>().GetComponent<Canvas>().enabled, 10, "the lobby");
+    }
+
+    public static string Screen() { return Command.Show(); }
+}
