@@ -228,7 +228,7 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in name.Split('/'))
             {
-                Transform next = t.m_Children.FirstOrDefault(c => c.gameObject.name == part && !c.m_Destroyed);
+                Transform next = t.m_Children.FirstOrDefault(c => c.name == part && !c.m_Destroyed);
                 if (next == null) { next = new GameObject(part).transform; next.SetParent(t, false); }
                 t = next;
             }
