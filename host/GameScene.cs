@@ -62,7 +62,10 @@ public static class GameScene
         Canvas ranking = Popup("CanvasRanking", mainUI.transform);
         Go("Ranking", ranking.transform, typeof(RankingUIManager));
         Canvas howTo = Popup("CanvasHowToPlay", mainUI.transform);
-        Go("HowToPlay", howTo.transform, typeof(HowToPlayUIManager));
+        Transform howToMain = Go("HowToPlay", howTo.transform).transform.Find("Panel_HowToPlay/Layout_HowtoPlay/Panel_Main");
+        howToMain.Find("Panel_Page").gameObject.AddComponent<DragSnapper>().itemCount = 4; // the guide's four pages
+        for (int i = 0; i < 4; i++) Go("Button_Page" + i, howToMain.Find("Panel_PageButton"), typeof(UnityEngine.UI.Button));
+        howToMain.parent.parent.parent.gameObject.AddComponent<HowToPlayUIManager>();
         Canvas setting = Popup("CanvasSetting", mainUI.transform);
         Go("Setting", setting.transform, typeof(SettingUIManager));
         Popup("MakeRoom", mainUI.transform).gameObject.AddComponent<MakeRoomUIManager>();
