@@ -40,6 +40,13 @@ public class SocketTests
         return peer.GetStream();
     }
 
+    static void Reset() // later tests load the server info themselves
+    {
+        SocketManager.Destroy();
+        ServerInfoLoader.m_bInited = false;
+        GD.g_PhotoUrl = string.Empty;
+    }
+
     [Fact]
     public void RequestGoesOutFramedAndXoredAndRepliesAreSplitOnTheLengthField()
     {
@@ -69,7 +76,7 @@ public class SocketTests
             peer.Close(); // a remote close leaves the socket not connected
             Pump(() => !SocketManager.masterSocket.Connected);
         }
-        finally { SocketManager.Destroy(); master.Stop(); }
+        finally { Reset(); master.Stop(); }
     }
 
     [Fact]
@@ -94,6 +101,6 @@ public class SocketTests
             SocketManager.Update();
             Assert.Equal(0, LoginInfo.nCash);
         }
-        finally { SocketManager.Destroy(); master.Stop(); game.Stop(); }
+        finally { Reset(); master.Stop(); game.Stop(); }
     }
 }
