@@ -30,7 +30,13 @@ public static class Harness
     /// <summary>Runs the loop in game time until the condition holds; fails the test if it never does.</summary>
     public static void Until(Func<bool> condition, float seconds = 30f, string what = null)
     {
-        if (!Engine.RunUntil(condition, seconds))
+        float end = UnityEngine.Time.time + seconds;
+        while (!condition() && UnityEngine.Time.time < end && !Engine.QuitRequested)
+        {
+            Engine.Frame(0.05f);
+            System.Threading.Thread.Sleep(3); // the server's replies come in real time
+        }
+        if (!condition())
             throw new Xunit.Sdk.XunitException("Timed out waiting for " + (what ?? "the condition") + "\n" + string.Join("\n", Debug.Logs.Skip(Math.Max(0, Debug.Logs.Count - 30))));
     }
 

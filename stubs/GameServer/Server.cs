@@ -57,7 +57,7 @@ namespace GameServer
             if (!Directory.Exists(dir)) dir = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "GameServerData");
             s.data = Data.Load(dir);
             // The game code the game-list reply names is the client's own constant.
-            s.gameCode = (string)Assembly.Load("Game").GetType("GD").GetField("g_GameCode").GetValue(null);
+            s.gameCode = GD.g_GameCode;
             s.http = new TcpListener(IPAddress.Loopback, httpPort);
             s.http.Start();
             s.HttpPort = ((IPEndPoint)s.http.LocalEndpoint).Port;
