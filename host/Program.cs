@@ -3,6 +3,8 @@
 //   Type.Method [arg] | Type[n].Method [arg]   what a wired button does
 //   tap Type[n]                                a touch on that object's collider (OnMouseDown, then OnMouseUp)
 //   key NAME                                   a key pressed for one frame (e.g. key Escape)
+//   toggle PATH                                a tap on the Toggle at PATH (as `show` writes it): it goes on, the
+//                                              other toggles of its group (its siblings) go off
 //   show                                       the screen: texts of enabled canvases, and the visible tiles
 //   wait S                                     let S seconds of game time run
 //   quit                                       quits the application (so does the end of input)
@@ -70,6 +72,12 @@ public static class Command
                 case "wait": return float.Parse(arg, CultureInfo.InvariantCulture);
                 case "show": Console.Write(Show()); return 0;
                 case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); return 0;
+                case "toggle":
+                    UnityEngine.UI.Toggle on = Engine.AllGameObjects().Where(g => g.name == arg || Path(g.transform, null).EndsWith("/" + arg))
+                        .SelectMany(g => g.GetComponents<UnityEngine.UI.Toggle>()).FirstOrDefault() ?? throw new ArgumentException("no toggle " + arg);
+                    foreach (UnityEngine.UI.Toggle other in on.transform.parent.GetComponentsInChildren<UnityEngine.UI.Toggle>()) if (other.transform.parent == on.transform.parent && other != on) other.isOn = false;
+                    on.isOn = true;
+                    return 0;
                 case "tap":
                     Component c = Find(arg);
                     Engine.CallByName(c, "OnMouseDown", null);
@@ -132,11 +140,25 @@ public static class Command
                 if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) items.Add(Path(c, canvas) + ": " + text.text.Replace("\n", " / "));
                 ImageFont font = c as ImageFont;
                 if (font != null && font.enabled) items.Add(Path(c, canvas) + " = " + font.m_TrueValue);
+                UnityEngine.UI.Toggle toggle = c as UnityEngine.UI.Toggle;
+                if (toggle != null) items.Add(Path(c, canvas) + (toggle.isOn ? " [x]" : " [ ]"));
+                UnityEngine.UI.Button button = c as UnityEngine.UI.Button;
+                if (button != null && !button.interactable) items.Add(Path(c, canvas) + " (disabled)");
+                DragSnapper pages = c as DragSnapper;
+                UnityEngine.UI.ScrollRect scroll = pages == null ? null : c.GetComponent<UnityEngine.UI.ScrollRect>();
+                if (pages != null) items.Add(Path(c, canvas) + ": page " + (Mathf.RoundToInt((pages.direction == SnapDirection.Horizontal ? scroll.horizontalNormalizedPosition
+                    : 1f - scroll.verticalNormalizedPosition) * Mathf.Max(pages.itemCount - 1, 0)) + 1) + "/" + pages.itemCount);
+                UnityEngine.UI.Image image = c as UnityEngine.UI.Image;
+                if (image != null && image.enabled && image.sprite != null && image.sprite.texture != null) items.Add(Path(c, canvas) + ": picture " + image.sprite.name);
             }
             string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
             sb.AppendLine("[" + Path(canvas, null) + "] " + managers);
             foreach (string s in items) sb.AppendLine("  " + s);
         }
+        // The music and effect players: the clip on and the last clips played.
+        foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.GetComponentInParent<BGMManager>() != null || a.GetComponentInParent<GameSoundManager>() != null))
+            sb.AppendLine("  sound " + Path(a, null) + ": " + (a.isPlaying && a.clip != null ? a.clip.name + " playing" : "silent") + ", " + a.Played.Count + " played"
+                          + (a.Played.Count > 0 ? ", last " + string.Join(", ", a.Played.Skip(Math.Max(0, a.Played.Count - 3))) : ""));
         Piece[] pieces = UnityEngine.Object.FindObjectsOfType<Piece>();
         for (int i = 0; i < pieces.Length; i++)
         {

@@ -15,6 +15,7 @@ public static class Harness
     public static void Start(string language = "English", bool keepData = false)
     {
         if (Engine.AllGameObjects().Any()) Application.Quit();
+        SocketManager.m_LoginOk = BannerUIManager.m_bInited = false; // as a new process has them: the game sets them once
         if (s_Server == null) s_Server = GameServer.Server.Start();
         Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:" + s_Server.HttpPort);
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
@@ -25,6 +26,7 @@ public static class Harness
         }
         PlayerPrefs.Reload();
         GameScene.Build();
+        Engine.Frame(0.05f); // the first frame (the scene's Start calls) comes before any tap
     }
 
     /// <summary>Runs the loop in game time until the condition holds; fails the test if it never does.</summary>
