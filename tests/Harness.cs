@@ -24,6 +24,10 @@ public static class Harness
             Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "test-" + Guid.NewGuid().ToString("N"));
         }
         PlayerPrefs.Reload();
+        // A restart begins with the scripts' static state as a new process has it.
+        ServerInfoLoader.m_bInited = StageInfoLoader.m_bInited = AIInfoLoader.m_bInited = false;
+        RankingInfoLoader.m_bInited = BannerUIManager.m_bInited = false;
+        SocketManager.m_LoginOk = false;
         GameScene.Build();
     }
 

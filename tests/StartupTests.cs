@@ -1,0 +1,24 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 6: the start-up brings up the login screen and each loader's page arrives from the server stand-in.
+public class StartupTests
+{
+    [Fact]
+    public void StartUpLoadsEveryPageThroughTheWebSetting()
+    {
+        Harness.Start("Korean");
+        Harness.Until(() => ServerInfoLoader.m_bInited && StageInfoLoader.m_bInited && AIInfoLoader.m_bInited
+                            && RankingInfoLoader.m_bInited && BannerUIManager.m_bInited, 10, "the five pages");
+
+        Assert.Equal("127.0.0.1", ServerInfo.MasterIP);
+        Assert.Equal(Harness.Server.TcpPort, ServerInfo.MasterPort);
+        Assert.True(GD.g_StageInfo.Count > 1);          // stage 0 is the client's own, the rest are the page's
+        Assert.True(GD.g_AIInfo.Count >= 12);
+        Assert.NotEmpty(GD.g_RankingInfo);
+        Assert.NotEmpty(Object.FindObjectsOfType<BannerItem>());
+        Assert.Contains("[Login] LoginManager", Harness.Screen());
+        Assert.Equal("네트워크 오류입니다.", MyLocalize.Get("네트워크 오류입니다."));  // the Korean column of Localize.xml
+    }
+}
