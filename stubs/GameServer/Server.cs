@@ -158,6 +158,7 @@ namespace GameServer
         {
             var s = new Session { Tcp = c, Stream = c.GetStream() };
             c.NoDelay = true;
+            c.SendTimeout = 5000;
             lock (gate) sessions.Add(s);
             Say("connect " + c.Client.RemoteEndPoint);
             try
@@ -202,6 +203,7 @@ namespace GameServer
         void Send(Session s, Msg id, Writer w)
         {
             byte[] f = w.Frame(id);
+            Say("send " + (int)id + " to " + (s.User?.Id ?? "?"));
             try { lock (s.SendLock) s.Stream.Write(f, 0, f.Length); }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException) { }
         }
