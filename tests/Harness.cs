@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>What the README's start does, in game time: the server stand-in in-process on free loopback ports,
@@ -24,10 +28,7 @@ public static class Harness
             Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "test-" + Guid.NewGuid().ToString("N"));
         }
         PlayerPrefs.Reload();
-        // A restart begins with the scripts' static state as a new process has it.
-        ServerInfoLoader.m_bInited = StageInfoLoader.m_bInited = AIInfoLoader.m_bInited = false;
-        RankingInfoLoader.m_bInited = BannerUIManager.m_bInited = false;
-        SocketManager.m_LoginOk = false;
+        ProcessState.Restore();
         GameScene.Build();
     }
 
@@ -64,4 +65,32 @@ public static class Harness
     }
 
     public static string Screen() { return Command.Show(); }
+}
+
+/// <summary>A restart begins with the scripts' static state as a new process has it: their static fields are noted
+/// when the test assembly loads, before any test runs, and put back on each start.</summary>
+static class ProcessState
+{
+    static readonly List<KeyValuePair<System.Reflection.FieldInfo, object>> s_Fields = new List<KeyValuePair<System.Reflection.FieldInfo, object>>();
+
+    [ModuleInitializer]
+    internal static void Note()
+    {
+        foreach (Type t in typeof(GD).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            foreach (System.Reflection.FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) s_Fields.Add(new KeyValuePair<System.Reflection.FieldInfo, object>(f, Copy(f.GetValue(null))));
+    }
+
+    internal static void Restore()
+    {
+        foreach (var p in s_Fields) p.Key.SetValue(null, Copy(p.Value));
+    }
+
+    static object Copy(object v)
+    {
+        if (v == null || v is string || v.GetType().IsValueType || v is Delegate) return v;
+        if (v is Array) return ((Array)v).Clone();
+        if (v is ICollection && v.GetType().GetConstructor(Type.EmptyTypes) != null && ((ICollection)v).Count == 0) return Activator.CreateInstance(v.GetType());
+        return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+    }
 }
