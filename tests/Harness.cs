@@ -18,7 +18,7 @@ public static class Harness
     /// <summary>Starts the program as the README does (a running one quits first, as a restart).</summary>
     public static void Start(string language = "English", bool keepData = false)
     {
-        if (Engine.AllGameObjects().Any()) Application.Quit();
+        Stop();
         if (s_Server == null) s_Server = GameServer.Server.Start();
         Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:" + s_Server.HttpPort);
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
@@ -30,6 +30,14 @@ public static class Harness
         PlayerPrefs.Reload();
         ProcessState.Restore();
         GameScene.Build();
+    }
+
+    /// <summary>Quits a running program (its sockets close in OnApplicationQuit) and forgets its static state.</summary>
+    public static void Stop()
+    {
+        if (Engine.AllGameObjects().Any()) Application.Quit();
+        Engine.Reset();
+        ProcessState.Restore();
     }
 
     /// <summary>Runs the loop in game time until the condition holds; fails the test if it never does.</summary>

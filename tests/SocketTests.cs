@@ -50,6 +50,7 @@ public class SocketTests
     [Fact]
     public void RequestGoesOutFramedAndXoredAndRepliesAreSplitOnTheLengthField()
     {
+        Harness.Stop(); // no program of an earlier test is running
         var master = new TcpListener(IPAddress.Loopback, 0);
         GD.g_PhotoUrl = "photo";
         try
@@ -82,6 +83,7 @@ public class SocketTests
     [Fact]
     public void GameListSwitchesToTheGameSocketAndDropsTheRestOfTheMasterStream()
     {
+        Harness.Stop(); // no program of an earlier test is running
         var master = new TcpListener(IPAddress.Loopback, 0);
         TcpListener game = null; // the game list carries the port as a short
         for (int p = 20000 + Environment.ProcessId % 10000; game == null; p++)
