@@ -933,9 +933,8 @@ public class AI
                     {
                         num2 = j;
                     }
-                    // Compares the window start with the opponent's top number. Stronger cards are
-                    // picked only when those two match.
-                    if (i == basePai.m_nNumber && old)
+                    // When this window's top is the opponent's top number, the stronger cards are picked.
+                    if (i + 4 == nowRow && old)
                     {
                         highPai = paiList.GetHighPai(num2);
                     }

@@ -94,6 +94,7 @@ public class TileRulesTests
     [InlineData("10S 10M 10C 3S 3M", "9C 9T 9M 1C 1T", "10S 10M 10C 3S 3M")]
     [InlineData("5S 5M 5T 5C 3S", "13S 13M 13T 2C 2T", "5S 5M 5T 5C 3S")]
     [InlineData("5S 5M 5T 5C 3S 1S", "8T 9T 10T 11T 12T", null)]
+    [InlineData("3M 4M 5C 6M 7S 7C", "3S 4S 5S 6T 7T", "3M 4M 5C 6M 7S")]
     public void AIFollow_BeatsTheTableWithALegalPlayOrPasses(string hand, string table, string expected)
     {
         PaiList tiles = Tiles(hand);
