@@ -27,9 +27,7 @@ public class LobbyJobTests
         Assert.False(BGMManager.instance.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(new[] { 0, 0, 0, 0, 3 }, new[] { "BGM", "SE", "Vib", "TileGuide", "CameraType" }.Select(k => PlayerPrefs.GetInt(k, -1)));
 
-        SettingData.BGM = SettingData.SE = SettingData.Vib = SettingData.TileGuide = true; // a new process starts with the defaults
-        SettingData.CameraType = 1;
-        Harness.Start(keepData: true);
+        Harness.Start(keepData: true); // SettingData starts again with its defaults, as in a new process
         Harness.LoginAsGuest("Setter");
         Assert.Empty(BGMManager.instance.GetComponent<AudioSource>().Played); // the music stays off
         Harness.Do("StateManager.OpenSetting");
