@@ -75,7 +75,8 @@ public static class Harness
     public static string Screen() { return Command.Show(); }
 }
 
-/// <summary>A restart begins with the scripts' static state as a new process has it: their static fields are noted
+/// <summary>A restart begins with the scripts' and the stand-ins' static state as a new process has it (no billing or
+/// sign-in handlers of an earlier run left hooked): their static fields are noted
 /// when the test assembly loads, before any test runs, and put back on each start.</summary>
 static class ProcessState
 {
@@ -84,7 +85,7 @@ static class ProcessState
     [ModuleInitializer]
     internal static void Note()
     {
-        foreach (Type t in typeof(GD).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        foreach (Type t in new[] { typeof(GD).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.IsGenericTypeDefinition))
             foreach (System.Reflection.FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsLiteral && !f.IsInitOnly) s_Fields.Add(new KeyValuePair<System.Reflection.FieldInfo, object>(f, Copy(f.GetValue(null))));
     }
