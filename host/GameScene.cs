@@ -112,6 +112,13 @@ public static class GameScene
         state.MainUI = mainUI.GetComponent<CanvasGroup>();
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
+        // Issue 12 (shop): the row pool and the row prefab sit beside the list, not in it (Reset moves every child of
+        // the list into the pool); the prefab is held out of the scene, as a prefab asset is.
+        StoreManager store = shop.transform.Find("Store").GetComponent<StoreManager>();
+        store.pool = Go("StorePool", shop.transform);
+        store.prefab = Go("StoreItem", Go("Prefabs", s_Root).transform);
+        store.prefab.transform.parent.gameObject.SetActive(false);
+
         root.SetActive(true);
         return root;
     }

@@ -133,7 +133,8 @@ public static class Command
                 ImageFont font = c as ImageFont;
                 if (font != null && font.enabled) items.Add(Path(c, canvas) + " = " + font.m_TrueValue);
             }
-            string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
+            string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>() // and those of its open panels (issue 12: the VIP panel has no text)
+                .Concat(canvas.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).SelectMany(t => t.GetComponents<MonoBehaviour>())).Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
             sb.AppendLine("[" + Path(canvas, null) + "] " + managers);
             foreach (string s in items) sb.AppendLine("  " + s);
         }
