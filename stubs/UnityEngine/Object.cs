@@ -199,6 +199,8 @@ namespace UnityEngine
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            for (Transform t = p; t != null; t = t.m_Parent)
+                if (t == (object)this) { Debug.LogError("Cannot make " + name + " a child of itself or of its own child"); return; }
             Vector3 world = position;
             bool wasActive = gameObject.activeInHierarchy;
             if (m_Parent != null) m_Parent.m_Children.Remove(this);

@@ -26,7 +26,7 @@ namespace UnityEngine
         }
 
         /// <summary>Engine-typed inspector fields still empty get blank objects, named after the field; a GameObject
-        /// field (a panel or a prefab) gets a blank inactive child that Instantiate can clone.</summary>
+        /// field (a panel or a prefab) gets a blank child that Instantiate can clone.</summary>
         internal static void FillFields(MonoBehaviour mb)
         {
             foreach (FieldInfo f in GameFields(mb))
