@@ -112,6 +112,30 @@ public static class GameScene
         state.MainUI = mainUI.GetComponent<CanvasGroup>();
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
+        // Issue 14 (mail, trophies, ranking): each list's row pool lies beside the list, not in it (Reset moves every
+        // child of the list into the pool), and its row prefab is held out of the scene, as a prefab asset is.
+        Transform rows = Go("MailPrefabs", s_Root).transform;
+        rows.gameObject.SetActive(false);
+        MailBoxManager mailBox = mail.transform.Find("Panel_MailBox/Contents").GetComponent<MailBoxManager>();
+        mailBox.pool = Go("MailPool", mail.transform);
+        mailBox.prefab = Go("MailItem", rows);
+        AchieveManager trophies = achieve.transform.Find("Panel_Achieve/Contents").GetComponent<AchieveManager>();
+        trophies.pool = Go("AchievePool", achieve.transform);
+        trophies.prefab = Go("AchieveItem", rows);
+        foreach (string tab in new[] { "Panel_Single", "Panel_Multi" })
+        {
+            RankingListManager list = Go("Contents", ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/" + tab
+                                         + "/Layout_Right/Panel_List"), typeof(RankingListManager)).GetComponent<RankingListManager>();
+            list.prefab = Go("RankItem", rows); list.ObjLine = Go("Line", rows); list.pool = Go("RankPool", rows);
+        }
+        // The ranking's percentile sliders run 0-100 (100 = unranked), and its fourteen reward tiers hold their
+        // highlight off until InfoSelect lights the player's one.
+        foreach (string tab in new[] { "Panel_Single", "Panel_Multi", "Panel_Info" })
+            Go("Slider", ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/" + tab + "/Layout_Left/Panel_Box"),
+               typeof(UnityEngine.UI.Slider)).GetComponent<UnityEngine.UI.Slider>().maxValue = 100f;
+        Transform tiers = ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/Panel_Info/Layout_Right/Panel_Main/Panel_List");
+        for (int i = 0; i < 14; i++) Go("Panel_Item", Go("Panel_" + i, tiers).transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>().enabled = false;
+
         root.SetActive(true);
         return root;
     }
