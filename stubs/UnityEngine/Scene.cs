@@ -25,7 +25,8 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Fields)) if (Serialized(f)) yield return f;
         }
 
-        /// <summary>Engine-typed inspector fields still empty get blank objects, named after the field; a GameObject
+        /// <summary>Engine-typed inspector fields still empty when the object wakes (a scene's fields are set before Awake)
+        /// get the object's own component of that type where it has one, else blank objects named after the field; a GameObject
         /// field (a panel or a prefab) gets a blank child that Instantiate can clone.</summary>
         internal static void FillFields(MonoBehaviour mb)
         {
@@ -49,6 +50,8 @@ namespace UnityEngine
         static object BlankValue(MonoBehaviour mb, Type t, string name)
         {
             if (t == typeof(GameObject)) return Blank(mb, name).gameObject;
+            Component own = typeof(Component).IsAssignableFrom(t) ? mb.gameObject.m_Components.FirstOrDefault(c => t.IsInstanceOfType(c) && c != mb) : null;
+            if (own != null) return own;
             if (typeof(Component).IsAssignableFrom(t) && t.Assembly == typeof(Engine).Assembly && !t.IsAbstract)
                 return t == typeof(Transform) || t == typeof(RectTransform) ? Blank(mb, name) : Blank(mb, name).gameObject.GetComponent(t);
             if (typeof(Component).IsAssignableFrom(t) || t.IsAbstract) return null;
