@@ -143,6 +143,20 @@ public static class GameScene
         Transform tiers = ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/Panel_Info/Layout_Right/Panel_Main/Panel_List");
         for (int i = 0; i < 14; i++) Go("Panel_Item", Go("Panel_" + i, tiers).transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>().enabled = false;
 
+        // Issue 10 (single-player): the tile prefabs, held out of the scene, carry the hint glow (a sprite sheet, off; its
+        // frame grid is the art's, one frame stands in) and the tutorial's finger canvas (off until the tutorial points);
+        // so do the drop and pass buttons.
+        Transform tiles = Go("TilePrefabs", s_Root).transform;
+        tiles.gameObject.SetActive(false);
+        dealer.Piece = TilePrefab("Piece", tiles);
+        dealer.Piece2 = TilePrefab("Piece2", tiles);
+        foreach (string button in new[] { "Button_Drop", "Button_Pass" })
+            Go("Canvas_Finger", gameUIManager.transform.Find(button), typeof(Canvas)).GetComponent<Canvas>().enabled = false;
+        gameUI.transform.Find("Tutorial").gameObject.AddComponent<Canvas>(); // the tutorial's messages are on a canvas of their own
+        // The result screen's countdown draws its digits with a sprite font.
+        Transform result = gameUI.transform.Find("Result");
+        Go("Image_Counter", result, typeof(ResultCounter)).GetComponent<ResultCounter>().SF = Go("SpriteFont_Counter", result, typeof(SpriteFont)).GetComponent<SpriteFont>();
+
         root.SetActive(true);
         return root;
     }
@@ -153,6 +167,17 @@ public static class GameScene
         g.transform.SetParent(parent, false);
         foreach (Type t in components) g.AddComponent(t);
         return g;
+    }
+
+    /// <summary>Issue 10: a tile prefab with its glow and its finger canvas, both off.</summary>
+    static GameObject TilePrefab(string name, Transform parent)
+    {
+        GameObject tile = Go(name, parent);
+        AnimationSpriteSheet glow = Go("Gradation", tile.transform, typeof(AnimationSpriteSheet)).GetComponent<AnimationSpriteSheet>();
+        glow.uvX = glow.uvY = 1; glow.fps = 1;
+        glow.GetComponent<Renderer>().enabled = false;
+        Go("Canvas_Finger", tile.transform, typeof(Canvas)).GetComponent<Canvas>().enabled = false;
+        return tile;
     }
 
     /// <summary>A canvas that the scene holds disabled until its view opens it.</summary>

@@ -169,10 +169,18 @@ public static class Command
         Piece[] pieces = UnityEngine.Object.FindObjectsOfType<Piece>();
         for (int i = 0; i < pieces.Length; i++)
         {
-            Renderer r = pieces[i].GetComponentsInChildren<Renderer>().FirstOrDefault(x => x.material.mainTexture != null);
-            string tex = r == null ? "-" : r.material.mainTexture.name;
-            sb.AppendLine("  tap Piece[" + i + "] " + pieces[i].transform.parent.name + " " + tex.Substring(tex.LastIndexOf('/') + 1)
-                          + " at " + pieces[i].transform.position);
+            // Issue 10: the face is the material that holds a texture; a tile faded out (or not yet in) is not seen. A
+            // seat's hand stands facing its owner, so only the user's own hand shows its faces. Selected and glowing
+            // (hint, last play) tiles say so.
+            Material face = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).FirstOrDefault(x => x.mainTexture != null);
+            if (face != null && face.color.a <= 0f) continue;
+            string tex = face == null ? "-" : face.mainTexture.name;
+            GamePlayer seat = pieces[i].GetComponentInParent<GamePlayer>();
+            bool down = seat != null && seat.m_eType != GamePlayer.E_TYPE.USER && pieces[i].transform.parent == seat.m_ObjHandPai.transform && !GD.IsTestMode();
+            AnimationSpriteSheet glow = pieces[i].GetComponentInChildren<AnimationSpriteSheet>();
+            sb.AppendLine("  tap Piece[" + i + "] " + (seat != null ? seat.name + "/" : "") + pieces[i].transform.parent.name + " "
+                          + (down ? "face-down" : tex.Substring(tex.LastIndexOf('/') + 1)) + (pieces[i].m_bSelect ? " selected" : "")
+                          + (glow != null && glow.m_bEnable ? " glow" : "") + " at " + pieces[i].transform.position);
         }
         return sb.ToString();
     }

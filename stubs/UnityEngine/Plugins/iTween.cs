@@ -19,7 +19,9 @@ public class iTween : MonoBehaviour
     bool m_Loop;
     Vector3[] m_Path;
     Vector3 m_FromV, m_ToV;
-    float m_FromA, m_ToA;
+    float m_ToA;
+    Material[] m_Faded;
+    float[] m_FromAs;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -82,9 +84,10 @@ public class iTween : MonoBehaviour
                 m_ToV = m_FromV + (m_Args.ContainsKey("amount") ? Vec("amount", Vector3.zero) : new Vector3(Float("x", 0), Float("y", 0), Float("z", 0)));
                 break;
             case Kind.Scale: m_FromV = transform.localScale; m_ToV = Vec("scale", m_FromV); break;
-            case Kind.Fade:
-                Renderer r = gameObject.GetComponents<Renderer>().FirstOrDefault();
-                m_FromA = r == null ? 1f : r.material.color.a;
+            case Kind.Fade: // every material of the renderers, each from its own alpha, as iTween's ColorTo does
+                bool children = !m_Args.ContainsKey("includechildren") || (bool)m_Args["includechildren"];
+                m_Faded = (children ? GetComponentsInChildren<Renderer>(true) : GetComponents<Renderer>()).SelectMany(r => r.materials).ToArray();
+                m_FromAs = m_Faded.Select(m => m.color.a).ToArray();
                 m_ToA = Float("alpha", 0f);
                 break;
         }
@@ -116,12 +119,11 @@ public class iTween : MonoBehaviour
             case Kind.RotateAdd: transform.localEulerAngles = Vector3.Lerp(m_FromV, m_ToV, p); break;
             case Kind.Scale: transform.localScale = Vector3.Lerp(m_FromV, m_ToV, p); break;
             case Kind.Fade:
-                bool children = !m_Args.ContainsKey("includechildren") || (bool)m_Args["includechildren"];
-                foreach (Renderer r in children ? GetComponentsInChildren<Renderer>(true) : GetComponents<Renderer>())
+                for (int i = 0; i < m_Faded.Length; i++)
                 {
-                    Color c = r.material.color;
-                    c.a = Mathf.Lerp(m_FromA, m_ToA, p);
-                    r.material.color = c;
+                    Color c = m_Faded[i].color;
+                    c.a = Mathf.Lerp(m_FromAs[i], m_ToA, p);
+                    m_Faded[i].color = c;
                 }
                 break;
         }
