@@ -152,10 +152,22 @@ public static class GameScene
         dealer.Piece2 = TilePrefab("Piece2", tiles);
         foreach (string button in new[] { "Button_Drop", "Button_Pass" })
             Go("Canvas_Finger", gameUIManager.transform.Find(button), typeof(Canvas)).GetComponent<Canvas>().enabled = false;
-        gameUI.transform.Find("Tutorial").gameObject.AddComponent<Canvas>(); // the tutorial's messages are on a canvas of their own
+        gameUI.transform.Find("Tutorial/Panel_Message").gameObject.AddComponent<Canvas>(); // the tutorial's message box is a canvas of its own
         // The result screen's countdown draws its digits with a sprite font.
         Transform result = gameUI.transform.Find("Result");
         Go("Image_Counter", result, typeof(ResultCounter)).GetComponent<ResultCounter>().SF = Go("SpriteFont_Counter", result, typeof(SpriteFont)).GetComponent<SpriteFont>();
+        // Each seat's turn and lead markers (off until a turn), and the result panels' medals (index 3: none); their art
+        // is a placeholder named for what it shows.
+        foreach (string panel in panels)
+            foreach (string marker in new[] { "Image_Turn", "Image_First" })
+            {
+                UnityEngine.UI.Image image = Go(marker, gameUIManager.transform.Find(panel), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+                image.sprite = Art(marker == "Image_Turn" ? "turn" : "lead");
+                image.enabled = false;
+            }
+        for (int i = 1; i <= 4; i++)
+            Go("Image_Medal", result.Find("Layout_Players/Panel_Player" + i), typeof(UnityEngine.UI.Image), typeof(ImageSelecter)).GetComponent<ImageSelecter>().m_Sprites
+                = new[] { Art("medal 1st"), Art("medal 2nd"), Art("medal 3rd"), Art("no medal") };
 
         root.SetActive(true);
         return root;
@@ -179,6 +191,8 @@ public static class GameScene
         Go("Canvas_Finger", tile.transform, typeof(Canvas)).GetComponent<Canvas>().enabled = false;
         return tile;
     }
+
+    static Sprite Art(string name) { return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), Vector2.zero); }
 
     /// <summary>A canvas that the scene holds disabled until its view opens it.</summary>
     static Canvas Popup(string name, Transform parent)

@@ -167,21 +167,24 @@ public static class Command
             sb.AppendLine("  sound " + Path(a, null) + ": " + (a.isPlaying && a.clip != null ? a.clip.name + " playing" : "silent") + ", " + a.Played.Count + " played"
                           + (a.Played.Count > 0 ? ", last " + string.Join(", ", a.Played.Skip(Math.Max(0, a.Played.Count - 3))) : ""));
         Piece[] pieces = UnityEngine.Object.FindObjectsOfType<Piece>();
+        List<Tuple<string, Vector3, string>> tiles = new List<Tuple<string, Vector3, string>>();
         for (int i = 0; i < pieces.Length; i++)
         {
             // Issue 10: the face is the material that holds a texture; a tile faded out (or not yet in) is not seen. A
             // seat's hand stands facing its owner, so only the user's own hand shows its faces. Selected and glowing
-            // (hint, last play) tiles say so.
+            // (hint, last play) tiles say so. A seat's tiles are in its hand or on the table (played).
             Material face = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).FirstOrDefault(x => x.mainTexture != null);
             if (face != null && face.color.a <= 0f) continue;
             string tex = face == null ? "-" : face.mainTexture.name;
             GamePlayer seat = pieces[i].GetComponentInParent<GamePlayer>();
-            bool down = seat != null && seat.m_eType != GamePlayer.E_TYPE.USER && pieces[i].transform.parent == seat.m_ObjHandPai.transform && !GD.IsTestMode();
+            bool hand = seat != null && seat.m_HandPai != null && seat.m_HandPai.Any(p => p.m_Piece == pieces[i].gameObject);
+            bool down = hand && seat.m_eType != GamePlayer.E_TYPE.USER && !GD.IsTestMode();
             AnimationSpriteSheet glow = pieces[i].GetComponentInChildren<AnimationSpriteSheet>();
-            sb.AppendLine("  tap Piece[" + i + "] " + (seat != null ? seat.name + "/" : "") + pieces[i].transform.parent.name + " "
-                          + (down ? "face-down" : tex.Substring(tex.LastIndexOf('/') + 1)) + (pieces[i].m_bSelect ? " selected" : "")
-                          + (glow != null && glow.m_bEnable ? " glow" : "") + " at " + pieces[i].transform.position);
+            string place = seat == null ? pieces[i].transform.parent.name : seat.name + (hand ? " hand" : " table");
+            tiles.Add(Tuple.Create(place, pieces[i].transform.position, "  tap Piece[" + i + "] " + place + " " + (down ? "face-down" : tex.Substring(tex.LastIndexOf('/') + 1))
+                          + (hand && pieces[i].m_bSelect ? " selected" : "") + (glow != null && glow.m_bEnable ? " glow" : "") + " at " + pieces[i].transform.position));
         }
+        foreach (var t in tiles.OrderBy(t => t.Item1).ThenBy(t => t.Item2.x).ThenBy(t => t.Item2.z)) sb.AppendLine(t.Item3); // by place, then left to right
         return sb.ToString();
     }
 

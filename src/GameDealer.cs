@@ -517,6 +517,8 @@ public class GameDealer : MonoBehaviour
             m_StageInfo = GD.g_StageInfo[0]; //튜토리얼 스테이지 인포 가져옵니다.
         }
 
+        // A replay comes here with PlayerList still in rank order; the seats are put back first.
+        PlayerList.Sort(delegate(GamePlayer a, GamePlayer b) { return a.m_ePosition.CompareTo(b.m_ePosition); });
         for (int i = 0; i < m_nUserNumber; i++)
         {
             for (int j = 0; j < m_nMaxNumber; j++)
@@ -1002,8 +1004,8 @@ public class GameDealer : MonoBehaviour
             p.CalculateResult();
         }
         // From here PlayerList is in rank order, not seat order. Code that indexes it by seat,
-        // like Distribute or MultyDistCard, only works again after an Init method rebuilds the
-        // list.
+        // like MultyDistCard, only works again after an Init method rebuilds the list (Distribute
+        // sorts it back).
         PlayerList.Sort(new GamePlayer.PlayerComparerRank());
         for (int i = 0; i < PlayerList.Count; i++)
         {
