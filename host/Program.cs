@@ -2,6 +2,8 @@
 // multiplies it for scripted runs) and reads typed lines from standard input:
 //   Type.Method [arg] | Type[n].Method [arg]   what a wired button does
 //   tap Type[n]                                a touch on that object's collider (OnMouseDown, then OnMouseUp)
+//   text Type[n]/path value                    typed text: the Text at that child path of Type shows value
+//   tick Type[n]/path                          a tap on the toggle at that child path of Type turns it on
 //   key NAME                                   a key pressed for one frame (e.g. key Escape)
 //   show                                       the screen: texts of enabled canvases, and the visible tiles
 //   wait S                                     let S seconds of game time run
@@ -74,6 +76,14 @@ public static class Command
                     Component c = Find(arg);
                     Engine.CallByName(c, "OnMouseDown", null);
                     Engine.CallByName(c, "OnMouseUp", null);
+                    return 0;
+                case "text": // text Type[n]/child/path value: what typing into that field shows
+                    string[] tv = arg.Split(new[] { ' ' }, 2);
+                    int sl = tv[0].IndexOf('/');
+                    Find(tv[0].Substring(0, sl)).transform.Find(tv[0].Substring(sl + 1)).GetComponent<UnityEngine.UI.Text>().text = tv.Length > 1 ? tv[1] : "";
+                    return 0;
+                case "tick": // tick Type[n]/child/path: a tap on that toggle (in its group) turns it on
+                    Find(arg.Substring(0, arg.IndexOf('/'))).transform.Find(arg.Substring(arg.IndexOf('/') + 1)).GetComponent<UnityEngine.UI.Toggle>().isOn = true;
                     return 0;
             }
             int dot = parts[0].LastIndexOf('.');

@@ -28,6 +28,7 @@ public static class Harness
         ServerInfoLoader.m_bInited = StageInfoLoader.m_bInited = AIInfoLoader.m_bInited = false;
         RankingInfoLoader.m_bInited = BannerUIManager.m_bInited = false;
         SocketManager.m_LoginOk = false;
+        GD.g_eLoginType = E_LOGIN_TYPE.GUEST; GD.g_LoginID = GD.g_LoginEmail = GD.g_PhotoUrl = string.Empty; GD.g_CurrentView = E_VIEW_STATE.LOBBY;
         GameScene.Build();
     }
 
@@ -47,11 +48,12 @@ public static class Harness
     /// <summary>A typed line, as the host takes it.</summary>
     public static void Do(string line) { Command.Run(line); Engine.Frame(0.05f); }
 
-    /// <summary>Waits for the loaders, then signs in as a guest (filling the first-login profile form) and waits for the lobby.</summary>
-    public static void LoginAsGuest(string nickname = "Tester")
+    /// <summary>Waits for the loaders, then signs in as a guest (or by the sign-in button pressed), filling the
+    /// first-login profile form, and waits for the lobby.</summary>
+    public static void LoginAsGuest(string nickname = "Tester", string press = "LoginManager.OnClickGuest")
     {
         Until(() => ServerInfoLoader.m_bInited && StageInfoLoader.m_bInited && AIInfoLoader.m_bInited, 10, "the loaders");
-        Do("LoginManager.OnClickGuest");
+        Do(press);
         Until(() => SocketManager.m_LoginOk, 10, "the login reply");
         if (LoginInfo.nSex == 0)
         {

@@ -8,7 +8,7 @@ namespace GameServer
     public static class Program
     {
         /// <summary>
-        /// Args: [httpPort] [tcpPort], by default 18080 and 18081. Runs until killed or until its
+        /// Args: [httpPort] [tcpPort] [version], by default 18080, 18081 and 100 (the server info page's version). Runs until killed or until its
         /// standard input closes (an input that is already closed at start, such as /dev/null,
         /// is taken as none: then it runs until killed).
         /// </summary>
@@ -18,6 +18,7 @@ namespace GameServer
             int tcpPort = args.Length > 1 ? int.Parse(args[1]) : 18081;
             var server = Server.Start(httpPort, tcpPort);
             server.Log = true;
+            if (args.Length > 2) server.Version = int.Parse(args[2]);
             Console.WriteLine($"GameServer stand-in: http://127.0.0.1:{server.HttpPort}  tcp 127.0.0.1:{server.TcpPort}");
             var started = DateTime.UtcNow;
             while (Console.In.ReadLine() != null) { }

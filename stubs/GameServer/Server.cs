@@ -36,6 +36,8 @@ namespace GameServer
         public double Pace { get; set; } = 1;
         /// <summary>Seconds a client's turn may last before the stand-in plays it (a lead gets 5 more).</summary>
         public double TurnSeconds { get; set; } = 16;
+        /// <summary>The version the server info page gives (its {ver}); one above the app's makes the client ask for an update.</summary>
+        public int Version { get; set; } = 100;
         public bool Log { get; set; }
 
         TcpListener http, tcp;
@@ -147,7 +149,7 @@ namespace GameServer
             string file = Path.Combine(dir, Path.GetFileNameWithoutExtension(name) + ".xml");
             if (name.Length == 0 || !File.Exists(file)) return null;
             return Encoding.UTF8.GetBytes(File.ReadAllText(file).Replace("{host}", "127.0.0.1")
-                .Replace("{port}", TcpPort.ToString()).Replace("{web}", WebBase));
+                .Replace("{port}", TcpPort.ToString()).Replace("{web}", WebBase).Replace("{ver}", Version.ToString()));
         }
 
         string WebBase => "http://127.0.0.1:" + HttpPort;
