@@ -121,7 +121,7 @@ public class LoginJobTests
             Assert.True(state.canvas[(int)v.view].enabled);
             Assert.False(state.canvas[0].enabled);
             Harness.Do(v.view == E_VIEW_STATE.SHOP ? "StateManager.SetLobbyState" : "key Escape"); // the top bar's back button, or Escape
-            Assert.Equal(E_VIEW_STATE.LOBBY, state.ViewState);
+            Harness.Until(() => state.ViewState == E_VIEW_STATE.LOBBY, 1, "the lobby again");
             Assert.True(state.canvas[0].enabled && state.CanvasLowerButtons.enabled);
             Assert.False(state.canvas[(int)v.view].enabled);
         }
