@@ -227,6 +227,7 @@ namespace GameServer
                         u = Login(s, r.S());
                         u.Photo = r.S();
                         u.LoginType = r.U8();
+                        Say("sign-in of " + u.Id + ": login type " + u.LoginType + ", photo " + u.Photo);
                         Send(s, Msg.CheckIdPwAck, new Writer().I16(0));
                         break;
                     }
