@@ -13,12 +13,15 @@ public class LoginJobTests
         return box.parent.GetComponent<Canvas>().enabled ? box.Find("Text_Message").GetComponent<UnityEngine.UI.Text>().text : "";
     }
     static Canvas LoginCanvas() { return LoginManager.instance.GetComponent<Canvas>(); }
+    const string LogoutButton = "Panel_Setting/Panel_Box/Panel_Center/Panel_Main/Panel_Option3/Panel_Button/Button_Logout";
 
     [Fact]
     public void GuestLoginReachesTheLobbyWithTheServersNumbers()
     {
         Harness.Start();
-        Harness.LoginAsGuest("Kim");
+        Harness.LoginAsGuest("Kim");                 // the first login fills the profile form
+        Harness.Start(keepData: true);               // the same device again: the server knows it
+        Harness.LoginAsGuest("unused");
         string screen = Harness.Screen();
         Assert.Contains("Text_NickName: Kim", screen);
         Assert.Contains("Panel_Money = " + LoginInfo.GameMoney, screen);
@@ -26,6 +29,7 @@ public class LoginJobTests
         Assert.Contains("Panel_Level = " + LoginInfo.nLevel, screen);
         Assert.True(LoginInfo.GameMoney > 0 && LoginInfo.nLevel > 0);
         Assert.DoesNotContain("[Login]", screen);
+        Assert.False(JoinManager.instance.transform.parent.GetComponent<Canvas>().enabled);
         Assert.DoesNotContain(Engine.Errors, e => !e.Message.Contains("AndroidJava"));
     }
 
@@ -86,7 +90,7 @@ public class LoginJobTests
                 Assert.Contains("Text_NickName: Ann" + (int)type, Harness.Screen());
 
                 Harness.Do("StateManager.OpenSetting");
-                Assert.True(SettingUIManager.instance.transform.Find("Panel_Setting/Panel_Box/Panel_Center/Panel_Main/Panel_Option3/Panel_Button/Button_Logout").gameObject.activeSelf);
+                Assert.True(SettingUIManager.instance.transform.Find(LogoutButton).gameObject.activeSelf);
                 Harness.Do("SettingUIManager.OnButtonLogOut");
                 Harness.Until(() => Box().Contains("Log out?"), 2, "the logout question");
                 Harness.Do("MessageBoxManager.OnClickYes");
@@ -98,7 +102,7 @@ public class LoginJobTests
         Harness.Start();
         Harness.LoginAsGuest("Guest");
         Harness.Do("StateManager.OpenSetting");
-        Assert.False(SettingUIManager.instance.transform.Find("Panel_Setting/Panel_Box/Panel_Center/Panel_Main/Panel_Option3/Panel_Button/Button_Logout").gameObject.activeSelf);
+        Assert.False(SettingUIManager.instance.transform.Find(LogoutButton).gameObject.activeSelf);
     }
 
     [Fact]
