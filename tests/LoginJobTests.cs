@@ -64,7 +64,7 @@ public class LoginJobTests
         Assert.Equal(0, LoginInfo.nSex);
         Assert.True(form.enabled);
 
-        Harness.Do("tick JoinManager/Panel_Input/ToggleGroup/Toggle_M");
+        Harness.Do("toggle Join/Panel_Input/ToggleGroup/Toggle_M");
         Harness.Do("text JoinManager/Panel_Input/InputField/Text Mina");
         Harness.Do("JoinManager.OnClickOk");
         Harness.Until(() => LoginInfo.nSex != 0 && !LoginCanvas().enabled, 10, "the member update and the lobby");
