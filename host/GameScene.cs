@@ -112,6 +112,21 @@ public static class GameScene
         state.MainUI = mainUI.GetComponent<CanvasGroup>();
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
+        // Issue 13: the scene holds the promotion result popup hidden (OpenPromotionPopup shows it, OnClickOk hides it)
+        // and the ticket-opening canvas off (Show turns it on, Close off).
+        character.transform.Find("Panel_PromotionPopup").gameObject.SetActive(false);
+        mainUI.transform.Find("CharacterTicketPopup").GetComponent<Canvas>().enabled = false;
+        // The ticket and theme lists park their rows in a pool beside the list, and make rows from a prefab held
+        // out of the scene (each list's Reset moves all of its own children to the pool).
+        Transform prefabs = Go("Prefabs", s_Root).transform;
+        prefabs.gameObject.SetActive(false);
+        CharacterTicketUIManager tickets = lobby.transform.Find("Panel_CharacterTicket").GetComponent<CharacterTicketUIManager>();
+        tickets.pool = Go("TicketPool", lobby.transform);
+        tickets.prefab = Go("TicketRow", prefabs);
+        TableTileUIManager themes = lobby.transform.Find("Panel_TableTile").GetComponent<TableTileUIManager>();
+        themes.pool = Go("ThemePool", lobby.transform);
+        themes.prefab = Go("ThemeRow", prefabs);
+
         root.SetActive(true);
         return root;
     }

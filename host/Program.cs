@@ -2,6 +2,7 @@
 // multiplies it for scripted runs) and reads typed lines from standard input:
 //   Type.Method [arg] | Type[n].Method [arg]   what a wired button does
 //   tap Type[n]                                a touch on that object's collider (OnMouseDown, then OnMouseUp)
+//   text Type[n]/path value                    typed text: the Text at that child path of Type shows value
 //   key NAME                                   a key pressed for one frame (e.g. key Escape)
 //   show                                       the screen: texts of enabled canvases, and the visible tiles
 //   wait S                                     let S seconds of game time run
@@ -75,6 +76,11 @@ public static class Command
                     Engine.CallByName(c, "OnMouseDown", null);
                     Engine.CallByName(c, "OnMouseUp", null);
                     return 0;
+                case "text": // text Type[n]/child/path value: what typing into that field shows
+                    string[] tv = arg.Split(new[] { ' ' }, 2);
+                    int sl = tv[0].IndexOf('/');
+                    Find(tv[0].Substring(0, sl)).transform.Find(tv[0].Substring(sl + 1)).GetComponent<UnityEngine.UI.Text>().text = tv.Length > 1 ? tv[1] : "";
+                    return 0;
             }
             int dot = parts[0].LastIndexOf('.');
             if (dot < 0) throw new ArgumentException("unknown command");
@@ -132,6 +138,10 @@ public static class Command
                 if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) items.Add(Path(c, canvas) + ": " + text.text.Replace("\n", " / "));
                 ImageFont font = c as ImageFont;
                 if (font != null && font.enabled) items.Add(Path(c, canvas) + " = " + font.m_TrueValue);
+                UnityEngine.UI.Image photo = c as UnityEngine.UI.Image; // issue 13: the top bar's and the drawn characters' pictures
+                if (photo != null && photo.enabled && photo.sprite != null && (c.name == "Image_Photo" || c.name == "Image_Character" && c.GetComponentInParent<CharacterItem>() == null
+                    && c.transform.parent.GetComponents<UnityEngine.UI.Image>().All(p => p.enabled))) items.Add(Path(c, canvas) + " <" + photo.sprite.name + ">");
+                if (c is MyButton) items.Add(Path(c, canvas) + (((MyButton)c).bEnable ? " [on]" : " [off]")); // issue 13: a game button's state
             }
             string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
             sb.AppendLine("[" + Path(canvas, null) + "] " + managers);
@@ -144,6 +154,23 @@ public static class Command
             string tex = r == null ? "-" : r.material.mainTexture.name;
             sb.AppendLine("  tap Piece[" + i + "] " + pieces[i].transform.parent.name + " " + tex.Substring(tex.LastIndexOf('/') + 1)
                           + " at " + pieces[i].transform.position);
+        }
+        TableUIManager table = UnityEngine.Object.FindObjectOfType<TableUIManager>(); // issue 13: the table model's theme textures
+        if (table != null) sb.AppendLine("  table: " + string.Join(" ", table.transform.Find("table/Object008").renderer.materials.Select(m => m.mainTexture == null ? "-" : m.mainTexture.name)));
+        // Issue 13: the visible character, ticket and theme rows, with the index `Type[n].Method` takes, their texts and marks.
+        foreach (Type t in new[] { typeof(CharacterItem), typeof(CharacterTicketItem), typeof(TableTileItem) })
+        {
+            Component[] rows = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToArray();
+            Func<Transform, string> at = null; // screen order: sibling indices from the root
+            at = x => x == null ? "" : at(x.parent) + x.GetSiblingIndex().ToString("D4");
+            foreach (int i in Enumerable.Range(0, rows.Length).OrderBy(k => at(rows[k].transform), StringComparer.Ordinal))
+            {
+                if (!Visible(rows[i])) continue;
+                IEnumerable<string> says = rows[i].GetComponentsInChildren<Component>().Where(Visible).Select(x =>
+                    x is UnityEngine.UI.Text && ((UnityEngine.UI.Text)x).enabled ? ((UnityEngine.UI.Text)x).text : x is ImageFont && ((ImageFont)x).enabled ? "Lv " + ((ImageFont)x).m_TrueValue
+                    : x is UnityEngine.UI.Image && ((UnityEngine.UI.Image)x).enabled && (x.name == "Image_Equip" && (!(rows[i] is CharacterItem) || ((CharacterItem)rows[i]).m_bEquip) || x.name == "Panel_Disable") ? (x.name == "Image_Equip" ? "(equipped)" : "(disabled)") : null);
+                sb.AppendLine("  " + t.Name + "[" + i + "] " + Path(rows[i], Owner(rows[i])) + ": " + string.Join(" ", says.Where(x => !string.IsNullOrEmpty(x))));
+            }
         }
         return sb.ToString();
     }

@@ -46,11 +46,11 @@ public class CharacterPromotionPopup : MonoBehaviour {
         m_TextOption1 = m_objOption1.transform.FindChild("Text").GetComponent<Text>();
         m_TextOptionValue1 = m_objOption1.transform.FindChild("Panel_Persent1").FindChild("Text").GetComponent<Text>();
 
-        m_TextOption2 = m_objOption1.transform.FindChild("Text").GetComponent<Text>();
-        m_TextOptionValue2 = m_objOption1.transform.FindChild("Panel_Persent1").FindChild("Text").GetComponent<Text>();
+        m_TextOption2 = m_objOption2.transform.FindChild("Text").GetComponent<Text>();
+        m_TextOptionValue2 = m_objOption2.transform.FindChild("Panel_Persent1").FindChild("Text").GetComponent<Text>();
 
-        m_TextOption3 = m_objOption1.transform.FindChild("Text").GetComponent<Text>();
-        m_TextOptionValue3 = m_objOption1.transform.FindChild("Panel_Persent1").FindChild("Text").GetComponent<Text>();
+        m_TextOption3 = m_objOption3.transform.FindChild("Text").GetComponent<Text>();
+        m_TextOptionValue3 = m_objOption3.transform.FindChild("Panel_Persent1").FindChild("Text").GetComponent<Text>();
 
         m_TextInfo = transform.FindChild("Panel_Box").FindChild("Text_Info").GetComponent<Text>();
 

@@ -62,6 +62,7 @@ namespace UnityEngine
         {
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && c.gameObject.activeInHierarchy) Wake(mb);
+            else if (mb != null) Scene.FillFields(mb, true); // Unity's serializer gives an inactive object's arrays and strings too
         }
 
         internal static void Activated(GameObject g)

@@ -27,11 +27,12 @@ namespace UnityEngine
 
         /// <summary>Engine-typed inspector fields still empty get blank objects, named after the field; a GameObject
         /// field (a panel or a prefab) gets a blank inactive child that Instantiate can clone.</summary>
-        internal static void FillFields(MonoBehaviour mb)
+        internal static void FillFields(MonoBehaviour mb, bool valuesOnly = false)
         {
             foreach (FieldInfo f in GameFields(mb))
             {
                 Type t = f.FieldType;
+                if (valuesOnly && (typeof(Object).IsAssignableFrom(t) || t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType()) && f.GetValue(mb) != null)) continue;
                 object v = f.GetValue(mb);
                 Array arr = v as Array;
                 if (arr != null && typeof(Object).IsAssignableFrom(t.GetElementType()))
