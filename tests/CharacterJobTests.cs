@@ -78,16 +78,14 @@ public class CharacterJobTests
         Tap("Rabbit");
         Tap("Owl");
         Tap("Bear");
-        // Owl (1* Lv3) and Bear (1* Lv2) give 90 + 60 exp: Rabbit goes to Lv2 at 50 of 200, for 2,000 gold.
+        // Owl (1* Lv3) and Bear (1* Lv2) give 90 + 60 exp: Rabbit goes to Lv2 at 50 of 200 (25%), for 2,000 gold.
         string after = "Panel_CharacterIntensify/Layout_LeftMiddle/Layout_Level/Layout_Top/Text_Lv2: Lv . 2";
         Harness.Until(() => Harness.Screen().Contains(after), 10, "the preview");
         Assert.Contains("Panel_Gold/Text_Gold: 2,000", Harness.Screen());
         Assert.Contains("Layout_LeftBottom/Button_Indensify [on]", Harness.Screen());
         Harness.Do("CharacterIntensifyManager.OnClickIntensify");
-        Harness.Until(() => Rows().Contains("Rabbit Lv 2"), 10, "the intensify to end");
-        Assert.Equal(4, Rows().Length);
-        Assert.DoesNotContain(Rows(), r => r.StartsWith("Owl") || r.StartsWith("Bear"));
-        Assert.Contains("Text_Lv1: Lv .2", Harness.Screen());
+        Harness.Until(() => Harness.Screen().Contains("Text_Lv1: Lv .2") && Harness.Screen().Contains("Text_Percent1: (25%)"), 10, "the intensify to end");
+        Assert.Equal(new[] { "Fox (equipped) Lv 1 (disabled)", "Cat Lv 10", "Cat Lv 10", "Rabbit Lv 2 (disabled)" }, Rows());
         Assert.Contains("Top/Panel_Money = 198000", Harness.Screen());
     }
 
@@ -95,7 +93,7 @@ public class CharacterJobTests
     public void IntensifyButtonStaysOffAndRunIsRefusedWhileGoldIsShort()
     {
         OpenCharacters();
-        LoginInfo.GameMoney = 1500; // what a player who spent all but 1,500 gold holds
+        LoginInfo.GameMoney = 500; // what a player who spent all but 500 gold holds (one ingredient costs 1,000)
         Harness.Do("CharacterUIManager.OnClickIntensify");
         Tap("Rabbit");
         Tap("Owl");
@@ -114,7 +112,7 @@ public class CharacterJobTests
         OpenCharacters();
         Harness.Do("CharacterUIManager.OnClickPromotion");
         Tap("Cat", 0);
-        Tap("Cat", 0);
+        Tap("Cat", 1);
         Harness.Until(() => Harness.Screen().Contains("Panel_Gold/Text_Gold: 20,000"), 10, "the preview");
         Assert.Contains("Panel_After/Layout_Info3/Text_Num: 9", Harness.Screen());
         Harness.Do("CharacterPromotionManager.OnClickPromotion");
@@ -141,9 +139,9 @@ public class CharacterJobTests
         Harness.Do("CharacterTicketPopupManager.Close");
         Assert.Contains("Character Ticket 2 pcs", Harness.Screen());
         Harness.Do("CharacterTicketItem[0].OnClickOpenTen");
-        Harness.Until(() => Harness.Screen().Contains("Panel_Bottom/Panel_Character0/Panel_Icon/Image_Character <"), 10, "the first reveal of two");
-        Assert.DoesNotContain("Panel_Bottom/Panel_Character1/Panel_Icon/Image_Character <", Harness.Screen());
-        Harness.Until(() => Harness.Screen().Contains("Panel_Bottom/Panel_Character1/Panel_Icon/Image_Character <"), 2, "the second reveal");
+        Harness.Until(() => Harness.Screen().Contains("Panel_Top/Panel_Character0/Panel_Icon/Image_Character <"), 10, "the first reveal of two");
+        Assert.DoesNotContain("Panel_Top/Panel_Character1/Panel_Icon/Image_Character <", Harness.Screen());
+        Harness.Until(() => Harness.Screen().Contains("Panel_Top/Panel_Character1/Panel_Icon/Image_Character <"), 2, "the second reveal");
         Harness.Do("CharacterTicketPopupManager.Close");
         Harness.Do("StateManager.SetCharacterState");
         Harness.Until(() => Rows().Length == 9, 10, "the list with three new characters");
