@@ -143,7 +143,8 @@ public static class Command
                     && c.transform.parent.GetComponents<UnityEngine.UI.Image>().All(p => p.enabled))) items.Add(Path(c, canvas) + " <" + photo.sprite.name + ">");
                 if (c is MyButton) items.Add(Path(c, canvas) + (((MyButton)c).bEnable ? " [on]" : " [off]")); // issue 13: a game button's state
             }
-            string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
+            string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>() // and those of its open panels (issue 12: the VIP panel has no text)
+                .Concat(canvas.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).SelectMany(t => t.GetComponents<MonoBehaviour>())).Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
             sb.AppendLine("[" + Path(canvas, null) + "] " + managers);
             foreach (string s in items) sb.AppendLine("  " + s);
         }

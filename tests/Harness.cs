@@ -18,7 +18,7 @@ public static class Harness
     /// <summary>Starts the program as the README does (a running one quits first, as a restart).</summary>
     public static void Start(string language = "English", bool keepData = false)
     {
-        if (Engine.AllGameObjects().Any()) Application.Quit();
+        Stop();
         if (s_Server == null) s_Server = GameServer.Server.Start();
         Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:" + s_Server.HttpPort);
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
@@ -30,6 +30,14 @@ public static class Harness
         PlayerPrefs.Reload();
         ProcessState.Restore();
         GameScene.Build();
+    }
+
+    /// <summary>Quits a running program (its sockets close in OnApplicationQuit) and forgets its static state.</summary>
+    public static void Stop()
+    {
+        if (Engine.AllGameObjects().Any()) Application.Quit();
+        Engine.Reset();
+        ProcessState.Restore();
     }
 
     /// <summary>Runs the loop in game time until the condition holds; fails the test if it never does.</summary>
@@ -67,7 +75,8 @@ public static class Harness
     public static string Screen() { return Command.Show(); }
 }
 
-/// <summary>A restart begins with the scripts' static state as a new process has it: their static fields are noted
+/// <summary>A restart begins with the scripts' and the stand-ins' static state as a new process has it (no billing or
+/// sign-in handlers of an earlier run left hooked): their static fields are noted
 /// when the test assembly loads, before any test runs, and put back on each start.</summary>
 static class ProcessState
 {
@@ -76,7 +85,7 @@ static class ProcessState
     [ModuleInitializer]
     internal static void Note()
     {
-        foreach (Type t in typeof(GD).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        foreach (Type t in new[] { typeof(GD).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.IsGenericTypeDefinition))
             foreach (System.Reflection.FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsLiteral && !f.IsInitOnly) s_Fields.Add(new KeyValuePair<System.Reflection.FieldInfo, object>(f, Copy(f.GetValue(null))));
     }
