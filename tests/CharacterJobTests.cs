@@ -36,7 +36,7 @@ public class CharacterJobTests
         OpenCharacters();
         Assert.Equal(new[] { "Fox (equipped) Lv 1", "Cat Lv 10", "Cat Lv 10", "Owl Lv 3", "Bear Lv 2", "Rabbit Lv 1" }, Rows());
         Assert.Contains("Panel_CharacterBag/Panel_CharacterView/Layout_CharacterView/Text_Name: Fox", Harness.Screen());
-        Assert.Contains("Panel_CharacterBag/Layout_Button/Button_Equip [off]", Harness.Screen());
+        Assert.Contains("Panel_CharacterBag/Layout_Button/Button_Equip/button (disabled)", Harness.Screen());
         Assert.DoesNotContain(Engine.Errors, e => !e.Message.Contains("AndroidJava"));
     }
 
@@ -82,7 +82,7 @@ public class CharacterJobTests
         string after = "Panel_CharacterIntensify/Layout_LeftMiddle/Layout_Level/Layout_Top/Text_Lv2: Lv . 2";
         Harness.Until(() => Harness.Screen().Contains(after), 10, "the preview");
         Assert.Contains("Panel_Gold/Text_Gold: 2,000", Harness.Screen());
-        Assert.Contains("Layout_LeftBottom/Button_Indensify [on]", Harness.Screen());
+        Assert.DoesNotContain("Layout_LeftBottom/Button_Indensify/button (disabled)", Harness.Screen());
         Harness.Do("CharacterIntensifyManager.OnClickIntensify");
         Harness.Until(() => Harness.Screen().Contains("Text_Lv1: Lv .2") && Harness.Screen().Contains("Text_Percent1: (25%)"), 10, "the intensify to end");
         Assert.Equal(new[] { "Fox (equipped) Lv 1 (disabled)", "Cat Lv 10", "Cat Lv 10", "Rabbit Lv 2 (disabled)" }, Rows());
@@ -99,7 +99,7 @@ public class CharacterJobTests
         Tap("Owl");
         Tap("Bear");
         Harness.Until(() => Harness.Screen().Contains("Panel_Gold/Text_Gold: 2,000"), 10, "the preview");
-        Assert.Contains("Layout_LeftBottom/Button_Indensify [off]", Harness.Screen());
+        Assert.Contains("Layout_LeftBottom/Button_Indensify/button (disabled)", Harness.Screen());
         Harness.Do("CharacterIntensifyManager.OnClickIntensify");
         Harness.Until(() => Harness.Screen().Contains("Text_Message: Not enough to pay for the enhancement."), 5, "the refusal");
         Engine.Run(2f);
