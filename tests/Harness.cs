@@ -47,7 +47,7 @@ public static class Harness
         while (!condition() && UnityEngine.Time.time < end && !Engine.QuitRequested)
         {
             Engine.Frame(0.05f);
-            System.Threading.Thread.Sleep(3); // the server's replies come in real time
+            System.Threading.Thread.Sleep(5); // the server's replies come in real time
         }
         if (!condition())
             throw new Xunit.Sdk.XunitException("Timed out waiting for " + (what ?? "the condition") + "\n" + string.Join("\n", Debug.Logs.Skip(Math.Max(0, Debug.Logs.Count - 30))));

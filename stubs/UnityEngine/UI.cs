@@ -70,7 +70,9 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public string text = "";
+        string m_Text = "";
+        /// <summary>null is kept as "", as Unity's Text does.</summary>
+        public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize = 14;
         public Font font;
         public TextAnchor alignment;
