@@ -143,6 +143,20 @@ public static class GameScene
         Transform tiers = ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/Panel_Info/Layout_Right/Panel_Main/Panel_List");
         for (int i = 0; i < 14; i++) Go("Panel_Item", Go("Panel_" + i, tiers).transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>().enabled = false;
 
+        // Issue 13: the scene holds the promotion result popup hidden (OpenPromotionPopup shows it, OnClickOk hides it)
+        // and the ticket-opening canvas off (Show turns it on, Close off).
+        character.transform.Find("Panel_PromotionPopup").gameObject.SetActive(false);
+        mainUI.transform.Find("CharacterTicketPopup").GetComponent<Canvas>().enabled = false;
+        // The ticket and theme lists park their rows in a pool beside the list, and make rows from a prefab held
+        // out of the scene (each list's Reset moves all of its own children to the pool).
+        Transform prefabs = store.prefab.transform.parent;
+        CharacterTicketUIManager tickets = lobby.transform.Find("Panel_CharacterTicket").GetComponent<CharacterTicketUIManager>();
+        tickets.pool = Go("TicketPool", lobby.transform);
+        tickets.prefab = Go("TicketRow", prefabs);
+        TableTileUIManager themes = lobby.transform.Find("Panel_TableTile").GetComponent<TableTileUIManager>();
+        themes.pool = Go("ThemePool", lobby.transform);
+        themes.prefab = Go("ThemeRow", prefabs);
+
         root.SetActive(true);
         return root;
     }
