@@ -112,6 +112,20 @@ public static class GameScene
         state.MainUI = mainUI.GetComponent<CanvasGroup>();
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
+        // Issue 11 (online rooms and hands): the inspector links of the room list and the room screen.
+        channels.pool.transform.SetParent(s_Root, false);           // parked and filtered-out rows lie off the list
+        channels.tempChannel.transform.SetParent(s_Root, false);
+        SpriteFont digits = Go("Digits", gameUI.transform, typeof(SpriteFont)).GetComponent<SpriteFont>();
+        gameUIManager.transform.Find("Panel_ReadyCounter").gameObject.AddComponent<ReadyCounter>().SF = digits;
+        gameUI.transform.Find("Result/Image_Counter").gameObject.AddComponent<ResultCounter>().SF = digits;
+        s_Root.Find("CameraRig").GetComponent<CameraManager>().Ready =
+            Go("Image_Ready", gameUIManager.transform, typeof(UnityEngine.UI.Image), typeof(ImageAnimator)).GetComponent<ImageAnimator>();
+        GameObject tile = Go("Piece", dealer.transform);                // the tile prefab (both models)
+        AnimationSpriteSheet glow = Go("Gradation", tile.transform, typeof(AnimationSpriteSheet)).GetComponent<AnimationSpriteSheet>();
+        glow.uvX = glow.uvY = 1;                                       // the sheet's frame counts are the prefab's: one frame here
+        Popup("Canvas_Finger", tile.transform);                         // the hint finger starts hidden
+        dealer.Piece = dealer.Piece2 = tile;
+
         root.SetActive(true);
         return root;
     }

@@ -2,8 +2,9 @@
 // multiplies it for scripted runs) and reads typed lines from standard input:
 //   Type.Method [arg] | Type[n].Method [arg]   what a wired button does
 //   tap Type[n]                                a touch on that object's collider (OnMouseDown, then OnMouseUp)
+//   text Type[n]/path value                    typed text: the Text at that child path of Type shows value
 //   key NAME                                   a key pressed for one frame (e.g. key Escape)
-//   show                                       the screen: texts of enabled canvases, and the visible tiles
+//   show                                       the screen: texts of enabled canvases, the visible tiles, the table's lights
 //   wait S                                     let S seconds of game time run
 //   quit                                       quits the application (so does the end of input)
 using System;
@@ -75,6 +76,11 @@ public static class Command
                     Engine.CallByName(c, "OnMouseDown", null);
                     Engine.CallByName(c, "OnMouseUp", null);
                     return 0;
+                case "text": // text Type[n]/child/path value: what typing into that field shows
+                    string[] tv = arg.Split(new[] { ' ' }, 2);
+                    int sl = tv[0].IndexOf('/');
+                    Find(tv[0].Substring(0, sl)).transform.Find(tv[0].Substring(sl + 1)).GetComponent<UnityEngine.UI.Text>().text = tv.Length > 1 ? tv[1] : "";
+                    return 0;
             }
             int dot = parts[0].LastIndexOf('.');
             if (dot < 0) throw new ArgumentException("unknown command");
@@ -140,10 +146,15 @@ public static class Command
         Piece[] pieces = UnityEngine.Object.FindObjectsOfType<Piece>();
         for (int i = 0; i < pieces.Length; i++)
         {
-            Renderer r = pieces[i].GetComponentsInChildren<Renderer>().FirstOrDefault(x => x.material.mainTexture != null);
-            string tex = r == null ? "-" : r.material.mainTexture.name;
-            sb.AppendLine("  tap Piece[" + i + "] " + pieces[i].transform.parent.name + " " + tex.Substring(tex.LastIndexOf('/') + 1)
+            Material m = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).LastOrDefault(x => x.mainTexture != null); // the face's
+            string tex = m == null ? "-" : m.mainTexture.name;
+            sb.AppendLine("  tap Piece[" + i + "] " + Path(pieces[i].transform.parent, null) + " " + tex.Substring(tex.LastIndexOf('/') + 1)
                           + " at " + pieces[i].transform.position);
+        }
+        foreach (TurnLightUIManger l in UnityEngine.Object.FindObjectsOfType<TurnLightUIManger>()) // the seats' lights on the table
+        {
+            Renderer r = l.transform.Find("Light").GetComponent<Renderer>();
+            if (r.enabled && r.material.mainTexture != null) sb.AppendLine("  light " + l.name + ": " + r.material.mainTexture.name);
         }
         return sb.ToString();
     }
