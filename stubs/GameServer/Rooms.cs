@@ -17,7 +17,7 @@ namespace GameServer
         public long Money, JoinTime;
         public short Level = 1, Sex = 1;
         public int ItemClass = 1;
-        public bool Ready, ReserveQuit;
+        public bool Ready, ReserveQuit, Gone; // Gone: a client who left during a hand; its stand-in goes when the hand ends
         public List<int> Tiles = new List<int>();
         public bool Bot => S == null;
     }
@@ -261,6 +261,7 @@ namespace GameServer
                 x.Id = x.U.Id; x.Nick = x.U.Nick; x.Photo = WebBase + "/photo/me.png"; x.Money = x.U.Money; x.Level = x.U.Level; x.Sex = x.U.Sex; x.CharImg = CharImgOf(x);
                 x.S = null;
                 x.U = null;
+                x.Gone = true;
                 if (r.Turn == seat) StandInTurn(r, r.Token, 1);
             }
             else
@@ -280,6 +281,7 @@ namespace GameServer
             if (r.Standing)
             {
                 foreach (var x in r.Seats) if (x != null) { x.Tiles.Clear(); x.Ready = false; }
+                for (int i = 0; i < 4; i++) if (r.Seats[i] != null && r.Seats[i].Gone) r.Seats[i] = null;
                 LobbyMod(r);
                 return;
             }
@@ -287,12 +289,12 @@ namespace GameServer
             ToLobby(Msg.DelField, new Writer().U8(r.Ch).I16(r.No));
         }
 
-        /// <summary>A hand starts a moment after every seated client is ready.</summary>
+        /// <summary>A hand starts 5 s (the client's ready count) after every seated client is ready, so another may still join.</summary>
         void TryStart(Room r)
         {
             if (r.Playing || !r.Clients().Any() || r.Clients().Any(x => !x.Ready)) return;
             int token = ++r.Token;
-            Later(Pace, () => { if (r.Token == token && rooms.Contains(r) && !r.Playing && r.Clients().Any() && r.Clients().All(x => x.Ready)) StartHand(r); });
+            Later(5 * Pace, () => { if (r.Token == token && rooms.Contains(r) && !r.Playing && r.Clients().Any() && r.Clients().All(x => x.Ready)) StartHand(r); });
         }
 
         /// <summary>
@@ -418,6 +420,7 @@ namespace GameServer
             ToRoom(r, Msg.GameResult, result);
             ToLobby(Msg.PlayingField, new Writer().U8(r.Ch).I16(r.No).B(false));
             foreach (var x in r.Clients().Where(x => x.ReserveQuit).ToList()) LeaveRoom(x.S, true);
+            for (int i = 0; i < 4; i++) if (seats[i] != null && seats[i].Gone) { seats[i] = null; ToRoom(r, Msg.RemoveUser, new Writer().U8(i)); }
             if (!rooms.Contains(r) || !r.Clients().Any()) return;
             LobbyMod(r);
             int token = ++r.Token;
