@@ -113,6 +113,9 @@ public static class GameScene
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
         // Issue 11 (online rooms and hands): the inspector links of the room list and the room screen.
+        Transform prefabs = Go("MultiPrefabs", s_Root).transform;     // prefabs are held out of the scene, as assets are
+        prefabs.gameObject.SetActive(false);
+        channels.prefab = Go("RoomItem", prefabs);
         channels.pool.transform.SetParent(s_Root, false);           // parked and filtered-out rows lie off the list
         channels.tempChannel.transform.SetParent(s_Root, false);
         SpriteFont digits = Go("Digits", gameUI.transform, typeof(SpriteFont)).GetComponent<SpriteFont>();
@@ -120,11 +123,42 @@ public static class GameScene
         gameUI.transform.Find("Result/Image_Counter").gameObject.AddComponent<ResultCounter>().SF = digits;
         s_Root.Find("CameraRig").GetComponent<CameraManager>().Ready =
             Go("Image_Ready", gameUIManager.transform, typeof(UnityEngine.UI.Image), typeof(ImageAnimator)).GetComponent<ImageAnimator>();
-        GameObject tile = Go("Piece", dealer.transform);                // the tile prefab (both models)
+        GameObject tile = Go("Piece", prefabs);                         // the tile prefab (both models)
         AnimationSpriteSheet glow = Go("Gradation", tile.transform, typeof(AnimationSpriteSheet)).GetComponent<AnimationSpriteSheet>();
         glow.uvX = glow.uvY = 1;                                       // the sheet's frame counts are the prefab's: one frame here
         Popup("Canvas_Finger", tile.transform);                         // the hint finger starts hidden
         dealer.Piece = dealer.Piece2 = tile;
+
+        // Issue 12 (shop): the row pool and the row prefab sit beside the list, not in it (Reset moves every child of
+        // the list into the pool); the prefab is held out of the scene, as a prefab asset is.
+        StoreManager store = shop.transform.Find("Store").GetComponent<StoreManager>();
+        store.pool = Go("StorePool", shop.transform);
+        store.prefab = Go("StoreItem", Go("Prefabs", s_Root).transform);
+        store.prefab.transform.parent.gameObject.SetActive(false);
+
+        // Issue 14 (mail, trophies, ranking): each list's row pool lies beside the list, not in it (Reset moves every
+        // child of the list into the pool), and its row prefab is held out of the scene, as a prefab asset is.
+        Transform rows = Go("MailPrefabs", s_Root).transform;
+        rows.gameObject.SetActive(false);
+        MailBoxManager mailBox = mail.transform.Find("Panel_MailBox/Contents").GetComponent<MailBoxManager>();
+        mailBox.pool = Go("MailPool", mail.transform);
+        mailBox.prefab = Go("MailItem", rows);
+        AchieveManager trophies = achieve.transform.Find("Panel_Achieve/Contents").GetComponent<AchieveManager>();
+        trophies.pool = Go("AchievePool", achieve.transform);
+        trophies.prefab = Go("AchieveItem", rows);
+        foreach (string tab in new[] { "Panel_Single", "Panel_Multi" })
+        {
+            RankingListManager list = Go("Contents", ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/" + tab
+                                         + "/Layout_Right/Panel_List"), typeof(RankingListManager)).GetComponent<RankingListManager>();
+            list.prefab = Go("RankItem", rows); list.ObjLine = Go("Line", rows); list.pool = Go("RankPool", rows);
+        }
+        // The ranking's percentile sliders run 0-100 (100 = unranked), and its fourteen reward tiers hold their
+        // highlight off until InfoSelect lights the player's one.
+        foreach (string tab in new[] { "Panel_Single", "Panel_Multi", "Panel_Info" })
+            Go("Slider", ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/" + tab + "/Layout_Left/Panel_Box"),
+               typeof(UnityEngine.UI.Slider)).GetComponent<UnityEngine.UI.Slider>().maxValue = 100f;
+        Transform tiers = ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/Panel_Info/Layout_Right/Panel_Main/Panel_List");
+        for (int i = 0; i < 14; i++) Go("Panel_Item", Go("Panel_" + i, tiers).transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>().enabled = false;
 
         root.SetActive(true);
         return root;
