@@ -1,6 +1,6 @@
 // The host: does Unity's part. It builds the scene, runs the engine stand-in's loop in real time (GAME_SPEED
 // multiplies it for scripted runs) and reads typed lines from standard input:
-//   Type.Method [arg] | Type[n].Method [arg]   what a wired button does
+//   Type.Method [arg] | Type[n].Method [arg]   what a wired button does (Type[Name]: the one on the object Name)
 //   tap Type[n]                                a touch on that object's collider (OnMouseDown, then OnMouseUp)
 //   text Type[n]/path value                    typed text: the Text at that child path of Type shows value
 //   key NAME                                   a key pressed for one frame (e.g. key Escape)
@@ -108,11 +108,13 @@ public static class Command
     public static Component Find(string spec)
     {
         int n = 0, b = spec.IndexOf('[');
-        if (b >= 0) { n = int.Parse(spec.Substring(b + 1, spec.IndexOf(']') - b - 1)); spec = spec.Substring(0, b); }
+        string named = null; // Type[Name]: the one on the object of that name (e.g. RoomItem[Room1-5])
+        if (b >= 0 && !int.TryParse(spec.Substring(b + 1, spec.IndexOf(']') - b - 1), out n)) named = spec.Substring(b + 1, spec.IndexOf(']') - b - 1);
+        if (b >= 0) spec = spec.Substring(0, b);
         Type t = s_Assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(x => x.Name == spec);
         if (t == null) throw new ArgumentException("no type " + spec);
-        Component[] live = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToArray();
-        if (n >= live.Length) live = Engine.AllGameObjects().SelectMany(g => g.GetComponents<Component>()).Where(t.IsInstanceOfType).ToArray();
+        Component[] live = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().Where(c => named == null || c.name == named).ToArray();
+        if (n >= live.Length) live = Engine.AllGameObjects().SelectMany(g => g.GetComponents<Component>()).Where(c => t.IsInstanceOfType(c) && (named == null || c.name == named)).ToArray();
         if (n >= live.Length) throw new ArgumentException("no " + spec + "[" + n + "]");
         return live[n];
     }
