@@ -113,9 +113,9 @@ public static class GameScene
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
         // Issue 11 (online rooms and hands): the inspector links of the room list and the room screen.
-        Transform prefabs = Go("MultiPrefabs", s_Root).transform;     // prefabs are held out of the scene, as assets are
-        prefabs.gameObject.SetActive(false);
-        channels.prefab = Go("RoomItem", prefabs);
+        Transform held = Go("MultiPrefabs", s_Root).transform;        // prefabs are held out of the scene, as assets are
+        held.gameObject.SetActive(false);
+        channels.prefab = Go("RoomItem", held);
         channels.pool.transform.SetParent(s_Root, false);           // parked and filtered-out rows lie off the list
         channels.tempChannel.transform.SetParent(s_Root, false);
         SpriteFont digits = Go("Digits", gameUI.transform, typeof(SpriteFont)).GetComponent<SpriteFont>();
@@ -123,7 +123,7 @@ public static class GameScene
         gameUI.transform.Find("Result/Image_Counter").gameObject.AddComponent<ResultCounter>().SF = digits;
         s_Root.Find("CameraRig").GetComponent<CameraManager>().Ready =
             Go("Image_Ready", gameUIManager.transform, typeof(UnityEngine.UI.Image), typeof(ImageAnimator)).GetComponent<ImageAnimator>();
-        GameObject tile = Go("Piece", prefabs);                         // the tile prefab (both models)
+        GameObject tile = Go("Piece", held);                            // the tile prefab (both models)
         AnimationSpriteSheet glow = Go("Gradation", tile.transform, typeof(AnimationSpriteSheet)).GetComponent<AnimationSpriteSheet>();
         glow.uvX = glow.uvY = 1;                                       // the sheet's frame counts are the prefab's: one frame here
         Popup("Canvas_Finger", tile.transform);                         // the hint finger starts hidden
@@ -159,6 +159,20 @@ public static class GameScene
                typeof(UnityEngine.UI.Slider)).GetComponent<UnityEngine.UI.Slider>().maxValue = 100f;
         Transform tiers = ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/Panel_Info/Layout_Right/Panel_Main/Panel_List");
         for (int i = 0; i < 14; i++) Go("Panel_Item", Go("Panel_" + i, tiers).transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>().enabled = false;
+
+        // Issue 13: the scene holds the promotion result popup hidden (OpenPromotionPopup shows it, OnClickOk hides it)
+        // and the ticket-opening canvas off (Show turns it on, Close off).
+        character.transform.Find("Panel_PromotionPopup").gameObject.SetActive(false);
+        mainUI.transform.Find("CharacterTicketPopup").GetComponent<Canvas>().enabled = false;
+        // The ticket and theme lists park their rows in a pool beside the list, and make rows from a prefab held
+        // out of the scene (each list's Reset moves all of its own children to the pool).
+        Transform prefabs = store.prefab.transform.parent;
+        CharacterTicketUIManager tickets = lobby.transform.Find("Panel_CharacterTicket").GetComponent<CharacterTicketUIManager>();
+        tickets.pool = Go("TicketPool", lobby.transform);
+        tickets.prefab = Go("TicketRow", prefabs);
+        TableTileUIManager themes = lobby.transform.Find("Panel_TableTile").GetComponent<TableTileUIManager>();
+        themes.pool = Go("ThemePool", lobby.transform);
+        themes.prefab = Go("ThemeRow", prefabs);
 
         root.SetActive(true);
         return root;

@@ -158,6 +158,9 @@ public static class Command
                     : 1f - scroll.verticalNormalizedPosition) * Mathf.Max(pages.itemCount - 1, 0)) + 1) + "/" + pages.itemCount);
                 UnityEngine.UI.Image image = c as UnityEngine.UI.Image;
                 if (image != null && image.enabled && image.sprite != null && image.sprite.texture != null) items.Add(Path(c, canvas) + ": picture " + image.sprite.name);
+                else if (image != null && image.enabled && image.sprite != null && (c.name == "Image_Photo" || c.name == "Image_Character" // issue 13: the top bar's
+                    && c.GetComponentInParent<CharacterItem>() == null && c.transform.parent.GetComponents<UnityEngine.UI.Image>().All(p => p.enabled))) // and drawn characters'
+                    items.Add(Path(c, canvas) + " <" + image.sprite.name + ">");
             }
             string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>() // and those of its open panels (issue 12: the VIP panel has no text)
                 .Concat(canvas.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).SelectMany(t => t.GetComponents<MonoBehaviour>())).Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
@@ -180,6 +183,23 @@ public static class Command
         {
             Renderer r = l.transform.Find("Light").GetComponent<Renderer>();
             if (r.enabled && r.material.mainTexture != null) sb.AppendLine("  light " + l.name + ": " + r.material.mainTexture.name);
+        }
+        TableUIManager table = UnityEngine.Object.FindObjectOfType<TableUIManager>(); // issue 13: the table model's theme textures
+        if (table != null) sb.AppendLine("  table: " + string.Join(" ", table.transform.Find("table/Object008").renderer.materials.Select(m => m.mainTexture == null ? "-" : m.mainTexture.name)));
+        // Issue 13: the visible character, ticket and theme rows, with the index `Type[n].Method` takes, their texts and marks.
+        foreach (Type t in new[] { typeof(CharacterItem), typeof(CharacterTicketItem), typeof(TableTileItem) })
+        {
+            Component[] rows = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToArray();
+            Func<Transform, string> at = null; // screen order: sibling indices from the root
+            at = x => x == null ? "" : at(x.parent) + x.GetSiblingIndex().ToString("D4");
+            foreach (int i in Enumerable.Range(0, rows.Length).OrderBy(k => at(rows[k].transform), StringComparer.Ordinal))
+            {
+                if (!Visible(rows[i])) continue;
+                IEnumerable<string> says = rows[i].GetComponentsInChildren<Component>().Where(Visible).Select(x =>
+                    x is UnityEngine.UI.Text && ((UnityEngine.UI.Text)x).enabled ? ((UnityEngine.UI.Text)x).text : x is ImageFont && ((ImageFont)x).enabled ? "Lv " + ((ImageFont)x).m_TrueValue
+                    : x is UnityEngine.UI.Image && ((UnityEngine.UI.Image)x).enabled && (x.name == "Image_Equip" && (!(rows[i] is CharacterItem) || ((CharacterItem)rows[i]).m_bEquip) || x.name == "Panel_Disable") ? (x.name == "Image_Equip" ? "(equipped)" : "(disabled)") : null);
+                sb.AppendLine("  " + t.Name + "[" + i + "] " + Path(rows[i], Owner(rows[i])) + ": " + string.Join(" ", says.Where(x => !string.IsNullOrEmpty(x))));
+            }
         }
         return sb.ToString();
     }
