@@ -112,6 +112,23 @@ public static class GameScene
         state.MainUI = mainUI.GetComponent<CanvasGroup>();
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
+        // Issue 11 (online rooms and hands): the inspector links of the room list and the room screen.
+        Transform held = Go("MultiPrefabs", s_Root).transform;        // prefabs are held out of the scene, as assets are
+        held.gameObject.SetActive(false);
+        channels.prefab = Go("RoomItem", held);
+        channels.pool.transform.SetParent(s_Root, false);           // parked and filtered-out rows lie off the list
+        channels.tempChannel.transform.SetParent(s_Root, false);
+        SpriteFont digits = Go("Digits", gameUI.transform, typeof(SpriteFont)).GetComponent<SpriteFont>();
+        gameUIManager.transform.Find("Panel_ReadyCounter").gameObject.AddComponent<ReadyCounter>().SF = digits;
+        gameUI.transform.Find("Result/Image_Counter").gameObject.AddComponent<ResultCounter>().SF = digits;
+        s_Root.Find("CameraRig").GetComponent<CameraManager>().Ready =
+            Go("Image_Ready", gameUIManager.transform, typeof(UnityEngine.UI.Image), typeof(ImageAnimator)).GetComponent<ImageAnimator>();
+        GameObject tile = Go("Piece", held);                            // the tile prefab (both models)
+        AnimationSpriteSheet glow = Go("Gradation", tile.transform, typeof(AnimationSpriteSheet)).GetComponent<AnimationSpriteSheet>();
+        glow.uvX = glow.uvY = 1;                                       // the sheet's frame counts are the prefab's: one frame here
+        Popup("Canvas_Finger", tile.transform);                         // the hint finger starts hidden
+        dealer.Piece = dealer.Piece2 = tile;
+
         // Issue 12 (shop): the row pool and the row prefab sit beside the list, not in it (Reset moves every child of
         // the list into the pool); the prefab is held out of the scene, as a prefab asset is.
         StoreManager store = shop.transform.Find("Store").GetComponent<StoreManager>();

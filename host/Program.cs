@@ -1,12 +1,12 @@
 // The host: does Unity's part. It builds the scene, runs the engine stand-in's loop in real time (GAME_SPEED
 // multiplies it for scripted runs) and reads typed lines from standard input:
-//   Type.Method [arg] | Type[n].Method [arg]   what a wired button does
+//   Type.Method [arg] | Type[n].Method [arg]   what a wired button does (Type[Name]: the one on the object Name)
 //   tap Type[n]                                a touch on that object's collider (OnMouseDown, then OnMouseUp)
 //   text Type[n]/path value                    typed text: the Text at that child path of Type shows value
 //   key NAME                                   a key pressed for one frame (e.g. key Escape)
 //   toggle PATH                                a tap on the Toggle at PATH (as `show` writes it): it goes on, the
 //                                              other toggles of its group (its siblings) go off
-//   show                                       the screen: texts of enabled canvases, and the visible tiles
+//   show                                       the screen: texts of enabled canvases, the visible tiles, the table's lights
 //   wait S                                     let S seconds of game time run
 //   quit                                       quits the application (so does the end of input)
 using System;
@@ -108,11 +108,13 @@ public static class Command
     public static Component Find(string spec)
     {
         int n = 0, b = spec.IndexOf('[');
-        if (b >= 0) { n = int.Parse(spec.Substring(b + 1, spec.IndexOf(']') - b - 1)); spec = spec.Substring(0, b); }
+        string named = null; // Type[Name]: the one on the object of that name (e.g. RoomItem[Room1-5])
+        if (b >= 0 && !int.TryParse(spec.Substring(b + 1, spec.IndexOf(']') - b - 1), out n)) named = spec.Substring(b + 1, spec.IndexOf(']') - b - 1);
+        if (b >= 0) spec = spec.Substring(0, b);
         Type t = s_Assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(x => x.Name == spec);
         if (t == null) throw new ArgumentException("no type " + spec);
-        Component[] live = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToArray();
-        if (n >= live.Length) live = Engine.AllGameObjects().SelectMany(g => g.GetComponents<Component>()).Where(t.IsInstanceOfType).ToArray();
+        Component[] live = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().Where(c => named == null || c.name == named).ToArray();
+        if (n >= live.Length) live = Engine.AllGameObjects().SelectMany(g => g.GetComponents<Component>()).Where(c => t.IsInstanceOfType(c) && (named == null || c.name == named)).ToArray();
         if (n >= live.Length) throw new ArgumentException("no " + spec + "[" + n + "]");
         return live[n];
     }
@@ -172,10 +174,15 @@ public static class Command
         Piece[] pieces = UnityEngine.Object.FindObjectsOfType<Piece>();
         for (int i = 0; i < pieces.Length; i++)
         {
-            Renderer r = pieces[i].GetComponentsInChildren<Renderer>().FirstOrDefault(x => x.material.mainTexture != null);
-            string tex = r == null ? "-" : r.material.mainTexture.name;
-            sb.AppendLine("  tap Piece[" + i + "] " + pieces[i].transform.parent.name + " " + tex.Substring(tex.LastIndexOf('/') + 1)
+            Material m = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).LastOrDefault(x => x.mainTexture != null); // the face's
+            string tex = m == null ? "-" : m.mainTexture.name;
+            sb.AppendLine("  tap Piece[" + i + "] " + Path(pieces[i].transform.parent, null) + " " + tex.Substring(tex.LastIndexOf('/') + 1)
                           + " at " + pieces[i].transform.position);
+        }
+        foreach (TurnLightUIManger l in UnityEngine.Object.FindObjectsOfType<TurnLightUIManger>()) // the seats' lights on the table
+        {
+            Renderer r = l.transform.Find("Light").GetComponent<Renderer>();
+            if (r.enabled && r.material.mainTexture != null) sb.AppendLine("  light " + l.name + ": " + r.material.mainTexture.name);
         }
         TableUIManager table = UnityEngine.Object.FindObjectOfType<TableUIManager>(); // issue 13: the table model's theme textures
         if (table != null) sb.AppendLine("  table: " + string.Join(" ", table.transform.Find("table/Object008").renderer.materials.Select(m => m.mainTexture == null ? "-" : m.mainTexture.name)));
