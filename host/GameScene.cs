@@ -112,6 +112,23 @@ public static class GameScene
         state.MainUI = mainUI.GetComponent<CanvasGroup>();
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
+        // Issue 11 (online rooms and hands): the inspector links of the room list and the room screen.
+        Transform held = Go("MultiPrefabs", s_Root).transform;        // prefabs are held out of the scene, as assets are
+        held.gameObject.SetActive(false);
+        channels.prefab = Go("RoomItem", held);
+        channels.pool.transform.SetParent(s_Root, false);           // parked and filtered-out rows lie off the list
+        channels.tempChannel.transform.SetParent(s_Root, false);
+        SpriteFont digits = Go("Digits", gameUI.transform, typeof(SpriteFont)).GetComponent<SpriteFont>();
+        gameUIManager.transform.Find("Panel_ReadyCounter").gameObject.AddComponent<ReadyCounter>().SF = digits;
+        gameUI.transform.Find("Result/Image_Counter").gameObject.AddComponent<ResultCounter>().SF = digits;
+        s_Root.Find("CameraRig").GetComponent<CameraManager>().Ready =
+            Go("Image_Ready", gameUIManager.transform, typeof(UnityEngine.UI.Image), typeof(ImageAnimator)).GetComponent<ImageAnimator>();
+        GameObject tile = Go("Piece", held);                            // the tile prefab (both models)
+        AnimationSpriteSheet glow = Go("Gradation", tile.transform, typeof(AnimationSpriteSheet)).GetComponent<AnimationSpriteSheet>();
+        glow.uvX = glow.uvY = 1;                                       // the sheet's frame counts are the prefab's: one frame here
+        Popup("Canvas_Finger", tile.transform);                         // the hint finger starts hidden
+        dealer.Piece = dealer.Piece2 = tile;
+
         // Issue 12 (shop): the row pool and the row prefab sit beside the list, not in it (Reset moves every child of
         // the list into the pool); the prefab is held out of the scene, as a prefab asset is.
         StoreManager store = shop.transform.Find("Store").GetComponent<StoreManager>();
@@ -143,19 +160,26 @@ public static class GameScene
         Transform tiers = ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/Panel_Info/Layout_Right/Panel_Main/Panel_List");
         for (int i = 0; i < 14; i++) Go("Panel_Item", Go("Panel_" + i, tiers).transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>().enabled = false;
 
-        // Issue 10 (single-player): the tile prefabs, held out of the scene, carry the hint glow (a sprite sheet, off; its
-        // frame grid is the art's, one frame stands in) and the tutorial's finger canvas (off until the tutorial points);
-        // so do the drop and pass buttons.
-        Transform tiles = Go("TilePrefabs", s_Root).transform;
-        tiles.gameObject.SetActive(false);
-        dealer.Piece = TilePrefab("Piece", tiles);
-        dealer.Piece2 = TilePrefab("Piece2", tiles);
+        // Issue 13: the scene holds the promotion result popup hidden (OpenPromotionPopup shows it, OnClickOk hides it)
+        // and the ticket-opening canvas off (Show turns it on, Close off).
+        character.transform.Find("Panel_PromotionPopup").gameObject.SetActive(false);
+        mainUI.transform.Find("CharacterTicketPopup").GetComponent<Canvas>().enabled = false;
+        // The ticket and theme lists park their rows in a pool beside the list, and make rows from a prefab held
+        // out of the scene (each list's Reset moves all of its own children to the pool).
+        Transform prefabs = store.prefab.transform.parent;
+        CharacterTicketUIManager tickets = lobby.transform.Find("Panel_CharacterTicket").GetComponent<CharacterTicketUIManager>();
+        tickets.pool = Go("TicketPool", lobby.transform);
+        tickets.prefab = Go("TicketRow", prefabs);
+        TableTileUIManager themes = lobby.transform.Find("Panel_TableTile").GetComponent<TableTileUIManager>();
+        themes.pool = Go("ThemePool", lobby.transform);
+        themes.prefab = Go("ThemeRow", prefabs);
+
+        // Issue 10 (single-player): the drop and pass buttons' tutorial fingers are off until the tutorial points; the
+        // tutorial's message box is a canvas of its own.
         foreach (string button in new[] { "Button_Drop", "Button_Pass" })
             Go("Canvas_Finger", gameUIManager.transform.Find(button), typeof(Canvas)).GetComponent<Canvas>().enabled = false;
-        gameUI.transform.Find("Tutorial/Panel_Message").gameObject.AddComponent<Canvas>(); // the tutorial's message box is a canvas of its own
-        // The result screen's countdown draws its digits with a sprite font.
+        gameUI.transform.Find("Tutorial/Panel_Message").gameObject.AddComponent<Canvas>();
         Transform result = gameUI.transform.Find("Result");
-        Go("Image_Counter", result, typeof(ResultCounter)).GetComponent<ResultCounter>().SF = Go("SpriteFont_Counter", result, typeof(SpriteFont)).GetComponent<SpriteFont>();
         // Each seat's turn and lead markers (off until a turn), and the result panels' medals (index 3: none); their art
         // is a placeholder named for what it shows.
         foreach (string panel in panels)
@@ -179,17 +203,6 @@ public static class GameScene
         g.transform.SetParent(parent, false);
         foreach (Type t in components) g.AddComponent(t);
         return g;
-    }
-
-    /// <summary>Issue 10: a tile prefab with its glow and its finger canvas, both off.</summary>
-    static GameObject TilePrefab(string name, Transform parent)
-    {
-        GameObject tile = Go(name, parent);
-        AnimationSpriteSheet glow = Go("Gradation", tile.transform, typeof(AnimationSpriteSheet)).GetComponent<AnimationSpriteSheet>();
-        glow.uvX = glow.uvY = 1; glow.fps = 1;
-        glow.GetComponent<Renderer>().enabled = false;
-        Go("Canvas_Finger", tile.transform, typeof(Canvas)).GetComponent<Canvas>().enabled = false;
-        return tile;
     }
 
     static Sprite Art(string name) { return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), Vector2.zero); }

@@ -1,12 +1,12 @@
 // The host: does Unity's part. It builds the scene, runs the engine stand-in's loop in real time (GAME_SPEED
 // multiplies it for scripted runs) and reads typed lines from standard input:
-//   Type.Method [arg] | Type[n].Method [arg]   what a wired button does
+//   Type.Method [arg] | Type[n].Method [arg]   what a wired button does (Type[Name]: the one on the object Name)
 //   tap Type[n]                                a touch on that object's collider (OnMouseDown, then OnMouseUp)
 //   text Type[n]/path value                    typed text: the Text at that child path of Type shows value
 //   key NAME                                   a key pressed for one frame (e.g. key Escape)
 //   toggle PATH                                a tap on the Toggle at PATH (as `show` writes it): it goes on, the
 //                                              other toggles of its group (its siblings) go off
-//   show                                       the screen: texts of enabled canvases, and the visible tiles
+//   show                                       the screen: texts of enabled canvases, the visible tiles, the table's lights
 //   wait S                                     let S seconds of game time run
 //   quit                                       quits the application (so does the end of input)
 using System;
@@ -108,11 +108,13 @@ public static class Command
     public static Component Find(string spec)
     {
         int n = 0, b = spec.IndexOf('[');
-        if (b >= 0) { n = int.Parse(spec.Substring(b + 1, spec.IndexOf(']') - b - 1)); spec = spec.Substring(0, b); }
+        string named = null; // Type[Name]: the one on the object of that name (e.g. RoomItem[Room1-5])
+        if (b >= 0 && !int.TryParse(spec.Substring(b + 1, spec.IndexOf(']') - b - 1), out n)) named = spec.Substring(b + 1, spec.IndexOf(']') - b - 1);
+        if (b >= 0) spec = spec.Substring(0, b);
         Type t = s_Assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(x => x.Name == spec);
         if (t == null) throw new ArgumentException("no type " + spec);
-        Component[] live = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToArray();
-        if (n >= live.Length) live = Engine.AllGameObjects().SelectMany(g => g.GetComponents<Component>()).Where(t.IsInstanceOfType).ToArray();
+        Component[] live = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().Where(c => named == null || c.name == named).ToArray();
+        if (n >= live.Length) live = Engine.AllGameObjects().SelectMany(g => g.GetComponents<Component>()).Where(c => t.IsInstanceOfType(c) && (named == null || c.name == named)).ToArray();
         if (n >= live.Length) throw new ArgumentException("no " + spec + "[" + n + "]");
         return live[n];
     }
@@ -156,6 +158,9 @@ public static class Command
                     : 1f - scroll.verticalNormalizedPosition) * Mathf.Max(pages.itemCount - 1, 0)) + 1) + "/" + pages.itemCount);
                 UnityEngine.UI.Image image = c as UnityEngine.UI.Image;
                 if (image != null && image.enabled && image.sprite != null && image.sprite.texture != null) items.Add(Path(c, canvas) + ": picture " + image.sprite.name);
+                else if (image != null && image.enabled && image.sprite != null && (c.name == "Image_Photo" || c.name == "Image_Character" // issue 13: the top bar's
+                    && c.GetComponentInParent<CharacterItem>() == null && c.transform.parent.GetComponents<UnityEngine.UI.Image>().All(p => p.enabled))) // and drawn characters'
+                    items.Add(Path(c, canvas) + " <" + image.sprite.name + ">");
             }
             string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>() // and those of its open panels (issue 12: the VIP panel has no text)
                 .Concat(canvas.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).SelectMany(t => t.GetComponents<MonoBehaviour>())).Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
@@ -173,7 +178,7 @@ public static class Command
             // Issue 10: the face is the material that holds a texture; a tile faded out (or not yet in) is not seen. A
             // seat's hand stands facing its owner, so only the user's own hand shows its faces. Selected and glowing
             // (hint, last play) tiles say so. A seat's tiles are in its hand or on the table (played).
-            Material face = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).FirstOrDefault(x => x.mainTexture != null);
+            Material face = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).LastOrDefault(x => x.mainTexture != null);
             if (face != null && face.color.a <= 0f) continue;
             string tex = face == null ? "-" : face.mainTexture.name;
             GamePlayer seat = pieces[i].GetComponentInParent<GamePlayer>();
@@ -185,6 +190,28 @@ public static class Command
                           + (hand && pieces[i].m_bSelect ? " selected" : "") + (glow != null && glow.m_bEnable ? " glow" : "") + " at " + pieces[i].transform.position));
         }
         foreach (var t in tiles.OrderBy(t => t.Item1).ThenBy(t => t.Item2.x).ThenBy(t => t.Item2.z)) sb.AppendLine(t.Item3); // by place, then left to right
+        foreach (TurnLightUIManger l in UnityEngine.Object.FindObjectsOfType<TurnLightUIManger>()) // the seats' lights on the table
+        {
+            Renderer r = l.transform.Find("Light").GetComponent<Renderer>();
+            if (r.enabled && r.material.mainTexture != null) sb.AppendLine("  light " + l.name + ": " + r.material.mainTexture.name);
+        }
+        TableUIManager table = UnityEngine.Object.FindObjectOfType<TableUIManager>(); // issue 13: the table model's theme textures
+        if (table != null) sb.AppendLine("  table: " + string.Join(" ", table.transform.Find("table/Object008").renderer.materials.Select(m => m.mainTexture == null ? "-" : m.mainTexture.name)));
+        // Issue 13: the visible character, ticket and theme rows, with the index `Type[n].Method` takes, their texts and marks.
+        foreach (Type t in new[] { typeof(CharacterItem), typeof(CharacterTicketItem), typeof(TableTileItem) })
+        {
+            Component[] rows = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToArray();
+            Func<Transform, string> at = null; // screen order: sibling indices from the root
+            at = x => x == null ? "" : at(x.parent) + x.GetSiblingIndex().ToString("D4");
+            foreach (int i in Enumerable.Range(0, rows.Length).OrderBy(k => at(rows[k].transform), StringComparer.Ordinal))
+            {
+                if (!Visible(rows[i])) continue;
+                IEnumerable<string> says = rows[i].GetComponentsInChildren<Component>().Where(Visible).Select(x =>
+                    x is UnityEngine.UI.Text && ((UnityEngine.UI.Text)x).enabled ? ((UnityEngine.UI.Text)x).text : x is ImageFont && ((ImageFont)x).enabled ? "Lv " + ((ImageFont)x).m_TrueValue
+                    : x is UnityEngine.UI.Image && ((UnityEngine.UI.Image)x).enabled && (x.name == "Image_Equip" && (!(rows[i] is CharacterItem) || ((CharacterItem)rows[i]).m_bEquip) || x.name == "Panel_Disable") ? (x.name == "Image_Equip" ? "(equipped)" : "(disabled)") : null);
+                sb.AppendLine("  " + t.Name + "[" + i + "] " + Path(rows[i], Owner(rows[i])) + ": " + string.Join(" ", says.Where(x => !string.IsNullOrEmpty(x))));
+            }
+        }
         return sb.ToString();
     }
 

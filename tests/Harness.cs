@@ -47,7 +47,7 @@ public static class Harness
         while (!condition() && UnityEngine.Time.time < end && !Engine.QuitRequested)
         {
             Engine.Frame(0.05f);
-            System.Threading.Thread.Sleep(3); // the server's replies come in real time
+            System.Threading.Thread.Sleep(5); // the server's replies come in real time
         }
         if (!condition())
             throw new Xunit.Sdk.XunitException("Timed out waiting for " + (what ?? "the condition") + "\n" + string.Join("\n", Debug.Logs.Skip(Math.Max(0, Debug.Logs.Count - 30))));
@@ -56,11 +56,12 @@ public static class Harness
     /// <summary>A typed line, as the host takes it.</summary>
     public static void Do(string line) { Command.Run(line); Engine.Frame(0.05f); }
 
-    /// <summary>Waits for the loaders, then signs in as a guest (filling the first-login profile form) and waits for the lobby.</summary>
-    public static void LoginAsGuest(string nickname = "Tester")
+    /// <summary>Waits for the loaders, then signs in as a guest (or by the sign-in button pressed), filling the
+    /// first-login profile form, and waits for the lobby.</summary>
+    public static void LoginAsGuest(string nickname = "Tester", string press = "LoginManager.OnClickGuest")
     {
         Until(() => ServerInfoLoader.m_bInited && StageInfoLoader.m_bInited && AIInfoLoader.m_bInited, 10, "the loaders");
-        Do("LoginManager.OnClickGuest");
+        Do(press);
         Until(() => SocketManager.m_LoginOk, 10, "the login reply");
         if (LoginInfo.nSex == 0)
         {
