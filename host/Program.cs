@@ -175,19 +175,19 @@ public static class Command
         List<Tuple<string, Vector3, string>> tiles = new List<Tuple<string, Vector3, string>>();
         for (int i = 0; i < pieces.Length; i++)
         {
-            // Issue 10: the face is the material that holds a texture; a tile faded out (or not yet in) is not seen. A
-            // seat's hand stands facing its owner, so only the user's own hand shows its faces. Selected and glowing
-            // (hint, last play) tiles say so. A seat's tiles are in its hand or on the table (played).
+            // Issue 10: the face is the material that holds a texture; a tile faded out (or not yet in) says "faded". A
+            // seat's hand stands facing its owner, so only the user's own hand shows its faces. A seat's played tiles
+            // (still under its hand object) say "played"; selected and glowing (hint, last play) tiles say so.
             Material face = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).LastOrDefault(x => x.mainTexture != null);
-            if (face != null && face.color.a <= 0f) continue;
             string tex = face == null ? "-" : face.mainTexture.name;
             GamePlayer seat = pieces[i].GetComponentInParent<GamePlayer>();
             bool hand = seat != null && seat.m_HandPai != null && seat.m_HandPai.Any(p => p.m_Piece == pieces[i].gameObject);
             bool down = hand && seat.m_eType != GamePlayer.E_TYPE.USER && !GD.IsTestMode();
             AnimationSpriteSheet glow = pieces[i].GetComponentInChildren<AnimationSpriteSheet>();
-            string place = seat == null ? pieces[i].transform.parent.name : seat.name + (hand ? " hand" : " table");
-            tiles.Add(Tuple.Create(place, pieces[i].transform.position, "  tap Piece[" + i + "] " + place + " " + (down ? "face-down" : tex.Substring(tex.LastIndexOf('/') + 1))
-                          + (hand && pieces[i].m_bSelect ? " selected" : "") + (glow != null && glow.m_bEnable ? " glow" : "") + " at " + pieces[i].transform.position));
+            string place = Path(pieces[i].transform.parent, null);
+            tiles.Add(Tuple.Create(place + (seat != null && !hand ? " played" : ""), pieces[i].transform.position, "  tap Piece[" + i + "] " + place + " "
+                          + (down ? "face-down" : tex.Substring(tex.LastIndexOf('/') + 1)) + (seat != null && !hand ? " played" : "")
+                          + (face != null && face.color.a <= 0f ? " faded" : "") + (hand && pieces[i].m_bSelect ? " selected" : "") + (glow != null && glow.m_bEnable ? " glow" : "") + " at " + pieces[i].transform.position));
         }
         foreach (var t in tiles.OrderBy(t => t.Item1).ThenBy(t => t.Item2.x).ThenBy(t => t.Item2.z)) sb.AppendLine(t.Item3); // by place, then left to right
         foreach (TurnLightUIManger l in UnityEngine.Object.FindObjectsOfType<TurnLightUIManger>()) // the seats' lights on the table

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Issue 10 jobs: the single-player challenge and tutorial against the AI, leaving, the turn timer and the hints,
-// typed as the README's start takes them. A tile line of `show` reads "tap Piece[i] <seat> hand|table <face> ...".
+// typed as the README's start takes them. A tile line of `show` reads "tap Piece[i] <parent path> <face> [marks] at ...".
 public class SingleJobTests
 {
     static GamePlayer User { get { return GameDealer.instance.PlayerUser; } }
@@ -13,7 +13,7 @@ public class SingleJobTests
     static bool Ended { get { return GameDealer.instance.m_EPlayState == GameDealer.E_PLAYSTATE.RESULT; } }
     static bool ResultShown { get { return ResultUIManager.instance.GetComponent<Canvas>().enabled; } }
 
-    static List<string> Hand(string screen) { return screen.Split('\n').Where(l => l.Contains(" PlayerUser hand ")).Select(l => l.Trim()).ToList(); }
+    static List<string> Hand(string screen) { return screen.Split('\n').Where(l => l.Contains("PlayerUser/m_ObjHandPai ") && !l.Contains(" played")).Select(l => l.Trim()).ToList(); }
     static void Tap(string line) { Harness.Do("tap " + line.Split(' ')[1]); }
     static Material Face(Piece p) { return p.GetComponentsInChildren<Renderer>().SelectMany(r => r.materials).First(m => m.mainTexture != null); }
     static string FaceName(Pai p) { return p.m_eMuni.ToString().ToLower() + p.m_nNumber.ToString("D2"); }
@@ -62,7 +62,7 @@ public class SingleJobTests
         string deal = Harness.Screen();
         Assert.Equal(13, Hand(deal).Count);
         Assert.Contains(Hand(deal), l => l.Contains(" cloud03"));
-        Assert.Equal(39, deal.Split('\n').Count(l => l.Contains(" hand face-down")));
+        Assert.Equal(39, deal.Split('\n').Count(l => l.Contains(" face-down ")));
         Assert.Contains("Panel_PlayerHome/Image_First: picture lead", deal);
         foreach (string seat in new[] { "Left", "Front", "Right" })
             Assert.Contains(GD.g_AIInfo, ai => deal.Contains("Panel_Player" + seat + "/Layout_Player/Panel_Info/Text_ID: " + ai.m_Name));
@@ -73,13 +73,13 @@ public class SingleJobTests
         Tap(hand[0]); Tap(hand[12]);
         Harness.Do("GameUIManager.OnClickButtonSortByMuni");
         Within(1, () => false);                                 // show lists the hand left to right
-        List<int> suits = Hand(Harness.Screen()).Select(l => "cloudstarmoonsun".IndexOf(l.Split(' ')[4].TrimEnd("0123456789".ToCharArray()))).ToList();
+        List<int> suits = Hand(Harness.Screen()).Select(l => "cloudstarmoonsun".IndexOf(l.Split(' ')[3].TrimEnd("0123456789".ToCharArray()))).ToList();
         Assert.Equal(suits.OrderBy(x => x), suits);
 
         foreach (string t in Hint()) Tap(t);
         Harness.Do("GameUIManager.OnClickDrop");
         Within(2, () => false);                                 // the last-play panel turns its tiles over (oncomplete)
-        Assert.Equal(GameDealer.instance.m_LastPai.Select(FaceName), Harness.Screen().Split('\n').Where(l => l.Contains(" LastPai ")).Select(l => l.Trim().Split(' ')[3]));
+        Assert.Equal(GameDealer.instance.m_LastPai.Select(FaceName), Harness.Screen().Split('\n').Where(l => l.Contains("/LastPai ") && !l.Contains(" faded")).Select(l => l.Trim().Split(' ')[3]));
 
         long before = LoginInfo.GameMoney;
         PlayHints();
@@ -172,7 +172,7 @@ public class SingleJobTests
         StartSingle("SINGLE_CHALLENGE", "Gyu");
         Harness.Until(() => ToMove, 30, "the user's lead");
         Jokbo suggestion = AI.GetHighJokboLowPai(User.m_HandPai.CopyTo());
-        Assert.Equal(suggestion.Select(FaceName).OrderBy(s => s), Hint().Select(l => l.Split(' ')[4]).OrderBy(s => s));
+        Assert.Equal(suggestion.Select(FaceName).OrderBy(s => s), Hint().Select(l => l.Split(' ')[3]).OrderBy(s => s));
         Harness.Do("GameUIManager.OnClickExit");
         Harness.Do("MessageBoxManager.OnClickYes");
         Harness.Until(() => !StateManager.instance.m_bGameView, 10, "the lobby");
