@@ -112,9 +112,12 @@ public static class GameScene
         state.MainUI = mainUI.GetComponent<CanvasGroup>();
         state.GameUI = gameUI.GetComponent<CanvasGroup>();
 
-        // Issue 11 (online rooms and hands): the inspector links of the room list and the room screen.
-        Transform held = Go("MultiPrefabs", s_Root).transform;        // prefabs are held out of the scene, as assets are
+        // Prefabs are held out of the scene, as prefab assets are; each list's row pool lies beside the list, not in it
+        // (a list's Reset moves every child of the list into the pool).
+        Transform held = Go("Prefabs", s_Root).transform;
         held.gameObject.SetActive(false);
+
+        // Issue 11 (online rooms and hands): the inspector links of the room list and the room screen.
         channels.prefab = Go("RoomItem", held);
         channels.pool.transform.SetParent(s_Root, false);           // parked and filtered-out rows lie off the list
         channels.tempChannel.transform.SetParent(s_Root, false);
@@ -129,28 +132,23 @@ public static class GameScene
         Popup("Canvas_Finger", tile.transform);                         // the hint finger starts hidden
         dealer.Piece = dealer.Piece2 = tile;
 
-        // Issue 12 (shop): the row pool and the row prefab sit beside the list, not in it (Reset moves every child of
-        // the list into the pool); the prefab is held out of the scene, as a prefab asset is.
+        // Issue 12 (shop).
         StoreManager store = shop.transform.Find("Store").GetComponent<StoreManager>();
         store.pool = Go("StorePool", shop.transform);
-        store.prefab = Go("StoreItem", Go("Prefabs", s_Root).transform);
-        store.prefab.transform.parent.gameObject.SetActive(false);
+        store.prefab = Go("StoreItem", held);
 
-        // Issue 14 (mail, trophies, ranking): each list's row pool lies beside the list, not in it (Reset moves every
-        // child of the list into the pool), and its row prefab is held out of the scene, as a prefab asset is.
-        Transform rows = Go("MailPrefabs", s_Root).transform;
-        rows.gameObject.SetActive(false);
+        // Issue 14 (mail, trophies, ranking).
         MailBoxManager mailBox = mail.transform.Find("Panel_MailBox/Contents").GetComponent<MailBoxManager>();
         mailBox.pool = Go("MailPool", mail.transform);
-        mailBox.prefab = Go("MailItem", rows);
+        mailBox.prefab = Go("MailItem", held);
         AchieveManager trophies = achieve.transform.Find("Panel_Achieve/Contents").GetComponent<AchieveManager>();
         trophies.pool = Go("AchievePool", achieve.transform);
-        trophies.prefab = Go("AchieveItem", rows);
+        trophies.prefab = Go("AchieveItem", held);
         foreach (string tab in new[] { "Panel_Single", "Panel_Multi" })
         {
             RankingListManager list = Go("Contents", ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/" + tab
                                          + "/Layout_Right/Panel_List"), typeof(RankingListManager)).GetComponent<RankingListManager>();
-            list.prefab = Go("RankItem", rows); list.ObjLine = Go("Line", rows); list.pool = Go("RankPool", rows);
+            list.prefab = Go("RankItem", held); list.ObjLine = Go("Line", held); list.pool = Go("RankPool", held);
         }
         // The ranking's percentile sliders run 0-100 (100 = unranked), and its fourteen reward tiers hold their
         // highlight off until InfoSelect lights the player's one.
@@ -164,15 +162,13 @@ public static class GameScene
         // and the ticket-opening canvas off (Show turns it on, Close off).
         character.transform.Find("Panel_PromotionPopup").gameObject.SetActive(false);
         mainUI.transform.Find("CharacterTicketPopup").GetComponent<Canvas>().enabled = false;
-        // The ticket and theme lists park their rows in a pool beside the list, and make rows from a prefab held
-        // out of the scene (each list's Reset moves all of its own children to the pool).
-        Transform prefabs = store.prefab.transform.parent;
+        // The ticket and theme lists.
         CharacterTicketUIManager tickets = lobby.transform.Find("Panel_CharacterTicket").GetComponent<CharacterTicketUIManager>();
         tickets.pool = Go("TicketPool", lobby.transform);
-        tickets.prefab = Go("TicketRow", prefabs);
+        tickets.prefab = Go("TicketRow", held);
         TableTileUIManager themes = lobby.transform.Find("Panel_TableTile").GetComponent<TableTileUIManager>();
         themes.pool = Go("ThemePool", lobby.transform);
-        themes.prefab = Go("ThemeRow", prefabs);
+        themes.prefab = Go("ThemeRow", held);
 
         // Issue 10 (single-player): the drop and pass buttons' tutorial fingers are off until the tutorial points; the
         // tutorial's message box is a canvas of its own.
