@@ -175,7 +175,7 @@ public static class Command
         List<Tuple<string, Vector3, string>> tiles = new List<Tuple<string, Vector3, string>>();
         for (int i = 0; i < pieces.Length; i++)
         {
-            // Issue 10: the face is the material that holds a texture; a tile faded out (or not yet in) says "faded". A
+            // Issue 10: the face is the material that holds a texture; a hand's tile faded out (or not yet in) says "faded". A
             // seat's hand stands facing its owner, so only the user's own hand shows its faces. A seat's played tiles
             // (still under its hand object) say "played"; selected and glowing (hint, last play) tiles say so.
             Material face = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).LastOrDefault(x => x.mainTexture != null);
@@ -184,6 +184,7 @@ public static class Command
             bool hand = seat != null && seat.m_HandPai != null && seat.m_HandPai.Any(p => p.m_Piece == pieces[i].gameObject);
             bool down = hand && seat.m_eType != GamePlayer.E_TYPE.USER && !GD.IsTestMode();
             AnimationSpriteSheet glow = pieces[i].GetComponentInChildren<AnimationSpriteSheet>();
+            if (face != null && face.color.a <= 0f && !hand) continue;             // played and faded out: gone from the table
             string place = Path(pieces[i].transform.parent, null);
             tiles.Add(Tuple.Create(place + (seat != null && !hand ? " played" : ""), pieces[i].transform.position, "  tap Piece[" + i + "] " + place + " "
                           + (down ? "face-down" : tex.Substring(tex.LastIndexOf('/') + 1)) + (seat != null && !hand ? " played" : "")
