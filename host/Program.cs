@@ -175,9 +175,9 @@ public static class Command
         List<Tuple<string, Vector3, string>> tiles = new List<Tuple<string, Vector3, string>>();
         for (int i = 0; i < pieces.Length; i++)
         {
-            // Issue 10: the face is the material that holds a texture; a hand's tile faded out (or not yet in) says "faded". A
-            // seat's hand stands facing its owner, so only the user's own hand shows its faces. A seat's played tiles
-            // (still under its hand object) say "played"; selected and glowing (hint, last play) tiles say so.
+            // Issue 10: the face is the material that holds a texture; a hand's tile faded out (or not yet in) says
+            // "faded". A seat's hand stands facing its owner, so only the user's own hand shows its faces. A seat's played
+            // tiles (still under its hand object) say "played"; selected and glowing (hint, last play) tiles say so.
             Material face = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).LastOrDefault(x => x.mainTexture != null);
             string tex = face == null ? "-" : face.mainTexture.name;
             GamePlayer seat = pieces[i].GetComponentInParent<GamePlayer>();
