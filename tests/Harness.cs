@@ -19,7 +19,11 @@ public static class Harness
     public static void Start(string language = "English", bool keepData = false)
     {
         Stop();
-        if (s_Server == null) s_Server = GameServer.Server.Start();
+        if (s_Server == null || !keepData)  // a new server for a new device; a restart (keepData) meets the same one
+        {
+            if (s_Server != null) s_Server.Stop();
+            s_Server = GameServer.Server.Start();
+        }
         Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:" + s_Server.HttpPort);
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
         if (!keepData)

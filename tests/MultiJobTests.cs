@@ -105,7 +105,8 @@ public class MultiJobTests : IDisposable
             foreach (Pai p in play) Tap(Me.m_HandPai.Get(p));
             Harness.Do("GameUIManager.OnClickDrop");
             Harness.Until(() => Me.m_HandPai.Count == left - play.Count, 10, "the play sent back");
-            if (Me.m_HandPai.Count > 0 && !GameDealer.instance.AllPassFlag) Harness.Until(() => Screen.Contains("light LEFT: Pass"), 10, "the next seat's pass");
+            if (Me.m_HandPai.Count > 0 && !GameDealer.instance.AllPassFlag)   // the next seat's pass, or the whole trick's
+                Harness.Until(() => Screen.Contains("light LEFT: Pass") || Me.GetState() == GamePlayer.E_STATE.FIRST || !InHand, 10, "the next seat's pass");
         }
     }
 
