@@ -9,7 +9,7 @@ using Xunit;
 // device is a Peer on its own connection.
 public class MultiJobTests : IDisposable
 {
-    public MultiJobTests() { Harness.Start(); Harness.Server.Pace = 0.1; } // the stand-in's pauses, shortened
+    public MultiJobTests() { Harness.Start(); Harness.Server.Pace = 0.02; } // the stand-in's pauses, shortened
     public void Dispose()
     {
         Harness.Server.Pace = 1;
