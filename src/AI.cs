@@ -535,6 +535,10 @@ public class AI
         {
             case Jokbo.E_MADE_TYPE.STRAIGHT:
                 returnJokbo = GetStraight(paiList, jokbo);
+                if (returnJokbo != null && CheckPlush(returnJokbo))
+                {
+                    returnJokbo.m_eMadeType = Jokbo.E_MADE_TYPE.STRAIGHT_FLUSH;
+                }
                 break;
             case Jokbo.E_MADE_TYPE.FLUSH:
                 returnJokbo = GetFlush(paiList, jokbo);
@@ -948,7 +952,9 @@ public class AI
             }
         }
 
-        for (int i = 2; i >= 1; i--)
+        // Both low windows are topped by a 2: a table topped by a 2 that the hand cannot beat
+        // (nowRow 16) leaves none, and one it can beat needs the hand's strongest 2 picked.
+        for (int i = 2; i >= 1 && nowRow <= 15; i--)
         {
             if (m_aNumOfNumber[i] != 0 &&
              m_aNumOfNumber[i + 1] != 0 &&
@@ -961,7 +967,7 @@ public class AI
                 returnJokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.STRAIGHT, num);
                 for (int j = i; j < i + 5; j++)
                 {
-                    if (i == basePai.m_nNumber && old) //예를들어스페이드 23456
+                    if ((i == basePai.m_nNumber || j == basePai.m_nNumber) && old) //예를들어스페이드 23456
                     {
                         highPai = paiList.GetHighPai(j);
                     }

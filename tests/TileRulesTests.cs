@@ -95,6 +95,9 @@ public class TileRulesTests
     [InlineData("5S 5M 5T 5C 3S", "13S 13M 13T 2C 2T", "5S 5M 5T 5C 3S")]
     [InlineData("5S 5M 5T 5C 3S 1S", "8T 9T 10T 11T 12T", null)]
     [InlineData("3M 4M 5C 6M 7S 7C", "3S 4S 5S 6T 7T", "3M 4M 5C 6M 7S")]
+    [InlineData("1C 2M 3S 4T 5C", "2S 3C 4C 5C 6M", null)]                      // its 2 loses to the table's
+    [InlineData("1C 2S 2C 3M 4M 5T", "2T 3C 4C 5C 6S", "1C 2S 3M 4M 5T")]        // the 2 that wins
+    [InlineData("4C 5C 6C 7C 8C 2S", "3S 4S 5M 6M 7M", "4C 5C 6C 7C 8C")]         // recorded as a straight flush
     public void AIFollow_BeatsTheTableWithALegalPlayOrPasses(string hand, string table, string expected)
     {
         PaiList tiles = Tiles(hand);
@@ -106,6 +109,7 @@ public class TileRulesTests
             return;
         }
         Jokbo played = Jokbo.CheckJokbo(answer);
+        Assert.Equal(Kind(played), Kind(answer));
         Assert.Equal(onTable.m_eType, played.m_eType);
         Assert.Equal(1, Jokbo.Compare(played, onTable));
         Assert.Equal(Tiles(expected).OrderBy(Pai.PaiToIndex), answer.OrderBy(Pai.PaiToIndex));
