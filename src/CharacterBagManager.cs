@@ -171,6 +171,10 @@ public class CharacterBagManager : MonoBehaviour
         m_objOption1.SetActive(false);
         m_objOption2.SetActive(false);
         m_objOption3.SetActive(false);
+
+        // An empty panel has no character to sell or equip.
+        m_ButtonSell.SetEnable(false);
+        m_ButtonEquip.SetEnable(false);
     }
 
 

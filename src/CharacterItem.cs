@@ -143,6 +143,10 @@ public class CharacterItem : MonoBehaviour {
         }
         
         m_PanelStar.enabled = false;
+        for (int i = 0; i < 6; ++i)
+        {
+            m_objStar[i].SetActive(false);
+        }
         if (m_FontLevel != null)
         {
 			m_FontLevel.SetValue(0);

@@ -434,7 +434,7 @@ public partial class CharacterUIManager : MonoBehaviour {
 
     /// <summary>
     /// Moves the newly equipped item to index 0. The item pushed to index 1 is then re-inserted by
-    /// the comparer. This needs at least two children, because GetChild(1) throws otherwise.
+    /// the comparer. A single child has nothing to re-insert.
     /// </summary>
     internal void RecvCharacterEquip()
     {
@@ -455,19 +455,22 @@ public partial class CharacterUIManager : MonoBehaviour {
 
             // After the move, index 1 holds the item that was first before. It is sent to the end
             // and re-inserted like a new item.
-            GameObject obj = objContent.transform.GetChild(1).gameObject;
-            obj.transform.SetAsLastSibling();
-
-            for (int i = 0; i < objContent.transform.childCount - 1; i++)
+            if (objContent.transform.childCount > 1)
             {
-                GameObject compareObj = objContent.transform.GetChild(i).gameObject;
-                if (ComparerCharcter(obj.GetComponent<CharacterItem>(), compareObj.GetComponent<CharacterItem>()) > 0)
+                GameObject obj = objContent.transform.GetChild(1).gameObject;
+                obj.transform.SetAsLastSibling();
+
+                for (int i = 0; i < objContent.transform.childCount - 1; i++)
                 {
-                    obj.transform.SetSiblingIndex(i);
-                    break;
+                    GameObject compareObj = objContent.transform.GetChild(i).gameObject;
+                    if (ComparerCharcter(obj.GetComponent<CharacterItem>(), compareObj.GetComponent<CharacterItem>()) > 0)
+                    {
+                        obj.transform.SetSiblingIndex(i);
+                        break;
+                    }
+
+
                 }
-
-
             }
 
             // 이미지 Rebind 용인데... 이러다 성능저하 걸릴수 있음!

@@ -71,6 +71,40 @@ public class CharacterJobTests
     }
 
     [Fact]
+    public void AClearedBagPanelOffersNothingToSellOrEquipAndAnOnlyCharacterCanBeEquipped()
+    {
+        Harness.Start();
+        Harness.LoginAsGuest("C" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        LoginInfo.nCharIdx = 0; // what a player who has no character equipped holds
+        Harness.Do("StateManager.SetCharacterState");
+        Harness.Until(() => Rows().Length == 6, 10, "the character list");
+        Transform stars = CharacterBagManager.instance.transform.Find("Panel_CharacterView/Layout_CharacterView/Panel_Icon/Panel_Stars/Panel_BG");
+        foreach (string name in new[] { "", "Owl", "Rabbit", "Cat", "Cat", "Bear" })
+        {
+            if (name.Length > 0) // sold: the panel is cleared again
+            {
+                int count = Rows().Length;
+                Tap(name);
+                Assert.Contains(stars.Cast<Transform>(), s => s.gameObject.activeSelf);
+                Harness.Do("CharacterBagManager.OnClickSell");
+                Harness.Until(() => Harness.Screen().Contains("Text_Message"), 5, "the question");
+                Harness.Do("MessageBoxManager.OnClickYes");
+                Harness.Until(() => Rows().Length == count - 1, 10, "the sell reply");
+            }
+            Assert.Contains("Panel_CharacterBag/Layout_Button/Button_Sell/button (disabled)", Harness.Screen());
+            Assert.Contains("Panel_CharacterBag/Layout_Button/Button_Equip/button (disabled)", Harness.Screen());
+            Assert.DoesNotContain(stars.Cast<Transform>(), s => s.gameObject.activeSelf);
+        }
+        // The one character left in the grid is equipped.
+        Tap("Fox");
+        Harness.Do("CharacterBagManager.OnClickEquip");
+        Harness.Until(() => Rows()[0] == "Fox (equipped) Lv 1", 10, "the equip reply");
+        Engine.Run(1f);
+        Assert.Equal(new[] { "Fox (equipped) Lv 1" }, Rows());
+        Assert.DoesNotContain(Engine.Errors, e => !e.Message.Contains("AndroidJava"));
+    }
+
+    [Fact]
     public void IntensifyPreviewsThenEatsTheIngredientsAndRaisesTheTarget()
     {
         OpenCharacters();
