@@ -464,10 +464,14 @@ public class CharacterIntensifyManager : MonoBehaviour
             m_ImageTextBarRed.fillAmount = fLevelPersent;
 
             // When the preview reaches another level, the blue bar is emptied so the red bar shows
-            // the new level's progress alone.
+            // the new level's progress alone; at the same level it shows the current progress.
             if (m_CharacterInfo[0].nLv != nLv)
             {
                 m_ImageTextBarBlue.fillAmount = 0;
+            }
+            else
+            {
+                m_ImageTextBarBlue.fillAmount = m_CharacterInfo[0].nExpMax == 0 ? 0f : ((float)m_CharacterInfo[0].nExp) / ((float)m_CharacterInfo[0].nExpMax);
             }
 
             if (m_CharacterItems[0].m_charcter.nAbilityType1 == 1)

@@ -124,6 +124,32 @@ public class CharacterJobTests
     }
 
     [Fact]
+    public void APreviewThatStaysAtTheLevelShowsTheCurrentProgressAgain()
+    {
+        OpenCharacters();
+        Tap("Cat");
+        Harness.Do("CharacterBagManager.OnClickEquip"); // Fox, no longer equipped, can be eaten
+        Harness.Until(() => Rows()[0] == "Cat (equipped) Lv 10", 10, "the equip reply");
+        Harness.Do("CharacterUIManager.OnClickIntensify");
+        Tap("Rabbit");
+        Tap("Fox");
+        Harness.Until(() => Harness.Screen().Contains("Panel_Gold/Text_Gold: 1,000"), 10, "the preview");
+        Harness.Do("CharacterIntensifyManager.OnClickIntensify");
+        Harness.Until(() => Harness.Screen().Contains("Text_Percent1: (30%)") && Rows().Length == 5, 10, "the intensify to end");
+        Engine.Run(1f);
+        UnityEngine.UI.Image blue = CharacterIntensifyManager.instance.transform.Find("Layout_LeftMiddle/Layout_Level/Layout_Bar/Image_FillBlue").GetComponent<UnityEngine.UI.Image>();
+        Assert.Equal(0.3f, blue.fillAmount, 3);
+        // Bear (60 exp) keeps Rabbit at Lv1; Owl (90) takes it to Lv2, and out again it leaves Bear's preview.
+        Tap("Bear");
+        Tap("Owl");
+        Harness.Until(() => Harness.Screen().Contains("Text_Lv2: Lv . 2"), 10, "the next level's preview");
+        Assert.Equal(0f, blue.fillAmount);
+        Harness.Do("CharacterIntensifyManager.OnClickSubIcon2");
+        Harness.Until(() => Harness.Screen().Contains("Text_Lv2: Lv . 1") && Harness.Screen().Contains("Text_Percent2: (90%)"), 10, "Bear's preview");
+        Assert.Equal(0.3f, blue.fillAmount, 3);
+    }
+
+    [Fact]
     public void IntensifyButtonStaysOffAndRunIsRefusedWhileGoldIsShort()
     {
         OpenCharacters();
