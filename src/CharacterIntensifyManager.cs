@@ -504,9 +504,9 @@ public class CharacterIntensifyManager : MonoBehaviour
             m_TextIntensifyPrice.text = GD.ToCommaString(nNeedMoney);
             // Kept for the gold check in OnClickIntensify.
             m_Price = nNeedMoney;
-            // The button needs gold strictly above the cost; with exactly the cost it stays
-            // disabled. It is never switched off here.
-            if (LoginInfo.GameMoney > nNeedMoney)
+            // The button needs gold of at least the cost, as OnClickIntensify's check does. It is
+            // never switched off here.
+            if (LoginInfo.GameMoney >= nNeedMoney)
             {
                 m_ButtonIntensify.SetEnable(true);
             }

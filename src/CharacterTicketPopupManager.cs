@@ -184,6 +184,7 @@ public class CharacterTicketPopupManager : MonoBehaviour
 		for(int i = 0; i < particleSystem.transform.childCount; i++)
 			particleSystem.transform.GetChild (i).GetComponent<ParticleSystem>().startSize *= scale;
 		particleSystem.Play ();
+		StartCoroutine (DestroyObj (go, time));
 	}
 	
 	/// <summary>

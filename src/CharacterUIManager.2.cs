@@ -734,6 +734,7 @@ public partial class CharacterUIManager : MonoBehaviour {
     internal void CloseCharacter()
     {
         StopAllCoroutines();
+        m_ListCoroutine = null;
         StartCoroutine( ResetCoroutine() );
     }
 
