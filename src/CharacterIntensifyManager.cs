@@ -464,10 +464,14 @@ public class CharacterIntensifyManager : MonoBehaviour
             m_ImageTextBarRed.fillAmount = fLevelPersent;
 
             // When the preview reaches another level, the blue bar is emptied so the red bar shows
-            // the new level's progress alone.
+            // the new level's progress alone; at the same level it shows the current progress.
             if (m_CharacterInfo[0].nLv != nLv)
             {
                 m_ImageTextBarBlue.fillAmount = 0;
+            }
+            else
+            {
+                m_ImageTextBarBlue.fillAmount = m_CharacterInfo[0].nExpMax == 0 ? 0f : ((float)m_CharacterInfo[0].nExp) / ((float)m_CharacterInfo[0].nExpMax);
             }
 
             if (m_CharacterItems[0].m_charcter.nAbilityType1 == 1)
@@ -500,9 +504,9 @@ public class CharacterIntensifyManager : MonoBehaviour
             m_TextIntensifyPrice.text = GD.ToCommaString(nNeedMoney);
             // Kept for the gold check in OnClickIntensify.
             m_Price = nNeedMoney;
-            // The button needs gold strictly above the cost; with exactly the cost it stays
-            // disabled. It is never switched off here.
-            if (LoginInfo.GameMoney > nNeedMoney)
+            // The button needs gold of at least the cost, as OnClickIntensify's check does. It is
+            // never switched off here.
+            if (LoginInfo.GameMoney >= nNeedMoney)
             {
                 m_ButtonIntensify.SetEnable(true);
             }

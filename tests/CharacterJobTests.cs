@@ -71,6 +71,40 @@ public class CharacterJobTests
     }
 
     [Fact]
+    public void AClearedBagPanelOffersNothingToSellOrEquipAndAnOnlyCharacterCanBeEquipped()
+    {
+        Harness.Start();
+        Harness.LoginAsGuest("C" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        LoginInfo.nCharIdx = 0; // what a player who has no character equipped holds
+        Harness.Do("StateManager.SetCharacterState");
+        Harness.Until(() => Rows().Length == 6, 10, "the character list");
+        Transform stars = CharacterBagManager.instance.transform.Find("Panel_CharacterView/Layout_CharacterView/Panel_Icon/Panel_Stars/Panel_BG");
+        foreach (string name in new[] { "", "Owl", "Rabbit", "Cat", "Cat", "Bear" })
+        {
+            if (name.Length > 0) // sold: the panel is cleared again
+            {
+                int count = Rows().Length;
+                Tap(name);
+                Assert.Contains(stars.Cast<Transform>(), s => s.gameObject.activeSelf);
+                Harness.Do("CharacterBagManager.OnClickSell");
+                Harness.Until(() => Harness.Screen().Contains("Text_Message"), 5, "the question");
+                Harness.Do("MessageBoxManager.OnClickYes");
+                Harness.Until(() => Rows().Length == count - 1, 10, "the sell reply");
+            }
+            Assert.Contains("Panel_CharacterBag/Layout_Button/Button_Sell/button (disabled)", Harness.Screen());
+            Assert.Contains("Panel_CharacterBag/Layout_Button/Button_Equip/button (disabled)", Harness.Screen());
+            Assert.DoesNotContain(stars.Cast<Transform>(), s => s.gameObject.activeSelf);
+        }
+        // The one character left in the grid is equipped.
+        Tap("Fox");
+        Harness.Do("CharacterBagManager.OnClickEquip");
+        Harness.Until(() => Rows()[0] == "Fox (equipped) Lv 1", 10, "the equip reply");
+        Engine.Run(1f);
+        Assert.Equal(new[] { "Fox (equipped) Lv 1" }, Rows());
+        Assert.DoesNotContain(Engine.Errors, e => !e.Message.Contains("AndroidJava"));
+    }
+
+    [Fact]
     public void IntensifyPreviewsThenEatsTheIngredientsAndRaisesTheTarget()
     {
         OpenCharacters();
@@ -87,6 +121,32 @@ public class CharacterJobTests
         Harness.Until(() => Harness.Screen().Contains("Text_Lv1: Lv .2") && Harness.Screen().Contains("Text_Percent1: (25%)"), 10, "the intensify to end");
         Assert.Equal(new[] { "Fox (equipped) Lv 1 (disabled)", "Cat Lv 10", "Cat Lv 10", "Rabbit Lv 2 (disabled)" }, Rows());
         Assert.Contains("Top/Panel_Money = 198000", Harness.Screen());
+    }
+
+    [Fact]
+    public void APreviewThatStaysAtTheLevelShowsTheCurrentProgressAgain()
+    {
+        OpenCharacters();
+        Tap("Cat");
+        Harness.Do("CharacterBagManager.OnClickEquip"); // Fox, no longer equipped, can be eaten
+        Harness.Until(() => Rows()[0] == "Cat (equipped) Lv 10", 10, "the equip reply");
+        Harness.Do("CharacterUIManager.OnClickIntensify");
+        Tap("Rabbit");
+        Tap("Fox");
+        Harness.Until(() => Harness.Screen().Contains("Panel_Gold/Text_Gold: 1,000"), 10, "the preview");
+        Harness.Do("CharacterIntensifyManager.OnClickIntensify");
+        Harness.Until(() => Harness.Screen().Contains("Text_Percent1: (30%)") && Rows().Length == 5, 10, "the intensify to end");
+        Engine.Run(1f);
+        UnityEngine.UI.Image blue = CharacterIntensifyManager.instance.transform.Find("Layout_LeftMiddle/Layout_Level/Layout_Bar/Image_FillBlue").GetComponent<UnityEngine.UI.Image>();
+        Assert.Equal(0.3f, blue.fillAmount, 3);
+        // Bear (60 exp) keeps Rabbit at Lv1; Owl (90) takes it to Lv2, and out again it leaves Bear's preview.
+        Tap("Bear");
+        Tap("Owl");
+        Harness.Until(() => Harness.Screen().Contains("Text_Lv2: Lv . 2"), 10, "the next level's preview");
+        Assert.Equal(0f, blue.fillAmount);
+        Harness.Do("CharacterIntensifyManager.OnClickSubIcon2");
+        Harness.Until(() => Harness.Screen().Contains("Text_Lv2: Lv . 1") && Harness.Screen().Contains("Text_Percent2: (90%)"), 10, "Bear's preview");
+        Assert.Equal(0.3f, blue.fillAmount, 3);
     }
 
     [Fact]
