@@ -15,7 +15,7 @@ public class Packet
 
     short m_nDataSize;  		            // 패킷의 실제 크기
     short m_nRecvOffset;                    // Data Recv 시 Out 할 위치를 지정
-    byte m_nSendOffset;                     // Data Send 시 In 할 위치를 지정
+    short m_nSendOffset;                    // Data Send 시 In 할 위치를 지정
 
     public bool m_bIsEncrypted;             // 암호화 여부
     public bool m_bIsDecrypted;             // 복호화 여부
@@ -204,7 +204,7 @@ public class Packet
         nChar = Encoding.UTF8.GetBytes(s);
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -240,7 +240,7 @@ public class Packet
         else pData[0] = 0;
         Buffer.BlockCopy(pData, 0, m_pData, m_nSendOffset, pData.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -275,7 +275,7 @@ public class Packet
         nChar[0] = n;
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -310,7 +310,7 @@ public class Packet
         nChar = BitConverter.GetBytes(n);
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -345,7 +345,7 @@ public class Packet
         nChar = BitConverter.GetBytes(n);
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -380,7 +380,7 @@ public class Packet
         nChar = BitConverter.GetBytes(n);
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움

@@ -52,14 +52,14 @@ public class SocketTests
     {
         Harness.Stop(); // no program of an earlier test is running
         var master = new TcpListener(IPAddress.Loopback, 0);
-        GD.g_PhotoUrl = "photo";
+        GD.g_PhotoUrl = "http://127.0.0.1/" + new string('p', 300) + ".png"; // a request past 255 bytes
         try
         {
             var s = StartMaster(master, out var peer);
             var head = Read(s, 4);
             Assert.Equal((short)COMM_MSG.CSR_AP_GLOBAL_CHECK_ID_PW, BitConverter.ToInt16(head, 2));
             var body = Read(s, BitConverter.ToInt16(head, 0) - 4).Select(b => (byte)(b ^ 0x71)).ToArray();
-            Assert.Equal(Encoding.UTF8.GetBytes(GD.GetSerial() + "\0photo\0").Append((byte)GD.g_eLoginType), body);
+            Assert.Equal(Encoding.UTF8.GetBytes(GD.GetSerial() + "\0" + GD.g_PhotoUrl + "\0").Append((byte)GD.g_eLoginType), body);
             Thread.Sleep(50);
             Assert.Equal(0, peer.Available); // exactly GetSize() bytes, not the packet's buffer
 
