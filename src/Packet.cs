@@ -81,6 +81,8 @@ public class Packet
             }
 
             m_Header.m_nSize = 4;
+            m_Header.setObjectToB();
+            m_Header.BToSource(m_pData, 0);
         }
         else
         {                                                                   // 사이즈 0이면, 데이타 0 세팅
@@ -411,6 +413,8 @@ public class Packet
 
         m_nDataSize = 0;
         m_nRecvOffset = 0;
+        m_bIsEncrypted = false;
+        m_bIsDecrypted = false;
 
         Array.Clear( m_pData, 0, m_pData.Length );
         m_Header.Reset();
@@ -516,6 +520,7 @@ public class Packet
 
         m_Header.set( m_pData );
         m_Header.m_nID = (short)30591;
+        m_Header.m_nSize = CPacket.TCPIP_HEADER_SIZE;
         m_Header.setObjectToB();
         m_Header.BToSource(m_pData, 0);
     }
