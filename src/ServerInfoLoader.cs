@@ -103,7 +103,11 @@ public class ServerInfoLoader : MonoBehaviour {
         GD.LOG(TAG, xml);
 
 
-        XmlParse(xml);
+        if(XmlParse(xml) == false)
+        {
+            MessageBoxManager.instance.ExitGame(E_MESSAGE.NET_ERROR);
+            yield break;
+        }
         
         if(GD.CheckVer() == false)
         {

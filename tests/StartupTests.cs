@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -20,5 +22,18 @@ public class StartupTests
         Assert.NotEmpty(Object.FindObjectsOfType<BannerItem>());
         Assert.Contains("[Login] LoginManager", Harness.Screen());
         Assert.Equal("네트워크 오류입니다.", MyLocalize.Get("네트워크 오류입니다."));  // the Korean column of Localize.xml
+    }
+
+    [Fact]
+    public void AServerInfoPageThatCannotBeHadEndsInTheNetworkError()
+    {
+        Harness.Start();
+        var closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        System.Environment.SetEnvironmentVariable("GAME_WEB_BASE", "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port);
+        closed.Stop();                                   // nothing answers the pages' requests there
+        Harness.Until(() => Harness.Screen().Contains("Text_Message: Network error."), 5, "the network error");
+        Assert.False(ServerInfoLoader.m_bInited);
+        Assert.DoesNotContain(Engine.Errors, e => !e.Message.Contains("AndroidJava"));
     }
 }
