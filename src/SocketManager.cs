@@ -1702,9 +1702,10 @@ class SocketManager
                     long nCharacNum = packet.GetLong();                    
                     long nTicketNum = packet.GetLong();
                     long nTileNum = packet.GetLong();
-                    // Setbonus is called before the null check on ResultUIManager.instance below,
-                    // so this line needs the instance to exist whenever result 0 arrives.
-                    ResultUIManager.instance.Setbonus(mTicketMsg, nGacauseRate, nRandomItemClass, nCharacNum, nTicketNum, nTileNum);
+                    if (ResultUIManager.instance != null)
+                    {
+                        ResultUIManager.instance.Setbonus(mTicketMsg, nGacauseRate, nRandomItemClass, nCharacNum, nTicketNum, nTileNum);
+                    }
 
                     // The result UI is refreshed only while the game view is active. Otherwise
                     // only the cached values change.
