@@ -119,6 +119,7 @@ public class AIInfoLoader : MonoBehaviour
 		}
 		yield return www;
 		string xml = www.text;
+		www.Dispose();
 		GD.LOG("AIInfoLoader", xml);
 		this.XmlParse(xml);
 		// Set even when parsing fails, so Init will not start another download.

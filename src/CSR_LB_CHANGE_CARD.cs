@@ -28,6 +28,10 @@ internal class CSR_LB_CHANGE_CARD
             n_nOutCount = nOutCount;
             m_nField		= nField;	
         }
+        else
+        {
+            n_nOutCount = 0;
+        }
         m_bAllPass	= bAllPass;
     }
 
