@@ -15,7 +15,7 @@ public class Packet
 
     short m_nDataSize;  		            // 패킷의 실제 크기
     short m_nRecvOffset;                    // Data Recv 시 Out 할 위치를 지정
-    byte m_nSendOffset;                     // Data Send 시 In 할 위치를 지정
+    short m_nSendOffset;                    // Data Send 시 In 할 위치를 지정
 
     public bool m_bIsEncrypted;             // 암호화 여부
     public bool m_bIsDecrypted;             // 복호화 여부
@@ -81,6 +81,8 @@ public class Packet
             }
 
             m_Header.m_nSize = 4;
+            m_Header.setObjectToB();
+            m_Header.BToSource(m_pData, 0);
         }
         else
         {                                                                   // 사이즈 0이면, 데이타 0 세팅
@@ -204,7 +206,7 @@ public class Packet
         nChar = Encoding.UTF8.GetBytes(s);
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -240,7 +242,7 @@ public class Packet
         else pData[0] = 0;
         Buffer.BlockCopy(pData, 0, m_pData, m_nSendOffset, pData.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -275,7 +277,7 @@ public class Packet
         nChar[0] = n;
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -310,7 +312,7 @@ public class Packet
         nChar = BitConverter.GetBytes(n);
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -345,7 +347,7 @@ public class Packet
         nChar = BitConverter.GetBytes(n);
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -380,7 +382,7 @@ public class Packet
         nChar = BitConverter.GetBytes(n);
         Buffer.BlockCopy(nChar, 0, m_pData, m_nSendOffset, nChar.Length);
 
-        m_nSendOffset = (byte)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
+        m_nSendOffset = (short)(m_nSendOffset + nSize); // 앞으로 데이터 넣을 위치
         m_Header.m_nSize = (short)(m_Header.m_nSize + nSize);       // 패킷의 총크기
 
         // 멤버 채움
@@ -411,6 +413,8 @@ public class Packet
 
         m_nDataSize = 0;
         m_nRecvOffset = 0;
+        m_bIsEncrypted = false;
+        m_bIsDecrypted = false;
 
         Array.Clear( m_pData, 0, m_pData.Length );
         m_Header.Reset();
@@ -516,6 +520,7 @@ public class Packet
 
         m_Header.set( m_pData );
         m_Header.m_nID = (short)30591;
+        m_Header.m_nSize = CPacket.TCPIP_HEADER_SIZE;
         m_Header.setObjectToB();
         m_Header.BToSource(m_pData, 0);
     }
