@@ -231,9 +231,9 @@ class GD {
 	internal static void SetVersion(string version)
 	{
 		var tmpVersion = version.Split('.');
-		// Major and minor are each multiplied by 100 and the patch is added, so "1.0.2" gives 100
+		// Major is multiplied by 100, minor by 10, and the patch is added, so "1.0.2" gives 100
 		// + 0 + 2 = 102. Fewer than three parts throws IndexOutOfRangeException, and a non-numeric
 		// part throws FormatException.
-		AppVersion= int.Parse(tmpVersion[0])*100 + int.Parse(tmpVersion[1])*100 + int.Parse(tmpVersion[2]);
+		AppVersion= int.Parse(tmpVersion[0])*100 + int.Parse(tmpVersion[1])*10 + int.Parse(tmpVersion[2]);
 	}
 }

@@ -146,7 +146,8 @@ public class LoginJobTests
     public void ServerVersionAboveTheAppsAsksForTheUpdateAndQuits()
     {
         Harness.Start();
-        Harness.Server.Version = GD.AppVersion + 1;
+        UnityEngine.Object.FindObjectOfType<AndroidManager>().SetVersion("1.2.0");  // the phone's app is 1.2.0, the server asks 2.0.0
+        Harness.Server.Version = 200;
         try
         {
             Harness.Until(() => Box().Contains("The version does not match. Please update."), 10, "the update message");
