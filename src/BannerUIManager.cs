@@ -12,7 +12,7 @@ public class BannerUIManager : MonoBehaviour ,DragSnapperCallback
 {
     const string TAG = "BannerUIManager";
 
-    public static bool m_bInited = false;
+    public bool m_bInited = false;
     private List<BannerInfo> ListBannerInfo;
 
     private DragSnapper dragSnaper;
@@ -123,8 +123,8 @@ public class BannerUIManager : MonoBehaviour ,DragSnapperCallback
             InitBannerItems();
         }
 
-        // Set even when parsing fails, so any later Init returns at once and the list is not
-        // fetched again.
+        // Set even when parsing fails, so any later Init of this panel returns at once and the
+        // list is not fetched again.
         m_bInited = true;
     }
 
@@ -153,7 +153,7 @@ public class BannerUIManager : MonoBehaviour ,DragSnapperCallback
              pBanner.GetComponent<BannerItem>().Set(ListBannerInfo[i]);
 
              GameObject PageDot = Instantiate(ImagePoint) as GameObject;
-             PageDot.transform.SetParent(PanelPoint);
+             PageDot.transform.SetParent(PanelPoint,false);
              Image_Page[i] = PageDot.GetComponent<ImageSelecter>();
         }
 

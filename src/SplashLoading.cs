@@ -35,6 +35,7 @@ public class SplashLoading : MonoBehaviour {
     {
         m_bShow = false;
         Image_Loading.enabled = false;
+        Image_Point1.enabled = Image_Point2.enabled = Image_Point3.enabled = false;
     }
 
     float waitTime;

@@ -66,13 +66,11 @@ class StateManager : MonoBehaviour
 			TopUIManaer.instance.UpdateUI(ViewState);
 		}
 		
-		// Lower buttons go off for every view. ShowState turns them back on only for LOBBY and
-		// SINGLE_GAME, and only when the view changed.
-		CanvasLowerButtons.enabled = false;
-
 		// Reselecting the current view skips the close and open hooks, so the store or character
-		// view is not reopened.
+		// view is not reopened. Lower buttons go off for every view change; ShowState turns them
+		// back on only for LOBBY and SINGLE_GAME.
 		if (PrevViewState != ViewState) {
+			CanvasLowerButtons.enabled = false;
 			CloseState ();
 			ShowState ();
 		}

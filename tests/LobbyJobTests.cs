@@ -88,8 +88,10 @@ public class LobbyJobTests
     {
         Harness.Start();
         Harness.LoginAsGuest("Banners");
+        Harness.Do("StateManager.SetLobbyState");  // the lobby chosen again keeps its buttons, and the banners page on
         string web = Environment.GetEnvironmentVariable("GAME_WEB_BASE");
         string screen = Harness.Screen();
+        Assert.Contains("[MainUI/CanvasLowerButtons]", screen);
         Assert.Contains("Contents/Banner_Page(Clone)/Image_Banner: picture " + web + "/banner1_en.png", screen);
         Assert.Contains("Contents/Banner_Page(Clone)/Image_Banner: picture " + web + "/banner2_en.png", screen);
 
@@ -104,6 +106,9 @@ public class LobbyJobTests
         Harness.Do("BannerItem[" + page + "].OnClickBanner");
         Assert.Contains("Application.OpenURL " + web + "/event" + (page + 1), UnityEngine.Debug.Logs);
         Assert.DoesNotContain(Engine.Errors, e => !e.Message.Contains("AndroidJava"));
+
+        GameScene.Build(); // the scene loaded again, the scripts' static state kept: the new panel fetches its banners
+        Harness.Until(() => Harness.Screen().Contains("Contents/Banner_Page(Clone)/Image_Banner: picture " + web + "/banner2_en.png"), 10, "the reloaded scene's banners");
     }
 
     [Fact]

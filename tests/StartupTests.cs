@@ -10,7 +10,7 @@ public class StartupTests
     {
         Harness.Start("Korean");
         Harness.Until(() => ServerInfoLoader.m_bInited && StageInfoLoader.m_bInited && AIInfoLoader.m_bInited
-                            && RankingInfoLoader.m_bInited && BannerUIManager.m_bInited, 10, "the five pages");
+                            && RankingInfoLoader.m_bInited && BannerUIManager.instance.m_bInited, 10, "the five pages");
 
         Assert.Equal("127.0.0.1", ServerInfo.MasterIP);
         Assert.Equal(Harness.Server.TcpPort, ServerInfo.MasterPort);
@@ -20,5 +20,18 @@ public class StartupTests
         Assert.NotEmpty(Object.FindObjectsOfType<BannerItem>());
         Assert.Contains("[Login] LoginManager", Harness.Screen());
         Assert.Equal("네트워크 오류입니다.", MyLocalize.Get("네트워크 오류입니다."));  // the Korean column of Localize.xml
+    }
+
+    [Fact]
+    public void TheLoadingDotsGoWithTheSplash()
+    {
+        Harness.Start();
+        Harness.Until(() => ServerInfoLoader.m_bInited && StageInfoLoader.m_bInited && AIInfoLoader.m_bInited, 10, "the loaders");
+        Harness.Until(() => Time.time * 4 % 4 >= 3, 2, "the dots' last quarter second");
+        Command.Run("LoginManager.OnClickGuest");
+        UnityEngine.UI.Image loading = Object.FindObjectOfType<SplashLoading>().GetComponent<UnityEngine.UI.Image>();
+        for (int i = 0; i < 2000 && loading.enabled; i++) { Engine.Frame(0); System.Threading.Thread.Sleep(5); } // the clock held, all three dots lit, until the login answers
+        Assert.False(loading.enabled);
+        Assert.DoesNotContain(new[] { 1, 2, 3 }, i => loading.transform.Find("Image_Point" + i).GetComponent<UnityEngine.UI.Image>().enabled);
     }
 }
