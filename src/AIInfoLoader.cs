@@ -106,6 +106,8 @@ public class AIInfoLoader : MonoBehaviour
 		case SystemLanguage.Korean:
 			www = new WWW("http://www.lexio-data.example/lexio/AIName.asp");
 			break;
+		case SystemLanguage.ChineseSimplified:
+		case SystemLanguage.ChineseTraditional:
 		case SystemLanguage.Chinese:
 			www = new WWW("http://www.lexio-data.example/lexio/AIName_zh.asp");
 			break;

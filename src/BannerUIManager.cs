@@ -99,6 +99,8 @@ public class BannerUIManager : MonoBehaviour ,DragSnapperCallback
                 strBannerUrl = "http://www.gamebanner.example/lexio/lobbybanner_KO.asp";
                 break;
 
+            case SystemLanguage.ChineseSimplified:
+            case SystemLanguage.ChineseTraditional:
             case SystemLanguage.Chinese:
                 strBannerUrl = "http://www.gamebanner.example/lexio/lobbybanner_ZH.asp";
                 break;

@@ -126,8 +126,8 @@ class GD {
 	public static string GetLang() {
 		string sLanguage = "";
 
-		// Any language not listed, such as ChineseSimplified or ChineseTraditional, which are
-		// separate enum values, falls back to "EN".
+		// Any language not listed falls back to "EN". ChineseSimplified and ChineseTraditional,
+		// which are separate enum values, count as Chinese.
 		switch (UnityEngine.Application.systemLanguage) {
 			case SystemLanguage.Korean:
 				sLanguage = "KR";
@@ -138,6 +138,8 @@ class GD {
 			case SystemLanguage.English:
 				sLanguage = "EN";
 				break;
+			case SystemLanguage.ChineseSimplified:
+			case SystemLanguage.ChineseTraditional:
 			case SystemLanguage.Chinese:
 				sLanguage = "ZH";
 				break;

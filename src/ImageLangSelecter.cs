@@ -44,6 +44,8 @@ public class ImageLangSelecter : MonoBehaviour
 
 
             case SystemLanguage.Korean: return m_SpritKr[n];
+            case SystemLanguage.ChineseSimplified:
+            case SystemLanguage.ChineseTraditional:
             case SystemLanguage.Chinese: return m_SpritCh[n];
             case SystemLanguage.Japanese: return m_SpritJp[n];
             default: return m_SpritEn[n];

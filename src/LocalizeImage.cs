@@ -37,6 +37,8 @@ public class LocalizeImage : MonoBehaviour {
             // Korean keeps the editor sprite and does no lookup.
             case SystemLanguage.Korean:
                 return;
+            case SystemLanguage.ChineseSimplified:
+            case SystemLanguage.ChineseTraditional:
             case SystemLanguage.Chinese:
                 sprite = Resources.Load<Sprite>("Image_Lang/" + m_SpriteName + "_ch");
                 break;
@@ -73,6 +75,8 @@ public class LocalizeImage : MonoBehaviour {
         {
             case SystemLanguage.Korean:
                 return Resources.Load<Sprite>("Image_Lang/Into_1");
+            case SystemLanguage.ChineseSimplified:
+            case SystemLanguage.ChineseTraditional:
             case SystemLanguage.Chinese:
                 return Resources.Load<Sprite>("Image_Lang/Into_1_ch" );
             case SystemLanguage.Japanese:

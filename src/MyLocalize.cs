@@ -38,6 +38,8 @@ public class MyLocalize : MonoBehaviour
             {
                 case SystemLanguage.Korean:
                     return StrKorean;
+                case SystemLanguage.ChineseSimplified:
+                case SystemLanguage.ChineseTraditional:
                 case SystemLanguage.Chinese:
                     return StrChinese;
                 case SystemLanguage.Japanese:

@@ -142,6 +142,8 @@ public class StoreItem : MonoBehaviour
 			case SystemLanguage.English:
 				m_ImagePrice.SetImageIndex((int)SUBICON.SUBICON_USD);
 				break;
+			case SystemLanguage.ChineseSimplified:
+			case SystemLanguage.ChineseTraditional:
 			case SystemLanguage.Chinese:
 				m_ImagePrice.SetImageIndex((int)SUBICON.SUBICON_CNY);
 				break;

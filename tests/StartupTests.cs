@@ -34,4 +34,13 @@ public class StartupTests
         Assert.False(loading.enabled);
         Assert.DoesNotContain(new[] { 1, 2, 3 }, i => loading.transform.Find("Image_Point" + i).GetComponent<UnityEngine.UI.Image>().enabled);
     }
+
+    [Fact]
+    public void AChineseDeviceAsThePlatformReportsItGetsTheChinesePages()
+    {
+        Harness.Start("ChineseSimplified");
+        Harness.Until(() => AIInfoLoader.m_bInited && BannerUIManager.instance.m_bInited, 10, "the pages");
+        Assert.Equal("李伟", GD.g_AIInfo[0].m_Name);
+        Harness.Until(() => Harness.Screen().Contains("Image_Banner: picture " + System.Environment.GetEnvironmentVariable("GAME_WEB_BASE") + "/banner1_zh.png"), 10, "the Chinese banners");
+    }
 }
