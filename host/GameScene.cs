@@ -141,6 +141,8 @@ public static class GameScene
         MailBoxManager mailBox = mail.transform.Find("Panel_MailBox/Contents").GetComponent<MailBoxManager>();
         mailBox.pool = Go("MailPool", mail.transform);
         mailBox.prefab = Go("MailItem", held);
+        Go("Image_Icon", mailBox.prefab.transform.Find("Panel_Icon"), typeof(UnityEngine.UI.Image), typeof(ImageSelecter)).GetComponent<ImageSelecter>().m_Sprites
+            = new[] { Art("mail gold"), Art("mail dia"), Art("mail change"), Art("mail set item"), Art("mail other") };
         AchieveManager trophies = achieve.transform.Find("Panel_Achieve/Contents").GetComponent<AchieveManager>();
         trophies.pool = Go("AchievePool", achieve.transform);
         trophies.prefab = Go("AchieveItem", held);

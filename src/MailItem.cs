@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class MailItem : MonoBehaviour
 {
 	private const string ICON_GOLD		= "GOLD.PNG";
-	private const string ICON_DIA		= "DOA.PNG";
+	private const string ICON_DIA		= "DIA.PNG";
 	private const string ICON_CHANGE	= "CHANGE.PNG";
 	private const string ICON_SETITEM	= "SETITEM.PNG";
 

@@ -61,14 +61,13 @@ public class MultiUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts down to the next Monday 00:00. On a Monday the target is the following Monday, 7 days
-    /// ahead.
+    /// Counts down to the next Monday 00:00 UTC, the reset the ranking screen shows. On a Monday
+    /// the target is the following Monday, 7 days ahead.
     /// </summary>
     private void RankingTimeUpdate()
     {
-        // Built from today's local date. The Utc kind does not change Subtract, which compares raw
-        // ticks.
-        DateTime date = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day,0,0,0, DateTimeKind.Utc);
+        // Built from today's UTC date, and measured from the UTC time.
+        DateTime date = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, DateTime.UtcNow.Day,0,0,0, DateTimeKind.Utc);
         switch (date.DayOfWeek)
         {
             case DayOfWeek.Monday:
@@ -97,7 +96,7 @@ public class MultiUIManager : MonoBehaviour
         }
         // For example, Wednesday 15:30 gives a Monday 00:00 target, shown as 4 days 8 hours 30
         // minutes.
-        TimeSpan timeSpan = date.Subtract(DateTime.Now);
+        TimeSpan timeSpan = date.Subtract(DateTime.UtcNow);
 
         Text_LimitTime.text = string.Format(MyLocalize.Get("랭킹 초기화 N일 N시간 N분 남았습니다."), timeSpan.Days.ToString(), timeSpan.Hours.ToString(), timeSpan.Minutes.ToString());
 

@@ -89,6 +89,11 @@ public class MyLocalize : MonoBehaviour
     {
     }
 
+    void OnDestroy()
+    {
+        instanceList.Remove(this);
+    }
+
     public static bool m_bInited = false;
     static internal string Get(string key)
     {

@@ -304,13 +304,13 @@ public class RankingUIManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Finds the next Monday at 0:00, using today's local date fields labelled as UTC. On a Monday
+    /// Finds the next Monday at 0:00 UTC, from today's UTC date. On a Monday
     /// it goes a full 7 days ahead, never to the same day. Example: on a Thursday, adding 4 days
     /// gives the coming Monday.
     /// </summary>
     void RankingTimeUpdate()
     {
-        DateTime now = DateTime.Now;
+        DateTime now = DateTime.UtcNow;
 
         DateTime UpdateTime = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0, DateTimeKind.Utc);
 
@@ -339,7 +339,7 @@ public class RankingUIManager : MonoBehaviour {
                 break;
         }
 
-        TimeSpan LimitTime = UpdateTime.Subtract(DateTime.Now);
+        TimeSpan LimitTime = UpdateTime.Subtract(DateTime.UtcNow);
 
         // Arguments fill the localized strings in order: day, then hour; and days, hours, minutes.
         // The day is the English DayOfWeek name of the reset converted to local time.

@@ -200,8 +200,8 @@ public class StoreItem : MonoBehaviour
 		m_TextContents.text = m_strItemDesc;
 
 		m_TextLimit.text = (m_day > 0) ? 
-			string.Format("{0}d {1}:{2}", m_day, m_hour, m_min) : 
-				string.Format("{0}:{1}", m_hour, m_min);
+			string.Format("{0}d {1}:{2:D2}", m_day, m_hour, m_min) : 
+				string.Format("{0}:{1:D2}", m_hour, m_min);
 		
 		#region 가격 표시
 

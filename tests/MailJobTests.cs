@@ -23,6 +23,7 @@ public class MailJobTests
         Harness.Do("StateManager.OpenMailBox");
         Harness.Until(() => Harness.Screen().Contains("Text_MailCount: 3"), 10, "the mail list");
         Assert.Contains("Text_Title: Welcome", Harness.Screen());
+        Assert.Equal(new[] { "mail gold", "mail dia", "mail set item" }, Object.FindObjectsOfType<MailItem>().Select(m => m.transform.Find("Panel_Icon/Image_Icon").GetComponent<Image>().sprite.name));
 
         Harness.Do("MailItem[0].OnClickReceve"); // the gold gift
         Harness.Until(() => Harness.Screen().Contains("Text_MailCount: 2"), 10, "the first receipt");
@@ -73,6 +74,19 @@ public class MailJobTests
     [Fact]
     public void RankingShowsOwnRankListsAndRewards()
     {
+        string zone = System.Environment.GetEnvironmentVariable("TZ");
+        System.Environment.SetEnvironmentVariable("TZ", "Asia/Seoul"); // a device nine hours ahead of UTC
+        System.TimeZoneInfo.ClearCachedData();
+        try { RankingShowsOwnRankListsAndRewardsHere(); }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("TZ", zone);
+            System.TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    void RankingShowsOwnRankListsAndRewardsHere()
+    {
         Harness.Start();
         Harness.LoginAsGuest("RankRae");
         string main = "Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/";
@@ -97,7 +111,10 @@ public class MailJobTests
         Assert.Equal(2, ui.Find(main + "Panel_Info").GetSiblingIndex());
         Assert.Contains("Panel_List/Panel_0/Panel_Item/Text: Dia 300", s);
         Assert.Contains("Panel_List/Panel_13/Panel_Item/Text: Gold 10,000", s);
-        Assert.Contains("Panel_Text2/Text: Rankings reset every Monday at 0:00.", s);
+        Assert.Contains("Panel_Text2/Text: Rankings reset every Monday at 9:00.", s); // 0:00 UTC, in local time
+        System.DateTime now = System.DateTime.UtcNow;
+        System.TimeSpan left = now.Date.AddDays((int)now.DayOfWeek == 1 ? 7 : (8 - (int)now.DayOfWeek) % 7) - now; // the countdown: to that same reset
+        Assert.Contains("Panel_TimeBox/Text2: " + left.Days + "d " + left.Hours + "h", s);
         Image[] tiers = Enumerable.Range(0, 14).Select(i => ui.Find(main + "Panel_Info/Layout_Right/Panel_Main/Panel_List/Panel_" + i + "/Panel_Item").GetComponent<Image>()).ToArray();
         Assert.Equal(new[] { 1 }, Enumerable.Range(0, 14).Where(i => tiers[i].enabled)); // ranks 2-10 light the second tier
 
