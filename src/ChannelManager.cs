@@ -55,6 +55,7 @@ public class ChannelManager : MonoBehaviour
     /// </summary>
     internal void Reset()
     {
+        foreach (var item in m_RoomList) item.transform.SetParent(transform);
         m_RoomList.Clear();
         // SetParent removes the child from this transform, so GetChild(0) reaches a new child each
         // pass. Without the reparent this loop would never end.

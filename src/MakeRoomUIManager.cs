@@ -72,6 +72,11 @@ public class MakeRoomUIManager : MonoBehaviour
                 m_Toggles[i].interactable = true;
                 m_Lable[i].color = Color.yellow;
             }
+            else
+            {
+                m_Toggles[i].interactable = false;
+                m_Lable[i].color = Color.gray;
+            }
         }
 
         // The first toggle is switched on so some stake is always selected.

@@ -58,7 +58,7 @@ public class MyButton : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler
     {
         if (bEnable)
         {
-            Button but = GetComponent<Button>();
+            Button but = button;
             // The click sound plays only when released over a button that is still interactable.
             if (but.interactable == true && bEntered == true)
             {

@@ -41,7 +41,7 @@ public class SingleUIManager : MonoBehaviour {
 	/// </summary>
 	void Init () {
 		m_TextRecord		= transform.FindChild("Panel_Left").FindChild("Image_Record").FindChild("Text_Record").GetComponent<Text>();
-		m_TextEarnGold		= transform.FindChild("Panel_Left").FindChild("Image_EarnGold").FindChild("Text_EarnGold").GetComponent<Text>();
+		m_TextEarnGold		= transform.FindChild("Panel_Left").FindChild("Image_WinningCount").FindChild("Text_WinningCount").GetComponent<Text>();
 		m_ISTraining		= transform.FindChild("Panel_Right").FindChild("Image_Trainning").FindChild("Image_Training").GetComponent<ImageSelecter>();
 		m_TextChallengeLevel= transform.FindChild("Panel_Right").FindChild("Image_ChallengeLevel").FindChild("Text_ChallengeLevel").GetComponent<Text>();
 		

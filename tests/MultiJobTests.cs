@@ -125,6 +125,11 @@ public class MultiJobTests : IDisposable
             Harness.Do("ChannelManager.OnClickChobo");
             Assert.DoesNotContain("RoomList/Room4-", Screen);
             Assert.Contains("RoomList/Room1-" + rooms[1] + "/", Screen);
+            int rows = UnityEngine.Object.FindObjectsOfType<RoomItem>().Length;
+            Harness.Do("StateManager.SetLobbyState");      // back to the list, which is asked for again: the hidden room's row is used again
+            Harness.Do("StateManager.SetMultiGameState");
+            Harness.Until(() => rooms.All(n => Screen.Contains("RoomList/Room" + (n == rooms[0] ? 4 : 1) + "-" + n + "/")), 10, "every page again");
+            Assert.Equal(rows, UnityEngine.Object.FindObjectsOfType<RoomItem>().Length);
             Harness.Do("ChannelManager.OnClickAll");
 
             short added = peers[19].MakeRoom(1);                                                     // 511

@@ -151,6 +151,7 @@ public class SingleJobTests
         Harness.Until(() => !StateManager.instance.m_bGameView && SingleModeInfo.nTotalGameMoney == -penalty, 10, "the lobby, the penalty recorded");
         Assert.Equal(200000 - penalty, LoginInfo.GameMoney);
         Assert.Contains("Text_EarnGold: " + GD.ToCommaString(-penalty) + "Gold", Harness.Screen());
+        Assert.Contains(": 0 wins in a row", Harness.Screen()); // and the streak beside it
     }
 
     [Fact]
