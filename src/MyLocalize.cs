@@ -38,6 +38,8 @@ public class MyLocalize : MonoBehaviour
             {
                 case SystemLanguage.Korean:
                     return StrKorean;
+                case SystemLanguage.ChineseSimplified:
+                case SystemLanguage.ChineseTraditional:
                 case SystemLanguage.Chinese:
                     return StrChinese;
                 case SystemLanguage.Japanese:
@@ -85,6 +87,11 @@ public class MyLocalize : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+    }
+
+    void OnDestroy()
+    {
+        instanceList.Remove(this);
     }
 
     public static bool m_bInited = false;

@@ -12,7 +12,7 @@ public class StartupTests
     {
         Harness.Start("Korean");
         Harness.Until(() => ServerInfoLoader.m_bInited && StageInfoLoader.m_bInited && AIInfoLoader.m_bInited
-                            && RankingInfoLoader.m_bInited && BannerUIManager.m_bInited, 10, "the five pages");
+                            && RankingInfoLoader.m_bInited && BannerUIManager.instance.m_bInited, 10, "the five pages");
 
         Assert.Equal("127.0.0.1", ServerInfo.MasterIP);
         Assert.Equal(Harness.Server.TcpPort, ServerInfo.MasterPort);
@@ -35,5 +35,27 @@ public class StartupTests
         Harness.Until(() => Harness.Screen().Contains("Text_Message: Network error."), 5, "the network error");
         Assert.False(ServerInfoLoader.m_bInited);
         Assert.DoesNotContain(Engine.Errors, e => !e.Message.Contains("AndroidJava"));
+    }
+
+    [Fact]
+    public void TheLoadingDotsGoWithTheSplash()
+    {
+        Harness.Start();
+        Harness.Until(() => ServerInfoLoader.m_bInited && StageInfoLoader.m_bInited && AIInfoLoader.m_bInited, 10, "the loaders");
+        Harness.Until(() => Time.time * 4 % 4 >= 3, 2, "the dots' last quarter second");
+        Command.Run("LoginManager.OnClickGuest");
+        UnityEngine.UI.Image loading = Object.FindObjectOfType<SplashLoading>().GetComponent<UnityEngine.UI.Image>();
+        for (int i = 0; i < 2000 && loading.enabled; i++) { Engine.Frame(0); System.Threading.Thread.Sleep(5); } // the clock held, all three dots lit, until the login answers
+        Assert.False(loading.enabled);
+        Assert.DoesNotContain(new[] { 1, 2, 3 }, i => loading.transform.Find("Image_Point" + i).GetComponent<UnityEngine.UI.Image>().enabled);
+    }
+
+    [Fact]
+    public void AChineseDeviceAsThePlatformReportsItGetsTheChinesePages()
+    {
+        Harness.Start("ChineseSimplified");
+        Harness.Until(() => AIInfoLoader.m_bInited && BannerUIManager.instance.m_bInited, 10, "the pages");
+        Assert.Equal("李伟", GD.g_AIInfo[0].m_Name);
+        Harness.Until(() => Harness.Screen().Contains("Image_Banner: picture " + System.Environment.GetEnvironmentVariable("GAME_WEB_BASE") + "/banner1_zh.png"), 10, "the Chinese banners");
     }
 }
