@@ -930,8 +930,8 @@ public class AIBot
                     {
                         nCheckNumNum = j;
                     }
-                    // Compares the window start i against the table's top number, not its start.
-                    if (i == maxPai.m_nNumber && bFlag)//숫자가 같고 bFlag가 true일 경우[faile하였지만 족보 낼수 있다]
+                    // When this window's top is the table's top number, the stronger cards are picked.
+                    if (i + 4 == nCompareNumber && bFlag)//숫자가 같고 bFlag가 true일 경우[faile하였지만 족보 낼수 있다]
                     {
                         pai = paiList.GetHighPai(nCheckNumNum);
                     }
@@ -948,7 +948,8 @@ public class AIBot
         }
 
         //A를 1 혹은 14가 아닌 2 skip으로 처리 checknumber가 2보다 작아야한다는 조건 필요
-        for (int i = 2; i >= 1; i--)
+        // Both windows are topped by a 2: none beats a table topped by a stronger 2 (nCompareNumber 16).
+        for (int i = 2; i >= 1 && nCompareNumber <= 15; i--)
         {
             //T 여부
             if (m_aNumOfNumber[i] != 0 && m_aNumOfNumber[i + 1] != 0 && m_aNumOfNumber[i + 2] != 0 && m_aNumOfNumber[i + 3] != 0 && m_aNumOfNumber[i + 4] != 0)
@@ -959,7 +960,7 @@ public class AIBot
                 //AD(5)로 스트레이트는 A의 더 높은 무늬이나 AD까지 스트레이트는 A낮은걸로 포함되어있을 가능성도 있다.
                 for (int j = i; j < i + 5; j++)
                 {
-                    if (i == maxPai.m_nNumber && bFlag)
+                    if ((i == maxPai.m_nNumber || j == maxPai.m_nNumber) && bFlag)
                     {
                         pai = paiList.GetHighPai(j);
                     }

@@ -114,4 +114,21 @@ public class TileRulesTests
         Assert.Equal(1, Jokbo.Compare(played, onTable));
         Assert.Equal(Tiles(expected).OrderBy(Pai.PaiToIndex), answer.OrderBy(Pai.PaiToIndex));
     }
+
+    [Theory]
+    [InlineData("3M 4M 5C 6M 7S 7C", "3S 4S 5S 6T 7T", "3M 4M 5C 6M 7S")]         // the same top number: its stronger 7
+    [InlineData("1C 2S 2C 3M 4M 5T", "2T 3C 4C 5C 6S", "1C 2S 3M 4M 5T")]        // topped by a 2: the 2 that wins
+    [InlineData("1C 2M 3S 4T 5C", "2S 3C 4C 5C 6M", null)]                      // its 2 loses to the table's
+    public void AIBotFollow_BeatsTheTablesStraightOrPasses(string hand, string table, string expected)
+    {
+        Jokbo onTable = Jokbo.CheckJokbo(Tiles(table));
+        Jokbo answer = AIBot.GetHighPaiThan(Tiles(hand), onTable);
+        if (expected == null)
+        {
+            Assert.Null(answer);
+            return;
+        }
+        Assert.Equal(1, Jokbo.Compare(Jokbo.CheckJokbo(answer), onTable));
+        Assert.Equal(Tiles(expected).OrderBy(Pai.PaiToIndex), answer.OrderBy(Pai.PaiToIndex));
+    }
 }
