@@ -430,7 +430,7 @@ public class GameDealer : MonoBehaviour
         
         TutorialPaiAdd(8,E_MUNI.MOON);
         TutorialPaiAdd(8,E_MUNI.CLOUD);
-        TutorialPaiAdd(9,E_MUNI.SUN);
+        TutorialPaiAdd(9,E_MUNI.MOON);
         TutorialPaiAdd(9,E_MUNI.STAR);
         TutorialPaiAdd(9,E_MUNI.CLOUD);
         TutorialPaiAdd(11,E_MUNI.STAR);

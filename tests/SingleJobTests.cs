@@ -115,6 +115,8 @@ public class SingleJobTests
     public void TutorialFollowsItsScriptToThePracticeUpdate()
     {
         StartSingle("SINGLE_TUTORIAL", "Chae");
+        Harness.Until(() => { if (TutorialManager.instance.OnMessage()) Harness.Do("TutorialManager.OnClickMessage"); return GameDealer.instance.PlayerList.All(p => p.m_HandPai.Count == 13); }, 60, "the deal");
+        Assert.Equal(52, GameDealer.instance.PlayerList.SelectMany(p => p.m_HandPai).Select(FaceName).Distinct().Count()); // the fixed deck: each tile once
         List<string> plays = new List<string>();
         for (int step = 0; step < 100 && !ResultShown && Within(60, () => TutorialManager.instance.OnMessage() || ResultShown
                  || ToMove && Hand(Harness.Screen()).Any(l => l.Contains(" glow") && !l.Contains(" selected")) || Harness.Screen().Contains("n_Drop/Canvas_Finger]") || Harness.Screen().Contains("n_Pass/Canvas_Finger]")); step++)
