@@ -640,7 +640,7 @@ public class GameDealer : MonoBehaviour
                 MasterPai.Add(index2);  //맨 뒤로 보냅니다.
                 i --;
             }
-            if (NoN3 && MasterPai[i].m_nNumber == 3 && MasterPai[i].m_eMuni == E_MUNI.CLOUD)
+            else if (NoN3 && MasterPai[i].m_nNumber == 3 && MasterPai[i].m_eMuni == E_MUNI.CLOUD)
             {
                 Pai index2 = MasterPai[i];
                 MasterPai.Remove(index2);
