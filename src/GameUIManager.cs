@@ -475,7 +475,7 @@ internal class GameUIManager : MonoBehaviour
         foreach (UserInfo userInfo in GD.g_UserInfos)
         {
             GD.LOG(TAG, "userInfo.nGameIndex" + userInfo.nGameIndex);
-            if (userInfo.nGameIndex >= 0 && userInfo.nGameIndex <= 4)
+            if (userInfo.nGameIndex >= 0 && userInfo.nGameIndex < 4)
             {
                 GameDealer.instance.PlayerList[userInfo.nGameIndex].UpdateMultiInfo(userInfo);
             }
@@ -487,7 +487,7 @@ internal class GameUIManager : MonoBehaviour
     /// </summary>
     internal void UpdateMultiInfo(UserInfo userInfo)
     {
-        if (userInfo.nGameIndex >= 0 && userInfo.nGameIndex <= 4)
+        if (userInfo.nGameIndex >= 0 && userInfo.nGameIndex < 4)
         {
             GameDealer.instance.PlayerList[userInfo.nGameIndex].UpdateMultiInfo(userInfo);
             ChattingUIManager.instance.AddJoin(userInfo.strNickName, userInfo.nSex);
