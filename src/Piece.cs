@@ -150,7 +150,7 @@ public class Piece : MonoBehaviour {
                     iTween.MoveTo(gameObject, iTween.Hash("position", m_CuruntAnimation.m_TargetPosition, "time", m_CuruntAnimation.m_Time));
                     break;
                 case PieceAnimation.E_STATE.ROTATE:
-                    iTween.RotateAdd(gameObject, iTween.Hash("position", m_CuruntAnimation.m_TargerRotaton, "time", m_CuruntAnimation.m_Time));
+                    iTween.RotateAdd(gameObject, iTween.Hash("amount", m_CuruntAnimation.m_TargerRotaton, "time", m_CuruntAnimation.m_Time));
                     break;
                 case PieceAnimation.E_STATE.ROTATE_MOVE:
                     iTween.MoveTo(gameObject, iTween.Hash("position", m_CuruntAnimation.m_TargetPosition, "time", m_CuruntAnimation.m_Time));
