@@ -144,21 +144,21 @@ public class PlayerResultUIManager : MonoBehaviour
                     if(ResultUIManager.instance.m_nBonusType1 == 1) // 골드보너스
                     {
                         m_GoldBouse.text = string.Format(MyLocalize.Get("보너스"), ResultUIManager.instance.m_nBonusAbility1);
-                        // The animation target is replaced by the percentage alone, not the base
-                        // plus the bonus: a gain of 200 with an ability of 10 shows 20.
-                        int rGold = (int)(m_player.m_GamePlayerInfo.m_PlusMoney * ResultUIManager.instance.m_nBonusAbility1 / 100);
+                        // The animation target is the base plus the bonus: a gain of 200 with an
+                        // ability of 10 shows 220.
+                        int rGold = (int)(m_player.m_GamePlayerInfo.m_PlusMoney + m_player.m_GamePlayerInfo.m_PlusMoney * ResultUIManager.instance.m_nBonusAbility1 / 100);
                         m_Gold.SetValueAniStart(rGold, 1);
                     }
                     if(ResultUIManager.instance.m_nBonusType2 == 1) // 경험치보너스
                     {
                         m_ExpBouse.text = string.Format(MyLocalize.Get("보너스"), ResultUIManager.instance.m_nBonusAbility2);
-                        int rExp = (int)(m_player.m_GamePlayerInfo.m_Exp * ResultUIManager.instance.m_nBonusAbility2 / 100);
+                        int rExp = (int)(m_player.m_GamePlayerInfo.m_Exp + m_player.m_GamePlayerInfo.m_Exp * ResultUIManager.instance.m_nBonusAbility2 / 100);
                         m_Exp.SetValueAniStart(rExp, 1);
                     }
                     if(ResultUIManager.instance.m_nBonusType3 == 1) // 마일리지보너스
                     {
                         m_PointBouse.text = string.Format(MyLocalize.Get("보너스"), ResultUIManager.instance.m_nBonusAbility3);
-                        int rPoint = (int)(m_player.m_GamePlayerInfo.m_Point * ResultUIManager.instance.m_nBonusAbility3 / 100);
+                        int rPoint = (int)(m_player.m_GamePlayerInfo.m_Point + m_player.m_GamePlayerInfo.m_Point * ResultUIManager.instance.m_nBonusAbility3 / 100);
                         m_Point.SetValueAniStart(rPoint, 1);
                     }
                 }
