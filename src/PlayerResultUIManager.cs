@@ -240,8 +240,7 @@ public class PlayerResultUIManager : MonoBehaviour
         p.m_GamePlayerInfo.m_strName = strID;
         p.m_GamePlayerInfo.m_Exp = (int)nChangeExp;
         p.m_GamePlayerInfo.m_Level = nLevel;
-        // nWinType is 1-based here, yet the medal below is set from nWinType itself, one step
-        // above m_Rank.
+        // nWinType is 1-based here; m_Rank, and the medal below as in UpdateUIStart, are 0-based.
         p.m_GamePlayerInfo.m_Rank = nWinType-1;
 
         // In MULTY every panel gets the user outline and the experience animation, not only the
@@ -257,7 +256,7 @@ public class PlayerResultUIManager : MonoBehaviour
             m_Exp.SetValue(0);
         }
 
-        m_Medal.SetImageIndex(nWinType);
+        m_Medal.SetImageIndex(p.m_GamePlayerInfo.m_Rank);
 
         GD.LOG(tag, p.m_GamePlayerInfo.InfoString());
 
