@@ -178,7 +178,7 @@ public class ResultUIManager : MonoBehaviour {
 	{
 		GameUIManager.instance.ReStartGame();
 		CameraManager.instance.ResetAnimation();
-		transform.GetComponent<Canvas>().enabled = false;
+		Hide();
 		
 		if( GD.g_GameType == E_GAME_TYPE.MULTY )
 		{

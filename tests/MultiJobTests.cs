@@ -176,6 +176,21 @@ public class MultiJobTests : IDisposable
     }
 
     [Fact]
+    public void AgainThenLeavingTheRoomStartsNoGameInTheLobby()
+    {
+        MakeRoom();
+        PlayOutTheHand();
+        Harness.Until(() => ResultUIManager.instance.GetComponent<Canvas>().enabled, 30, "the result screen");
+        Harness.Do("ResultUIManager.ReStartGame");                                 // Again, before the countdown's 9 s
+        Harness.Do("GameUIManager.OnClickExit");
+        Harness.Until(() => !StateManager.instance.m_bGameView, 10, "the room list");
+        float end = Time.time + 16;                                                 // past the countdown and a deal
+        Harness.Until(() => Me.m_HandPai.Count > 0 || Time.time > end, 30, "the countdown's time");
+        Assert.Empty(Me.m_HandPai);
+        Assert.False(StateManager.instance.m_bGameView);
+    }
+
+    [Fact]
     public void AQuickChatIsShownToTheRoomWithTheSendersNickname()
     {
         MakeRoom();
