@@ -108,6 +108,8 @@ public class PlayerUIManager : MonoBehaviour
 
     internal void Set(GamePlayerInfo playerInfo)
     {
+        // A photo still loading for the panel's previous player is dropped; UpdateUI loads this one's.
+        StopAllCoroutines();
         m_PlayerInfo = playerInfo;
         UpdateUI();
     }
