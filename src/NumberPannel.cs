@@ -108,11 +108,11 @@ public class NumberPannel : MonoBehaviour
             // 0–5.
             if (n1 > 5)
             {
-                m_Num15.renderer.material.SetTexture(0, m_Texture1);
+                m_Num15.renderer.material.SetTexture("_MainTex", m_Texture1);
             }
             else
             {
-                m_Num15.renderer.material.SetTexture(0, m_Texture2);
+                m_Num15.renderer.material.SetTexture("_MainTex", m_Texture2);
             }
             m_Num1.renderer.enabled = false;
             m_Num2.renderer.enabled = false;
