@@ -144,21 +144,21 @@ public class PlayerResultUIManager : MonoBehaviour
                     if(ResultUIManager.instance.m_nBonusType1 == 1) // 골드보너스
                     {
                         m_GoldBouse.text = string.Format(MyLocalize.Get("보너스"), ResultUIManager.instance.m_nBonusAbility1);
-                        // The animation target is replaced by the percentage alone, not the base
-                        // plus the bonus: a gain of 200 with an ability of 10 shows 20.
-                        int rGold = (int)(m_player.m_GamePlayerInfo.m_PlusMoney * ResultUIManager.instance.m_nBonusAbility1 / 100);
+                        // The animation target is the base plus the bonus: a gain of 200 with an
+                        // ability of 10 shows 220.
+                        int rGold = (int)(m_player.m_GamePlayerInfo.m_PlusMoney + m_player.m_GamePlayerInfo.m_PlusMoney * ResultUIManager.instance.m_nBonusAbility1 / 100);
                         m_Gold.SetValueAniStart(rGold, 1);
                     }
                     if(ResultUIManager.instance.m_nBonusType2 == 1) // 경험치보너스
                     {
                         m_ExpBouse.text = string.Format(MyLocalize.Get("보너스"), ResultUIManager.instance.m_nBonusAbility2);
-                        int rExp = (int)(m_player.m_GamePlayerInfo.m_Exp * ResultUIManager.instance.m_nBonusAbility2 / 100);
+                        int rExp = (int)(m_player.m_GamePlayerInfo.m_Exp + m_player.m_GamePlayerInfo.m_Exp * ResultUIManager.instance.m_nBonusAbility2 / 100);
                         m_Exp.SetValueAniStart(rExp, 1);
                     }
                     if(ResultUIManager.instance.m_nBonusType3 == 1) // 마일리지보너스
                     {
                         m_PointBouse.text = string.Format(MyLocalize.Get("보너스"), ResultUIManager.instance.m_nBonusAbility3);
-                        int rPoint = (int)(m_player.m_GamePlayerInfo.m_Point * ResultUIManager.instance.m_nBonusAbility3 / 100);
+                        int rPoint = (int)(m_player.m_GamePlayerInfo.m_Point + m_player.m_GamePlayerInfo.m_Point * ResultUIManager.instance.m_nBonusAbility3 / 100);
                         m_Point.SetValueAniStart(rPoint, 1);
                     }
                 }
@@ -240,8 +240,7 @@ public class PlayerResultUIManager : MonoBehaviour
         p.m_GamePlayerInfo.m_strName = strID;
         p.m_GamePlayerInfo.m_Exp = (int)nChangeExp;
         p.m_GamePlayerInfo.m_Level = nLevel;
-        // nWinType is 1-based here, yet the medal below is set from nWinType itself, one step
-        // above m_Rank.
+        // nWinType is 1-based here; m_Rank, and the medal below as in UpdateUIStart, are 0-based.
         p.m_GamePlayerInfo.m_Rank = nWinType-1;
 
         // In MULTY every panel gets the user outline and the experience animation, not only the
@@ -257,7 +256,7 @@ public class PlayerResultUIManager : MonoBehaviour
             m_Exp.SetValue(0);
         }
 
-        m_Medal.SetImageIndex(nWinType);
+        m_Medal.SetImageIndex(p.m_GamePlayerInfo.m_Rank);
 
         GD.LOG(tag, p.m_GamePlayerInfo.InfoString());
 
