@@ -77,7 +77,7 @@ internal class GameUIManager : MonoBehaviour
 
         m_btnPass = transform.FindChild("Button_Pass").GetComponent<Button>();
         m_btnDrop = transform.FindChild("Button_Drop").GetComponent<Button>();
-        m_btnSortByNumber = transform.FindChild("Button_SortMuni").GetComponent<Button>();
+        m_btnSortByNumber = transform.FindChild("Button_SortNumber").GetComponent<Button>();
         m_btnSortByMuni = transform.FindChild("Button_SortMuni").GetComponent<Button>();
 
         m_ImageStartTraining = transform.FindChild("Panel_StartTraining").FindChild("Image_StartTraining").GetComponent<Image>();

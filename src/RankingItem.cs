@@ -81,5 +81,6 @@ public class RankingItem : MonoBehaviour
         {
             Image_Photo.sprite = GD.DefaultCaracterSprite(nSex == 1);
         }
+        www.Dispose();
     }
 }

@@ -437,6 +437,7 @@ public class RankingUIManager : MonoBehaviour {
         {
             item.Image_Photo.sprite = DefaultSprite();
         }
+        www.Dispose();
     }
 
     /// <summary>
