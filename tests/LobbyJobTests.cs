@@ -90,6 +90,7 @@ public class LobbyJobTests
         Harness.LoginAsGuest("Banners");
         Harness.Do("StateManager.SetLobbyState");  // the lobby chosen again keeps its buttons, and the banners page on
         string web = Environment.GetEnvironmentVariable("GAME_WEB_BASE");
+        Harness.Until(() => Harness.Screen().Contains("Image_Banner: picture " + web + "/banner2_en.png"), 10, "the banners' pictures");
         string screen = Harness.Screen();
         Assert.Contains("[MainUI/CanvasLowerButtons]", screen);
         Assert.Contains("Contents/Banner_Page(Clone)/Image_Banner: picture " + web + "/banner1_en.png", screen);
