@@ -556,7 +556,7 @@ public class GameDealer : MonoBehaviour
         foreach (POSITIVE_OPTION a in m_StageInfo.m_Positives)
         {
             int index;
-            Pai index2;
+            Pai pai;
 
             switch (a)
             {
@@ -564,9 +564,9 @@ public class GameDealer : MonoBehaviour
                     index = MasterPai.FindIndex(start, delegate(Pai x) { return x.m_nNumber == 3 && x.m_eMuni == E_MUNI.CLOUD;});
                     if (index != -1)
                     {
-                        index2 = MasterPai[index];
-                        MasterPai.Remove(index2);
-                        MasterPai.Insert(start, index2);
+                        pai = MasterPai[index];
+                        MasterPai.Remove(pai);
+                        MasterPai.Insert(start, pai);
                         start++;
                     }
                     else
@@ -578,9 +578,9 @@ public class GameDealer : MonoBehaviour
                     index = MasterPai.FindIndex(start, delegate(Pai x) { return x.m_nNumber == 2; });
                     if (index != -1)
                     {
-                        index2 = MasterPai[index];
-                        MasterPai.Remove(index2);
-                        MasterPai.Insert(start, index2);
+                        pai = MasterPai[index];
+                        MasterPai.Remove(pai);
+                        MasterPai.Insert(start, pai);
                         start++;
                     }
                     else
@@ -635,16 +635,16 @@ public class GameDealer : MonoBehaviour
         {
             if (NoN2 && MasterPai[i].m_nNumber == 2)
             {
-                Pai index2 = MasterPai[i];
-                MasterPai.Remove(index2);
-                MasterPai.Add(index2);  //맨 뒤로 보냅니다.
+                Pai pai = MasterPai[i];
+                MasterPai.Remove(pai);
+                MasterPai.Add(pai);  //맨 뒤로 보냅니다.
                 i --;
             }
             else if (NoN3 && MasterPai[i].m_nNumber == 3 && MasterPai[i].m_eMuni == E_MUNI.CLOUD)
             {
-                Pai index2 = MasterPai[i];
-                MasterPai.Remove(index2);
-                MasterPai.Add(index2);  //맨 뒤로 보냅니다.
+                Pai pai = MasterPai[i];
+                MasterPai.Remove(pai);
+                MasterPai.Add(pai);  //맨 뒤로 보냅니다.
                 i--;
             }
         }
@@ -660,9 +660,9 @@ public class GameDealer : MonoBehaviour
             // Each slot from start onward takes a random tile from itself to the end. The int
             // upper bound of Range is exclusive, so the last pick is Count - 1.
             int rand = UnityEngine.Random.Range(i, MasterPai.Count);
-            Pai index2 = MasterPai[rand];
-            MasterPai.Remove(index2);
-            MasterPai.Insert(i, index2);
+            Pai pai = MasterPai[rand];
+            MasterPai.Remove(pai);
+            MasterPai.Insert(i, pai);
         }
     }
     private int ShuffleSF(int start, POSITIVE_OPTION po)
