@@ -701,29 +701,29 @@ public class GameDealer : MonoBehaviour
     {
         for (int i = 1; i < 5; i++)
         {
-            int jj = pArr[0].m_nNumber + i;
+            int number = pArr[0].m_nNumber + i;
             // Numbers past 13 wrap to the start. From 10, step 4 gives 14 - 13 = 1.
-            if (jj > 13)
+            if (number > 13)
             {
-                jj -= 13;
+                number -= 13;
             }
-            int temp = -1;
+            int found = -1;
             switch (po)
             {
                 case POSITIVE_OPTION.FL:                    
-                    temp = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_eMuni == pArr[0].m_eMuni; });
-                    index = temp + 1;
+                    found = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_eMuni == pArr[0].m_eMuni; });
+                    index = found + 1;
                     break;
                 case POSITIVE_OPTION.S:
-                    temp = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == jj; });
+                    found = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == number; });
                     break;
                 case POSITIVE_OPTION.SF:
-                    temp = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == jj && x.m_eMuni == pArr[0].m_eMuni; });
+                    found = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == number && x.m_eMuni == pArr[0].m_eMuni; });
                     break;
             }
-            if (temp != -1)
+            if (found != -1)
             {
-                pArr[i] = MasterPai[temp];
+                pArr[i] = MasterPai[found];
             }
             else
             {
@@ -763,11 +763,11 @@ public class GameDealer : MonoBehaviour
     {        
         for (int i = 1; i < numbers; i++)
         {
-            int temp = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == pArr[0].m_nNumber; });
-            if (temp != -1)
+            int found = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == pArr[0].m_nNumber; });
+            if (found != -1)
             {
-                pArr[i] = MasterPai[temp];
-                index = temp+1;
+                pArr[i] = MasterPai[found];
+                index = found+1;
             }
             else
             {
