@@ -994,7 +994,7 @@ public class GameDealer : MonoBehaviour
     {
         foreach (Pai p in MasterPai)
         {
-            ((Piece)p.GetPiece()).AddEndGameAnimation();
+            p.GetPiece().AddEndGameAnimation();
         }
     }
     private void CalculateResult()
@@ -1181,7 +1181,7 @@ public class GameDealer : MonoBehaviour
         // Every tile is first reset to normal, and then only the last play is highlighted.
         foreach (Pai piece in MasterPai)
         {
-            Piece pp = (Piece)piece.GetPiece();
+            Piece pp = piece.GetPiece();
             PieceAnimation part = new PieceAnimation(PieceAnimation.E_STATE.NORMAL, 0.1f);
             part.SetPiceState(PieceAnimation.E_PIECE_STATE.NORMAL);
 
@@ -1189,7 +1189,7 @@ public class GameDealer : MonoBehaviour
         }
         foreach (Pai piece in jokbo)
         {
-            Piece pp = (Piece)MasterPai.Get(piece).GetPiece();
+            Piece pp = MasterPai.Get(piece).GetPiece();
             PieceAnimation part = new PieceAnimation(PieceAnimation.E_STATE.NORMAL, 0.1f);
             part.SetPiceState(PieceAnimation.E_PIECE_STATE.LAST_DROP);
 
