@@ -1179,21 +1179,21 @@ public class GameDealer : MonoBehaviour
     {
         m_LastPai = jokbo;
         // Every tile is first reset to normal, and then only the last play is highlighted.
-        foreach (Pai piece in MasterPai)
+        foreach (Pai pai in MasterPai)
         {
-            Piece pp = piece.GetPiece();
+            Piece piece = pai.GetPiece();
             PieceAnimation part = new PieceAnimation(PieceAnimation.E_STATE.NORMAL, 0.1f);
             part.SetPiceState(PieceAnimation.E_PIECE_STATE.NORMAL);
 
-            pp.AddAmimation(part);
+            piece.AddAmimation(part);
         }
-        foreach (Pai piece in jokbo)
+        foreach (Pai pai in jokbo)
         {
-            Piece pp = MasterPai.Get(piece).GetPiece();
+            Piece piece = MasterPai.Get(pai).GetPiece();
             PieceAnimation part = new PieceAnimation(PieceAnimation.E_STATE.NORMAL, 0.1f);
             part.SetPiceState(PieceAnimation.E_PIECE_STATE.LAST_DROP);
 
-            pp.AddAmimation(part);
+            piece.AddAmimation(part);
         }
     }
     public void ExitGame()
