@@ -1267,11 +1267,11 @@ public class GameDealer : MonoBehaviour
         GamePlayer pp = PlayerList[n];
 
         // n is the server seat index, which matches the PlayerList order set in InitMultiGame.
-        UserInfo UI = GD.g_UserInfos[n];
+        UserInfo userInfo = GD.g_UserInfos[n];
 
-        for (int j = 0; j < UI.nCardCount; j++)
+        for (int j = 0; j < userInfo.nCardCount; j++)
         {
-            Pai p = Pai.IndexToPai(UI.nCardIndex[j]);
+            Pai p = Pai.IndexToPai(userInfo.nCardIndex[j]);
             Pai p2 = new Pai(p.m_nNumber, p.m_eMuni, true);
             pp.AddPai(p2);
             MasterPai.Add(p2);
