@@ -55,7 +55,7 @@ public class GameSoundManager : MonoBehaviour
     {
         // The size must stay above every E_SOUND value used as an index, or loading or playing
         // that sound throws IndexOutOfRangeException.
-        snd = new AudioClip[47];
+        snd = new AudioClip[(int)E_SOUND.SND_MAX];
         snd[(int)E_SOUND.SND_PAI_CREATE] = Resources.Load<AudioClip>("Sound/0 타일 분출 시 - 패 생성");
         snd[(int)E_SOUND.SND_PAI_DROP] = Resources.Load<AudioClip>("Sound/ingame/타일착지3");
         snd[(int)E_SOUND.SND_PAI_TAKE_OUT] = Resources.Load<AudioClip>("Sound/ingame/타일착지1");
