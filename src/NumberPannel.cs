@@ -152,6 +152,6 @@ public class NumberPannel : MonoBehaviour
         m_bTimerEnable = false;
         m_Time = 0;
         m_MaxTime = 0;
-        SetNumber((int)0);
+        SetNumber(0);
     }
 }
