@@ -186,13 +186,13 @@ public class PlayerResultUIManager : MonoBehaviour
     {
         m_RemainCardManager.Reset();
 
-        m_Score.SetValue((long)0);
-        m_ScorePlus.SetValue((long)0);
-        m_ScoreMinus.SetValue((long)0);
-        m_Gold.SetValue((long)0);
-        m_Point.SetValue((long)0);
+        m_Score.SetValue(0);
+        m_ScorePlus.SetValue(0);
+        m_ScoreMinus.SetValue(0);
+        m_Gold.SetValue(0);
+        m_Point.SetValue(0);
         m_OutLine.SetImageIndex(1);
-        m_Exp.SetValue((long)0);
+        m_Exp.SetValue(0);
         m_Medal.SetImageIndex(3);
 
         m_GoldBouse.text = string.Empty;
