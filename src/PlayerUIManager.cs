@@ -239,7 +239,7 @@ public class PlayerUIManager : MonoBehaviour
     {
         Text_Gold.text = string.Empty;
         Text_ID.text = string.Empty;
-        ImageFont_Level.SetValue((long)0);
+        ImageFont_Level.SetValue(0);
 
         Image_Photo.enabled = false;
         IS_Sex.GetComponent<UnityEngine.UI.Image>().enabled = true;
