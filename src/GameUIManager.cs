@@ -235,7 +235,7 @@ internal class GameUIManager : MonoBehaviour
                     // everything unchanged.
                     LoginInfo.GameMoney -= nPlusMoney;
                     SingleModeInfo.nGameCount++;
-                    CSR_LP_SINGLE_MODE_UPDATE.Set(SingleModeInfo.nGameCount, (int)3, nTraining, nDestroyCount, -nPlusMoney);
+                    CSR_LP_SINGLE_MODE_UPDATE.Set(SingleModeInfo.nGameCount, 3, nTraining, nDestroyCount, -nPlusMoney);
                     SocketManager.SendPacket(COMM_MSG.CSN_LP_SINGLE_MODE_UPDATE);
                     ExitGame();
                 }
