@@ -66,7 +66,7 @@ public class TutorialManager : MonoBehaviour
 
 	void Awake()
 	{
-        Panel_Message = (GameObject)transform.FindChild("Panel_Message").gameObject;
+        Panel_Message = transform.FindChild("Panel_Message").gameObject;
         strMessge = Panel_Message.transform.FindChild("Panel_MessageBax").FindChild("Text_Message").GetComponent<Text>();
 
         DropFinger = GameUIManager.instance.transform.FindChild("Button_Drop").FindChild("Canvas_Finger").FindChild("Panel_Finger").GetComponent<FingerAnimation>();
