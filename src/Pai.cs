@@ -29,7 +29,7 @@ public class Pai
         Set(number, muni);
         if (bCreatePiece)
         {
-            GameObject obj = GameObject.Instantiate(GameDealer.instance.GetPieceObj()) as GameObject;
+            GameObject obj = GameObject.Instantiate(GameDealer.instance.GetPieceObj());
             Piece piece = obj.GetComponent<Piece>();
             piece.SetPieceType(GD.g_eTileThema == E_TILE_TYPE.WOOD || GD.g_eTileThema == E_TILE_TYPE.STONE);
             piece.pai = this;
