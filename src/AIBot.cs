@@ -89,7 +89,7 @@ public class AIBot
             {
                 jokbo = new Jokbo(Jokbo.E_TYPE.TRIPLE, nChecNumNum);
                 //무늬는 클라우드 부터 찿아서
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nChecNumNum, muni);
                     if (paiList.Contains(pai))
@@ -125,7 +125,7 @@ public class AIBot
             {
                 jokbo = new Jokbo(Jokbo.E_TYPE.PAIR, nChecNumNum);
                 //무늬는 클라우드 부터 찿아서
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nChecNumNum, muni);
                     if (paiList.Contains(pai))
@@ -263,7 +263,7 @@ public class AIBot
                 jokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FOURCARDS, nChecNumNum);
 
                 //무늬는 상관없이 4장 넣고
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nChecNumNum, muni);
                     jokbo.Add(pai);
@@ -353,7 +353,7 @@ public class AIBot
         jokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FULLHOUSE, nCompareNumber);
 
         //3장 넣는데 무늬 상관없이 
-        for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+        for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
         {
             Pai pai = new Pai(nCompareNumber, muni);
             if (paiList.Contains(pai))
@@ -364,7 +364,7 @@ public class AIBot
         }
 
         //2장 넣는데 무늬 상관없이 
-        for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+        for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
         {
             Pai pai = new Pai(nCompareNumberTwo, muni);
             if (paiList.Contains(pai))
@@ -615,7 +615,7 @@ public class AIBot
                 result = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FOURCARDS, nChecNumNum);
 
                 //무늬는 상관없이 4장 넣고
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nChecNumNum, muni);
                     result.Add(pai);
@@ -717,7 +717,7 @@ public class AIBot
 
         result = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FULLHOUSE, nCompareNumber);
 
-        for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+        for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
         {
             Pai pai = new Pai(nCompareNumber, muni);
             if (paiList.Contains(pai))
@@ -727,7 +727,7 @@ public class AIBot
             }
         }
 
-        for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+        for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
         {
             Pai pai = new Pai(nCompareNumberTwo, muni);
             if (paiList.Contains(pai))
@@ -1011,7 +1011,7 @@ public class AIBot
             {
                 result = new Jokbo(Jokbo.E_TYPE.TRIPLE, nCheckNumNum);
 
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nCheckNumNum, muni);
                     if (paiList.Contains(pai))
@@ -1061,7 +1061,7 @@ public class AIBot
             {
                 result = new Jokbo(Jokbo.E_TYPE.PAIR, nCheckNumNum);
 
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nCheckNumNum, muni);
                     if (paiList.Contains(pai))
