@@ -183,7 +183,7 @@ public class AIBot
         if (paiList.Count < 5) return null;
 
         // The loop stops below 5, so any E_MADE_TYPE whose value is 5 or more is never tried here.
-        for (Jokbo.E_MADE_TYPE eType = Jokbo.E_MADE_TYPE.STRAIGHT; (int)eType < 5; eType++)
+        for (Jokbo.E_MADE_TYPE eType = Jokbo.E_MADE_TYPE.STRAIGHT; eType < Jokbo.E_MADE_TYPE.MAX; eType++)
         {
             jokbo = GetMade(paiList, eType);
             if (jokbo != null) return jokbo;
@@ -535,7 +535,7 @@ public class AIBot
 
         // Starts at the table's own kind and tries stronger kinds upward; each helper handles a
         // lower table kind by returning any combination of its own kind.
-        for (Jokbo.E_MADE_TYPE type = eType; (int)type < 5; type++)
+        for (Jokbo.E_MADE_TYPE type = eType; type < Jokbo.E_MADE_TYPE.MAX; type++)
         {
             result = GetMade(paiList, type, jokbo);
             if (result != null) return result;
