@@ -757,10 +757,10 @@ public class AIBot
         Pai maxPai = jokbo[0];
         Jokbo result = null;
 
-        PaiList pl1 = new PaiList(null);
-        PaiList pl2 = new PaiList(null);
-        PaiList pl3 = new PaiList(null);
-        PaiList pl4 = new PaiList(null);
+        PaiList sunPaiList = new PaiList(null);
+        PaiList moonPaiList = new PaiList(null);
+        PaiList starPaiList = new PaiList(null);
+        PaiList cloudPaiList = new PaiList(null);
 
         // Cards are taken from the weakest end, so each suit group reaches five with its weakest
         // cards first and grows from there.
@@ -770,20 +770,20 @@ public class AIBot
 
             switch (pai.m_eMuni)
             {
-                case E_MUNI.SUN: pl1.Add(pai);
-                    if (pl1.Count >= 5) result = GetCompareFlush(pl1, jokbo);
+                case E_MUNI.SUN: sunPaiList.Add(pai);
+                    if (sunPaiList.Count >= 5) result = GetCompareFlush(sunPaiList, jokbo);
                     break;
 
-                case E_MUNI.MOON: pl2.Add(pai);
-                    if (pl2.Count >= 5) result = GetCompareFlush(pl2, jokbo);
+                case E_MUNI.MOON: moonPaiList.Add(pai);
+                    if (moonPaiList.Count >= 5) result = GetCompareFlush(moonPaiList, jokbo);
                     break;
 
-                case E_MUNI.STAR: pl3.Add(pai);
-                    if (pl3.Count >= 5) result = GetCompareFlush(pl3, jokbo);
+                case E_MUNI.STAR: starPaiList.Add(pai);
+                    if (starPaiList.Count >= 5) result = GetCompareFlush(starPaiList, jokbo);
                     break;
 
-                case E_MUNI.CLOUD: pl4.Add(pai);
-                    if (pl4.Count >= 5) result = GetCompareFlush(pl4, jokbo);
+                case E_MUNI.CLOUD: cloudPaiList.Add(pai);
+                    if (cloudPaiList.Count >= 5) result = GetCompareFlush(cloudPaiList, jokbo);
                     break;
             }
             if (result != null) return result;
