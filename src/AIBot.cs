@@ -803,20 +803,20 @@ public class AIBot
 
         paiList.SortPaiByStrong();
 
-        Pai eCompare;
-        Pai eCompareTo;
+        Pai tablePai;
+        Pai myPai;
         for (int i = 0; i < 5; i++)
         {
-            eCompare = jokbo[i];
-            eCompareTo = paiList[i];
+            tablePai = jokbo[i];
+            myPai = paiList[i];
 
-            int eResult = Pai.CompareByStrong(eCompare.m_nNumber, eCompareTo.m_nNumber);
+            int nNumberResult = Pai.CompareByStrong(tablePai.m_nNumber, myPai.m_nNumber);
             // CompareByStrong on numbers: 1 means the table card is higher, -1 means it is lower,
             // and anything else means the numbers are equal.
-            if (eResult == 1)
+            if (nNumberResult == 1)
             {//jokbo가 높을때
                 return null;
-            }else if (eResult == -1)
+            }else if (nNumberResult == -1)
             {//jokbo가 낮을때 shortstraight는 예외처리
                 result = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FLUSH, paiList[0].m_nNumber);
                 for (int j = 0; j <= i; j++)
@@ -840,12 +840,12 @@ public class AIBot
         }
 
         //모든 경우에 jokbo가 높지 않으면 null
-        eCompare = jokbo[0];
-        eCompareTo = paiList[0];
+        tablePai = jokbo[0];
+        myPai = paiList[0];
 
         // All five numbers are equal, so the strongest cards are compared including suit, and this
         // suit wins only if it is not weaker.
-        int nResult = Pai.CompareByStrong(eCompare, eCompareTo);
+        int nResult = Pai.CompareByStrong(tablePai, myPai);
 
         if (nResult == 1)//내가 더 심할경우
         {
