@@ -871,7 +871,7 @@ public class AIBot
 
         jokbo.SortPaiByStrong();
 
-        bool bFlag = false;
+        bool bSameTopWins = false;
 
         Pai maxPai = jokbo[0];
         Pai pai;
@@ -900,7 +900,7 @@ public class AIBot
                 nCompareNumber++;
             }else
             {
-                bFlag = true;
+                bSameTopWins = true;
             }
         }else
         {
@@ -931,7 +931,7 @@ public class AIBot
                         nCheckNumNum = j;
                     }
                     // When this window's top is the table's top number, the stronger cards are picked.
-                    if (i + 4 == nCompareNumber && bFlag)//숫자가 같고 bFlag가 true일 경우[faile하였지만 족보 낼수 있다]
+                    if (i + 4 == nCompareNumber && bSameTopWins)//숫자가 같고 bSameTopWins가 true일 경우[faile하였지만 족보 낼수 있다]
                     {
                         pai = paiList.GetHighPai(nCheckNumNum);
                     }
@@ -960,7 +960,7 @@ public class AIBot
                 //AD(5)로 스트레이트는 A의 더 높은 무늬이나 AD까지 스트레이트는 A낮은걸로 포함되어있을 가능성도 있다.
                 for (int j = i; j < i + 5; j++)
                 {
-                    if ((i == maxPai.m_nNumber || j == maxPai.m_nNumber) && bFlag)
+                    if ((i == maxPai.m_nNumber || j == maxPai.m_nNumber) && bSameTopWins)
                     {
                         pai = paiList.GetHighPai(j);
                     }
