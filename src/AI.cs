@@ -876,7 +876,7 @@ public class AI
         }
 
         jokbo.SortPaiByStrong();
-        bool old = false;
+        bool sameTopWins = false;
         Pai basePai = jokbo[0];
         Pai highPai;
         Pai.PaiComparerByStrong comparer = new Pai.PaiComparerByStrong();
@@ -887,7 +887,7 @@ public class AI
         if (highPai != null)
         {
             // If the hand cannot beat the opponent's top card at this number, the search moves up
-            // one number. If it can, the same number is kept and "old" makes the picks use the
+            // one number. If it can, the same number is kept and sameTopWins makes the picks use the
             // stronger suits.
             if (comparer.Compare(basePai, highPai) == 1)
             {
@@ -895,7 +895,7 @@ public class AI
             }
             else
             {
-                old = true;
+                sameTopWins = true;
             }
         }
         else
@@ -938,7 +938,7 @@ public class AI
                         num2 = j;
                     }
                     // When this window's top is the opponent's top number, the stronger cards are picked.
-                    if (i + 4 == nowRow && old)
+                    if (i + 4 == nowRow && sameTopWins)
                     {
                         highPai = paiList.GetHighPai(num2);
                     }
@@ -967,7 +967,7 @@ public class AI
                 returnJokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.STRAIGHT, num);
                 for (int j = i; j < i + 5; j++)
                 {
-                    if ((i == basePai.m_nNumber || j == basePai.m_nNumber) && old) //예를들어스페이드 23456
+                    if ((i == basePai.m_nNumber || j == basePai.m_nNumber) && sameTopWins) //예를들어스페이드 23456
                     {
                         highPai = paiList.GetHighPai(j);
                     }
