@@ -831,12 +831,12 @@ public class AI
                     Pai pai = paiList[j];
                     returnJokbo.Add(pai);
                 }
-                int rowcharlie = paiList.Count - 1;
+                int fromEnd = paiList.Count - 1;
                 while ((returnJokbo.Count) < 5)
                 {
-                    Pai pai = paiList[rowcharlie];
+                    Pai pai = paiList[fromEnd];
                     returnJokbo.Add(pai);
-                    rowcharlie--;
+                    fromEnd--;
                 }
                 return returnJokbo;
             }
