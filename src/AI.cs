@@ -843,9 +843,9 @@ public class AI
         }
 
         // When all five numbers tie, the top cards are compared with their suits included.
-        Pai eP = jokbo[0];
-        Pai mP = paiList[0];
-        if (Pai.CompareByStrong(eP, mP) == 1)
+        Pai enemyTop = jokbo[0];
+        Pai myTop = paiList[0];
+        if (Pai.CompareByStrong(enemyTop, myTop) == 1)
         {//탑카드에서 짐
             return null;
         }
