@@ -988,8 +988,8 @@ public class AI
     private static Jokbo GetHighTripleThan(PaiList paiList, Jokbo jokbo)
     {
         jokbo.SortPaiByStrong();
-        Pai tv = jokbo[0];
-        int row = tv.m_nNumber;
+        Pai topPai = jokbo[0];
+        int row = topPai.m_nNumber;
         if (row == 1 || row == 2) row += 13;
         row++;
         Jokbo returnJokbo = null;
@@ -1028,12 +1028,12 @@ public class AI
     private static Jokbo GetHighDoubleThan(PaiList paiList, Jokbo jokbo)
     {
         jokbo.SortPaiByStrong();
-        Pai tv = jokbo[0];
-        int row = tv.m_nNumber;
+        Pai topPai = jokbo[0];
+        int row = topPai.m_nNumber;
         if (row == 1 || row == 2) row += 13;
         // A SUN top card makes the search skip to the next number. Otherwise the same number can
         // be tried again, with suits left to the Pai comparison elsewhere.
-        if (tv.m_eMuni == E_MUNI.SUN) row++;
+        if (topPai.m_eMuni == E_MUNI.SUN) row++;
         Jokbo returnJokbo = null;
 
         for (int i = row; i < 16; i++)
