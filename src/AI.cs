@@ -408,20 +408,20 @@ public class AI
                 }
                 jokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.STRAIGHT, num);
 
-                Pai pai; int num2;
+                Pai pai; int number;
                 // Slots above 13 are mapped back to the real number, so slot 14 asks GetLowPai for
                 // number 1.
                 for (int j = i; j < i + 5; j++)
                 {
                     if (j > 13)
                     {
-                        num2 = j - 13;
+                        number = j - 13;
                     }
                     else
                     {
-                        num2 = j;
+                        number = j;
                     }
-                    pai = paiList.GetLowPai(num2);
+                    pai = paiList.GetLowPai(number);
                     jokbo.Add(pai);
                 }
                 return jokbo;
@@ -926,25 +926,25 @@ public class AI
                 }
                 returnJokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.STRAIGHT, num);
 
-                int num2;
+                int number;
                 for (int j = i; j < i + 5; j++)
                 {
                     if (j > 13)
                     {
-                        num2 = j - 13;
+                        number = j - 13;
                     }
                     else
                     {
-                        num2 = j;
+                        number = j;
                     }
                     // When this window's top is the opponent's top number, the stronger cards are picked.
                     if (i + 4 == nowRow && sameTopWins)
                     {
-                        highPai = paiList.GetHighPai(num2);
+                        highPai = paiList.GetHighPai(number);
                     }
                     else
                     {
-                        highPai = paiList.GetLowPai(num2);
+                        highPai = paiList.GetLowPai(number);
                     }
                     returnJokbo.Add(highPai);
                 }
