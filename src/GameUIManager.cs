@@ -475,7 +475,7 @@ internal class GameUIManager : MonoBehaviour
         foreach (UserInfo userInfo in GD.g_UserInfos)
         {
             GD.LOG(TAG, "userInfo.nGameIndex" + userInfo.nGameIndex);
-            if (userInfo.nGameIndex >= 0 && userInfo.nGameIndex < 4)
+            if (userInfo.nGameIndex >= 0 && userInfo.nGameIndex < GD.DF_MAX_USER_COUNT)
             {
                 GameDealer.instance.PlayerList[userInfo.nGameIndex].UpdateMultiInfo(userInfo);
             }
@@ -487,7 +487,7 @@ internal class GameUIManager : MonoBehaviour
     /// </summary>
     internal void UpdateMultiInfo(UserInfo userInfo)
     {
-        if (userInfo.nGameIndex >= 0 && userInfo.nGameIndex < 4)
+        if (userInfo.nGameIndex >= 0 && userInfo.nGameIndex < GD.DF_MAX_USER_COUNT)
         {
             GameDealer.instance.PlayerList[userInfo.nGameIndex].UpdateMultiInfo(userInfo);
             ChattingUIManager.instance.AddJoin(userInfo.strNickName, userInfo.nSex);
@@ -519,7 +519,7 @@ internal class GameUIManager : MonoBehaviour
         {
             // Other players below index 4 have their seat cleared with a sound. Other indices are
             // only logged.
-            if (userInfo.nGameIndex < 4)
+            if (userInfo.nGameIndex < GD.DF_MAX_USER_COUNT)
             {
                 GameSoundManager.instance.PlayOneShot(E_SOUND.SND_OTHER_PLAYER_OUT);
                 GameDealer.instance.PlayerList[userInfo.nGameIndex].Reset();
