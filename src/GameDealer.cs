@@ -21,7 +21,7 @@ public class GameDealer : MonoBehaviour
 
     public GameObject m_Object;
     int m_nMaxNumber = 13;
-    int m_nUserNumber = 4;
+    int m_nUserNumber = GD.DF_MAX_USER_COUNT;
 
     public List<GamePlayer> PlayerList = null;
 
