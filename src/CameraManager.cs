@@ -20,7 +20,7 @@ public class CameraManager : MonoBehaviour
 
 	private bool m_bIngame;
 
-	private Transform[] tp;
+	private Transform[] demoPositions;
 
 	private float m_VibTime;
 
@@ -48,10 +48,10 @@ public class CameraManager : MonoBehaviour
 	{
 		// Every child of Positions becomes a viewpoint for the demo.
 		Transform transform = base.transform.FindChild("Positions");
-		this.tp = new Transform[transform.childCount];
+		this.demoPositions = new Transform[transform.childCount];
 		for (int i = 0; i < transform.childCount; i++)
 		{
-			this.tp[i] = transform.GetChild(i);
+			this.demoPositions[i] = transform.GetChild(i);
 		}
 		this.objCamara = base.transform.FindChild("MainCamera").gameObject;
 		this.objPosition0 = base.transform.FindChild("Position0").gameObject;
@@ -140,9 +140,9 @@ public class CameraManager : MonoBehaviour
 		// game type is no longer DEMO.
 		while (GD.g_GameType == E_GAME_TYPE.DEMO)
 		{
-			int r = UnityEngine.Random.Range(0, this.tp.Length);
-			iTween.MoveTo(this.objCamara, this.tp[r].position, 5f);
-			iTween.RotateTo(this.objCamara, this.tp[r].eulerAngles, 5f);
+			int r = UnityEngine.Random.Range(0, this.demoPositions.Length);
+			iTween.MoveTo(this.objCamara, this.demoPositions[r].position, 5f);
+			iTween.RotateTo(this.objCamara, this.demoPositions[r].eulerAngles, 5f);
 			yield return new WaitForSeconds(4f);
 		}
 		yield break;
