@@ -47,11 +47,11 @@ public class CameraManager : MonoBehaviour
 	private void Awake()
 	{
 		// Every child of Positions becomes a viewpoint for the demo.
-		Transform transform = base.transform.FindChild("Positions");
-		this.demoPositions = new Transform[transform.childCount];
-		for (int i = 0; i < transform.childCount; i++)
+		Transform positions = base.transform.FindChild("Positions");
+		this.demoPositions = new Transform[positions.childCount];
+		for (int i = 0; i < positions.childCount; i++)
 		{
-			this.demoPositions[i] = transform.GetChild(i);
+			this.demoPositions[i] = positions.GetChild(i);
 		}
 		this.objCamara = base.transform.FindChild("MainCamera").gameObject;
 		this.objPosition0 = base.transform.FindChild("Position0").gameObject;
