@@ -69,7 +69,7 @@ public class ParticleUIManager : MonoBehaviour {
         Vector3[] path = new Vector3[2];
         // The ball first scatters to a random point one unit from the source; r = π/2 gives the
         // offset (0, 1).
-        float r = Random.Range(0f, 2f * 3.1415927f);
+        float r = Random.Range(0f, 2f * Mathf.PI);
         float x = Mathf.Cos(r);
         float y = Mathf.Sin(r);
         path[0] = new Vector3(m_t[i].position.x + x, m_t[i].position.y + y, m_t[i].position.z);
@@ -140,7 +140,7 @@ public class ParticleUIManager : MonoBehaviour {
         GameObject obj = Instantiate(IntensifyBallEffect, m_t[1].position, m_t[1].rotation) as GameObject;
         obj.transform.parent = transform;
         Vector3[] path = new Vector3[2];
-        float r = Random.Range(0f, 2f * 3.1415927f);
+        float r = Random.Range(0f, 2f * Mathf.PI);
         // The scatter radius is two units, twice the strengthen radius.
         float x = Mathf.Cos(r) * 2f;
         float y = Mathf.Sin(r) * 2f;
