@@ -33,14 +33,14 @@ public class RemainCardManager : MonoBehaviour
 
     public void Reset()
     {
-        foreach (GameObject i in m_Card)
+        foreach (GameObject card in m_Card)
         {
-            i.SetActive(false);
+            card.SetActive(false);
         }
 
-        foreach (GameObject i in m_CardTwo)
+        foreach (GameObject card in m_CardTwo)
         {
-            i.SetActive(false);
+            card.SetActive(false);
         }
     }
 
