@@ -164,7 +164,7 @@ public class GameDealer : MonoBehaviour
 
         if (GD.g_GameType == E_GAME_TYPE.SINGLE_TUTORIAL)
         {
-            TutorialtageInit();
+            TutorialStageInit();
         }
         else
         {
@@ -288,7 +288,7 @@ public class GameDealer : MonoBehaviour
         PlayerList.Add(PlayerFront);
         PlayerList.Add(PlayerRight);
     }
-    internal void TutorialtageInit()
+    internal void TutorialStageInit()
     {
         if (GD.g_StageInfo == null)
         {
