@@ -1366,9 +1366,9 @@ public class GameDealer : MonoBehaviour
 
         if (CheckCountAllPass(dropPai, position)) return true;
 
-        Jokbo temp = AI.GetHighPaiThan(AllHandPai, dropPai);
+        Jokbo answer = AI.GetHighPaiThan(AllHandPai, dropPai);
 
-        if (temp == null)
+        if (answer == null)
         {
             return true;
         }
