@@ -1264,7 +1264,7 @@ public class GameDealer : MonoBehaviour
     {
         m_EPlayState = E_PLAYSTATE.PLAY;
 
-        GamePlayer pp = PlayerList[n];
+        GamePlayer player = PlayerList[n];
 
         // n is the server seat index, which matches the PlayerList order set in InitMultiGame.
         UserInfo userInfo = GD.g_UserInfos[n];
@@ -1273,31 +1273,31 @@ public class GameDealer : MonoBehaviour
         {
             Pai p = Pai.IndexToPai(userInfo.nCardIndex[j]);
             Pai p2 = new Pai(p.m_nNumber, p.m_eMuni, true);
-            pp.AddPai(p2);
+            player.AddPai(p2);
             MasterPai.Add(p2);
         }
         // In multiplayer MasterPai only holds the tiles this client was sent, so a full 52-tile
         // reference list is built separately. Each call clears and rebuilds it.
         InitAllHandPai();
-        pp.DistributeDone();
+        player.DistributeDone();
     }
 
     internal void PlayerTurn(byte PlayerIndex, bool bIsBoss)
     {
-        GamePlayer pp = PlayerList[PlayerIndex];
+        GamePlayer player = PlayerList[PlayerIndex];
         if (bIsBoss)
         {
             SetAllState(GamePlayer.E_STATE.WAITING);
             // StartCoroutine runs SetFirst up to its first yield at once, so it reads AllPassFlag
             // before the line below clears it. If the reset moved above this call, the 4.5 s wait
             // would never happen.
-            StartCoroutine(SetFirst(pp));
+            StartCoroutine(SetFirst(player));
         }
         else
         {
-            GameUIManager.instance.SetTurn(pp.m_ePosition);
+            GameUIManager.instance.SetTurn(player.m_ePosition);
             NumberPannel.instance.SetTimer(14.9f);
-            pp.TurnStart();
+            player.TurnStart();
         }
         AllPassFlag = false;
     }
@@ -1319,11 +1319,11 @@ public class GameDealer : MonoBehaviour
 
     internal void DropPaiNetWork(short nGameIndex, Jokbo j, bool bAllPass)
     {
-        GamePlayer pp = PlayerList[nGameIndex];
+        GamePlayer player = PlayerList[nGameIndex];
         GD.LOG(TAG, "DropPaiNetWork nGameIndex:" + nGameIndex);
-        pp.DropFromNet(j, bAllPass);
+        player.DropFromNet(j, bAllPass);
 
-        if (pp.m_HandPai.Count == 1)
+        if (player.m_HandPai.Count == 1)
         {
             GameSoundManager.instance.PlayOneShot(E_SOUND.SND_ONE_TILE);
             BGMManager.instance.SetOnePai();
