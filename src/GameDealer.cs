@@ -553,12 +553,12 @@ public class GameDealer : MonoBehaviour
 
         int count = PlayerUser.m_HandPai.Count;
         
-        foreach (POSITIVE_OPTION a in m_StageInfo.m_Positives)
+        foreach (POSITIVE_OPTION option in m_StageInfo.m_Positives)
         {
             int index;
             Pai pai;
 
-            switch (a)
+            switch (option)
             {
                 case POSITIVE_OPTION.N3:
                     index = MasterPai.FindIndex(start, delegate(Pai x) { return x.m_nNumber == 3 && x.m_eMuni == E_MUNI.CLOUD;});
@@ -608,7 +608,7 @@ public class GameDealer : MonoBehaviour
                 case POSITIVE_OPTION.S:
                 case POSITIVE_OPTION.FL:
                 case POSITIVE_OPTION.SF:
-                    start += ShuffleSF(start, a);
+                    start += ShuffleSF(start, option);
                     break;
             }
         }
@@ -616,9 +616,9 @@ public class GameDealer : MonoBehaviour
         bool NoN2 = false;
         bool NoN3 = false;
 
-        foreach (NEGATIVE_OPTION a in m_StageInfo.m_Negatives)
+        foreach (NEGATIVE_OPTION option in m_StageInfo.m_Negatives)
         {
-            switch (a)
+            switch (option)
             {
                 case NEGATIVE_OPTION.N2:
                     NoN2 = true;
