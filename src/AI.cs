@@ -408,20 +408,20 @@ public class AI
                 }
                 jokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.STRAIGHT, num);
 
-                Pai pai; int num2;
+                Pai pai; int number;
                 // Slots above 13 are mapped back to the real number, so slot 14 asks GetLowPai for
                 // number 1.
                 for (int j = i; j < i + 5; j++)
                 {
                     if (j > 13)
                     {
-                        num2 = j - 13;
+                        number = j - 13;
                     }
                     else
                     {
-                        num2 = j;
+                        number = j;
                     }
-                    pai = paiList.GetLowPai(num2);
+                    pai = paiList.GetLowPai(number);
                     jokbo.Add(pai);
                 }
                 return jokbo;
@@ -831,21 +831,21 @@ public class AI
                     Pai pai = paiList[j];
                     returnJokbo.Add(pai);
                 }
-                int rowcharlie = paiList.Count - 1;
+                int fromEnd = paiList.Count - 1;
                 while ((returnJokbo.Count) < 5)
                 {
-                    Pai pai = paiList[rowcharlie];
+                    Pai pai = paiList[fromEnd];
                     returnJokbo.Add(pai);
-                    rowcharlie--;
+                    fromEnd--;
                 }
                 return returnJokbo;
             }
         }
 
         // When all five numbers tie, the top cards are compared with their suits included.
-        Pai eP = jokbo[0];
-        Pai mP = paiList[0];
-        if (Pai.CompareByStrong(eP, mP) == 1)
+        Pai enemyTop = jokbo[0];
+        Pai myTop = paiList[0];
+        if (Pai.CompareByStrong(enemyTop, myTop) == 1)
         {//탑카드에서 짐
             return null;
         }
@@ -876,7 +876,7 @@ public class AI
         }
 
         jokbo.SortPaiByStrong();
-        bool old = false;
+        bool sameTopWins = false;
         Pai basePai = jokbo[0];
         Pai highPai;
         Pai.PaiComparerByStrong comparer = new Pai.PaiComparerByStrong();
@@ -887,7 +887,7 @@ public class AI
         if (highPai != null)
         {
             // If the hand cannot beat the opponent's top card at this number, the search moves up
-            // one number. If it can, the same number is kept and "old" makes the picks use the
+            // one number. If it can, the same number is kept and sameTopWins makes the picks use the
             // stronger suits.
             if (comparer.Compare(basePai, highPai) == 1)
             {
@@ -895,7 +895,7 @@ public class AI
             }
             else
             {
-                old = true;
+                sameTopWins = true;
             }
         }
         else
@@ -926,25 +926,25 @@ public class AI
                 }
                 returnJokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.STRAIGHT, num);
 
-                int num2;
+                int number;
                 for (int j = i; j < i + 5; j++)
                 {
                     if (j > 13)
                     {
-                        num2 = j - 13;
+                        number = j - 13;
                     }
                     else
                     {
-                        num2 = j;
+                        number = j;
                     }
                     // When this window's top is the opponent's top number, the stronger cards are picked.
-                    if (i + 4 == nowRow && old)
+                    if (i + 4 == nowRow && sameTopWins)
                     {
-                        highPai = paiList.GetHighPai(num2);
+                        highPai = paiList.GetHighPai(number);
                     }
                     else
                     {
-                        highPai = paiList.GetLowPai(num2);
+                        highPai = paiList.GetLowPai(number);
                     }
                     returnJokbo.Add(highPai);
                 }
@@ -967,7 +967,7 @@ public class AI
                 returnJokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.STRAIGHT, num);
                 for (int j = i; j < i + 5; j++)
                 {
-                    if ((i == basePai.m_nNumber || j == basePai.m_nNumber) && old) //예를들어스페이드 23456
+                    if ((i == basePai.m_nNumber || j == basePai.m_nNumber) && sameTopWins) //예를들어스페이드 23456
                     {
                         highPai = paiList.GetHighPai(j);
                     }
@@ -988,8 +988,8 @@ public class AI
     private static Jokbo GetHighTripleThan(PaiList paiList, Jokbo jokbo)
     {
         jokbo.SortPaiByStrong();
-        Pai tv = jokbo[0];
-        int row = tv.m_nNumber;
+        Pai topPai = jokbo[0];
+        int row = topPai.m_nNumber;
         if (row == 1 || row == 2) row += 13;
         row++;
         Jokbo returnJokbo = null;
@@ -1028,12 +1028,12 @@ public class AI
     private static Jokbo GetHighDoubleThan(PaiList paiList, Jokbo jokbo)
     {
         jokbo.SortPaiByStrong();
-        Pai tv = jokbo[0];
-        int row = tv.m_nNumber;
+        Pai topPai = jokbo[0];
+        int row = topPai.m_nNumber;
         if (row == 1 || row == 2) row += 13;
         // A SUN top card makes the search skip to the next number. Otherwise the same number can
         // be tried again, with suits left to the Pai comparison elsewhere.
-        if (tv.m_eMuni == E_MUNI.SUN) row++;
+        if (topPai.m_eMuni == E_MUNI.SUN) row++;
         Jokbo returnJokbo = null;
 
         for (int i = row; i < 16; i++)

@@ -89,7 +89,7 @@ public class AIBot
             {
                 jokbo = new Jokbo(Jokbo.E_TYPE.TRIPLE, nChecNumNum);
                 //무늬는 클라우드 부터 찿아서
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nChecNumNum, muni);
                     if (paiList.Contains(pai))
@@ -125,7 +125,7 @@ public class AIBot
             {
                 jokbo = new Jokbo(Jokbo.E_TYPE.PAIR, nChecNumNum);
                 //무늬는 클라우드 부터 찿아서
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nChecNumNum, muni);
                     if (paiList.Contains(pai))
@@ -183,7 +183,7 @@ public class AIBot
         if (paiList.Count < 5) return null;
 
         // The loop stops below 5, so any E_MADE_TYPE whose value is 5 or more is never tried here.
-        for (Jokbo.E_MADE_TYPE eType = Jokbo.E_MADE_TYPE.STRAIGHT; (int)eType < 5; eType++)
+        for (Jokbo.E_MADE_TYPE eType = Jokbo.E_MADE_TYPE.STRAIGHT; eType < Jokbo.E_MADE_TYPE.MAX; eType++)
         {
             jokbo = GetMade(paiList, eType);
             if (jokbo != null) return jokbo;
@@ -263,7 +263,7 @@ public class AIBot
                 jokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FOURCARDS, nChecNumNum);
 
                 //무늬는 상관없이 4장 넣고
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nChecNumNum, muni);
                     jokbo.Add(pai);
@@ -353,7 +353,7 @@ public class AIBot
         jokbo = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FULLHOUSE, nCompareNumber);
 
         //3장 넣는데 무늬 상관없이 
-        for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+        for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
         {
             Pai pai = new Pai(nCompareNumber, muni);
             if (paiList.Contains(pai))
@@ -364,7 +364,7 @@ public class AIBot
         }
 
         //2장 넣는데 무늬 상관없이 
-        for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+        for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
         {
             Pai pai = new Pai(nCompareNumberTwo, muni);
             if (paiList.Contains(pai))
@@ -535,7 +535,7 @@ public class AIBot
 
         // Starts at the table's own kind and tries stronger kinds upward; each helper handles a
         // lower table kind by returning any combination of its own kind.
-        for (Jokbo.E_MADE_TYPE type = eType; (int)type < 5; type++)
+        for (Jokbo.E_MADE_TYPE type = eType; type < Jokbo.E_MADE_TYPE.MAX; type++)
         {
             result = GetMade(paiList, type, jokbo);
             if (result != null) return result;
@@ -615,7 +615,7 @@ public class AIBot
                 result = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FOURCARDS, nChecNumNum);
 
                 //무늬는 상관없이 4장 넣고
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nChecNumNum, muni);
                     result.Add(pai);
@@ -717,7 +717,7 @@ public class AIBot
 
         result = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FULLHOUSE, nCompareNumber);
 
-        for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+        for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
         {
             Pai pai = new Pai(nCompareNumber, muni);
             if (paiList.Contains(pai))
@@ -727,7 +727,7 @@ public class AIBot
             }
         }
 
-        for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+        for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
         {
             Pai pai = new Pai(nCompareNumberTwo, muni);
             if (paiList.Contains(pai))
@@ -757,10 +757,10 @@ public class AIBot
         Pai maxPai = jokbo[0];
         Jokbo result = null;
 
-        PaiList pl1 = new PaiList(null);
-        PaiList pl2 = new PaiList(null);
-        PaiList pl3 = new PaiList(null);
-        PaiList pl4 = new PaiList(null);
+        PaiList sunPaiList = new PaiList(null);
+        PaiList moonPaiList = new PaiList(null);
+        PaiList starPaiList = new PaiList(null);
+        PaiList cloudPaiList = new PaiList(null);
 
         // Cards are taken from the weakest end, so each suit group reaches five with its weakest
         // cards first and grows from there.
@@ -770,20 +770,20 @@ public class AIBot
 
             switch (pai.m_eMuni)
             {
-                case E_MUNI.SUN: pl1.Add(pai);
-                    if (pl1.Count >= 5) result = GetCompareFlush(pl1, jokbo);
+                case E_MUNI.SUN: sunPaiList.Add(pai);
+                    if (sunPaiList.Count >= 5) result = GetCompareFlush(sunPaiList, jokbo);
                     break;
 
-                case E_MUNI.MOON: pl2.Add(pai);
-                    if (pl2.Count >= 5) result = GetCompareFlush(pl2, jokbo);
+                case E_MUNI.MOON: moonPaiList.Add(pai);
+                    if (moonPaiList.Count >= 5) result = GetCompareFlush(moonPaiList, jokbo);
                     break;
 
-                case E_MUNI.STAR: pl3.Add(pai);
-                    if (pl3.Count >= 5) result = GetCompareFlush(pl3, jokbo);
+                case E_MUNI.STAR: starPaiList.Add(pai);
+                    if (starPaiList.Count >= 5) result = GetCompareFlush(starPaiList, jokbo);
                     break;
 
-                case E_MUNI.CLOUD: pl4.Add(pai);
-                    if (pl4.Count >= 5) result = GetCompareFlush(pl4, jokbo);
+                case E_MUNI.CLOUD: cloudPaiList.Add(pai);
+                    if (cloudPaiList.Count >= 5) result = GetCompareFlush(cloudPaiList, jokbo);
                     break;
             }
             if (result != null) return result;
@@ -803,20 +803,20 @@ public class AIBot
 
         paiList.SortPaiByStrong();
 
-        Pai eCompare;
-        Pai eCompareTo;
+        Pai tablePai;
+        Pai myPai;
         for (int i = 0; i < 5; i++)
         {
-            eCompare = jokbo[i];
-            eCompareTo = paiList[i];
+            tablePai = jokbo[i];
+            myPai = paiList[i];
 
-            int eResult = Pai.CompareByStrong(eCompare.m_nNumber, eCompareTo.m_nNumber);
+            int nNumberResult = Pai.CompareByStrong(tablePai.m_nNumber, myPai.m_nNumber);
             // CompareByStrong on numbers: 1 means the table card is higher, -1 means it is lower,
             // and anything else means the numbers are equal.
-            if (eResult == 1)
+            if (nNumberResult == 1)
             {//jokbo가 높을때
                 return null;
-            }else if (eResult == -1)
+            }else if (nNumberResult == -1)
             {//jokbo가 낮을때 shortstraight는 예외처리
                 result = new Jokbo(Jokbo.E_TYPE.MADE, Jokbo.E_MADE_TYPE.FLUSH, paiList[0].m_nNumber);
                 for (int j = 0; j <= i; j++)
@@ -840,12 +840,12 @@ public class AIBot
         }
 
         //모든 경우에 jokbo가 높지 않으면 null
-        eCompare = jokbo[0];
-        eCompareTo = paiList[0];
+        tablePai = jokbo[0];
+        myPai = paiList[0];
 
         // All five numbers are equal, so the strongest cards are compared including suit, and this
         // suit wins only if it is not weaker.
-        int nResult = Pai.CompareByStrong(eCompare, eCompareTo);
+        int nResult = Pai.CompareByStrong(tablePai, myPai);
 
         if (nResult == 1)//내가 더 심할경우
         {
@@ -871,7 +871,7 @@ public class AIBot
 
         jokbo.SortPaiByStrong();
 
-        bool bFlag = false;
+        bool bSameTopWins = false;
 
         Pai maxPai = jokbo[0];
         Pai pai;
@@ -900,7 +900,7 @@ public class AIBot
                 nCompareNumber++;
             }else
             {
-                bFlag = true;
+                bSameTopWins = true;
             }
         }else
         {
@@ -931,7 +931,7 @@ public class AIBot
                         nCheckNumNum = j;
                     }
                     // When this window's top is the table's top number, the stronger cards are picked.
-                    if (i + 4 == nCompareNumber && bFlag)//숫자가 같고 bFlag가 true일 경우[faile하였지만 족보 낼수 있다]
+                    if (i + 4 == nCompareNumber && bSameTopWins)//숫자가 같고 bSameTopWins가 true일 경우[faile하였지만 족보 낼수 있다]
                     {
                         pai = paiList.GetHighPai(nCheckNumNum);
                     }
@@ -960,7 +960,7 @@ public class AIBot
                 //AD(5)로 스트레이트는 A의 더 높은 무늬이나 AD까지 스트레이트는 A낮은걸로 포함되어있을 가능성도 있다.
                 for (int j = i; j < i + 5; j++)
                 {
-                    if ((i == maxPai.m_nNumber || j == maxPai.m_nNumber) && bFlag)
+                    if ((i == maxPai.m_nNumber || j == maxPai.m_nNumber) && bSameTopWins)
                     {
                         pai = paiList.GetHighPai(j);
                     }
@@ -1011,7 +1011,7 @@ public class AIBot
             {
                 result = new Jokbo(Jokbo.E_TYPE.TRIPLE, nCheckNumNum);
 
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nCheckNumNum, muni);
                     if (paiList.Contains(pai))
@@ -1061,7 +1061,7 @@ public class AIBot
             {
                 result = new Jokbo(Jokbo.E_TYPE.PAIR, nCheckNumNum);
 
-                for (E_MUNI muni = E_MUNI.CLOUD; (int)muni >= 0; muni--)
+                for (E_MUNI muni = E_MUNI.CLOUD; muni >= E_MUNI.SUN; muni--)
                 {
                     Pai pai = new Pai(nCheckNumNum, muni);
                     if (paiList.Contains(pai))

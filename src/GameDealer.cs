@@ -21,7 +21,7 @@ public class GameDealer : MonoBehaviour
 
     public GameObject m_Object;
     int m_nMaxNumber = 13;
-    int m_nUserNumber = 4;
+    int m_nUserNumber = GD.DF_MAX_USER_COUNT;
 
     public List<GamePlayer> PlayerList = null;
 
@@ -164,7 +164,7 @@ public class GameDealer : MonoBehaviour
 
         if (GD.g_GameType == E_GAME_TYPE.SINGLE_TUTORIAL)
         {
-            TutorialtageInit();
+            TutorialStageInit();
         }
         else
         {
@@ -288,7 +288,7 @@ public class GameDealer : MonoBehaviour
         PlayerList.Add(PlayerFront);
         PlayerList.Add(PlayerRight);
     }
-    internal void TutorialtageInit()
+    internal void TutorialStageInit()
     {
         if (GD.g_StageInfo == null)
         {
@@ -553,20 +553,20 @@ public class GameDealer : MonoBehaviour
 
         int count = PlayerUser.m_HandPai.Count;
         
-        foreach (POSITIVE_OPTION a in m_StageInfo.m_Positives)
+        foreach (POSITIVE_OPTION option in m_StageInfo.m_Positives)
         {
             int index;
-            Pai index2;
+            Pai pai;
 
-            switch (a)
+            switch (option)
             {
                 case POSITIVE_OPTION.N3:
                     index = MasterPai.FindIndex(start, delegate(Pai x) { return x.m_nNumber == 3 && x.m_eMuni == E_MUNI.CLOUD;});
                     if (index != -1)
                     {
-                        index2 = MasterPai[index];
-                        MasterPai.Remove(index2);
-                        MasterPai.Insert(start, index2);
+                        pai = MasterPai[index];
+                        MasterPai.Remove(pai);
+                        MasterPai.Insert(start, pai);
                         start++;
                     }
                     else
@@ -578,9 +578,9 @@ public class GameDealer : MonoBehaviour
                     index = MasterPai.FindIndex(start, delegate(Pai x) { return x.m_nNumber == 2; });
                     if (index != -1)
                     {
-                        index2 = MasterPai[index];
-                        MasterPai.Remove(index2);
-                        MasterPai.Insert(start, index2);
+                        pai = MasterPai[index];
+                        MasterPai.Remove(pai);
+                        MasterPai.Insert(start, pai);
                         start++;
                     }
                     else
@@ -608,7 +608,7 @@ public class GameDealer : MonoBehaviour
                 case POSITIVE_OPTION.S:
                 case POSITIVE_OPTION.FL:
                 case POSITIVE_OPTION.SF:
-                    start += ShuffleSF(start, a);
+                    start += ShuffleSF(start, option);
                     break;
             }
         }
@@ -616,9 +616,9 @@ public class GameDealer : MonoBehaviour
         bool NoN2 = false;
         bool NoN3 = false;
 
-        foreach (NEGATIVE_OPTION a in m_StageInfo.m_Negatives)
+        foreach (NEGATIVE_OPTION option in m_StageInfo.m_Negatives)
         {
-            switch (a)
+            switch (option)
             {
                 case NEGATIVE_OPTION.N2:
                     NoN2 = true;
@@ -635,16 +635,16 @@ public class GameDealer : MonoBehaviour
         {
             if (NoN2 && MasterPai[i].m_nNumber == 2)
             {
-                Pai index2 = MasterPai[i];
-                MasterPai.Remove(index2);
-                MasterPai.Add(index2);  //맨 뒤로 보냅니다.
+                Pai pai = MasterPai[i];
+                MasterPai.Remove(pai);
+                MasterPai.Add(pai);  //맨 뒤로 보냅니다.
                 i --;
             }
             else if (NoN3 && MasterPai[i].m_nNumber == 3 && MasterPai[i].m_eMuni == E_MUNI.CLOUD)
             {
-                Pai index2 = MasterPai[i];
-                MasterPai.Remove(index2);
-                MasterPai.Add(index2);  //맨 뒤로 보냅니다.
+                Pai pai = MasterPai[i];
+                MasterPai.Remove(pai);
+                MasterPai.Add(pai);  //맨 뒤로 보냅니다.
                 i--;
             }
         }
@@ -660,9 +660,9 @@ public class GameDealer : MonoBehaviour
             // Each slot from start onward takes a random tile from itself to the end. The int
             // upper bound of Range is exclusive, so the last pick is Count - 1.
             int rand = UnityEngine.Random.Range(i, MasterPai.Count);
-            Pai index2 = MasterPai[rand];
-            MasterPai.Remove(index2);
-            MasterPai.Insert(i, index2);
+            Pai pai = MasterPai[rand];
+            MasterPai.Remove(pai);
+            MasterPai.Insert(i, pai);
         }
     }
     private int ShuffleSF(int start, POSITIVE_OPTION po)
@@ -701,29 +701,29 @@ public class GameDealer : MonoBehaviour
     {
         for (int i = 1; i < 5; i++)
         {
-            int jj = pArr[0].m_nNumber + i;
+            int number = pArr[0].m_nNumber + i;
             // Numbers past 13 wrap to the start. From 10, step 4 gives 14 - 13 = 1.
-            if (jj > 13)
+            if (number > 13)
             {
-                jj -= 13;
+                number -= 13;
             }
-            int temp = -1;
+            int found = -1;
             switch (po)
             {
                 case POSITIVE_OPTION.FL:                    
-                    temp = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_eMuni == pArr[0].m_eMuni; });
-                    index = temp + 1;
+                    found = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_eMuni == pArr[0].m_eMuni; });
+                    index = found + 1;
                     break;
                 case POSITIVE_OPTION.S:
-                    temp = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == jj; });
+                    found = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == number; });
                     break;
                 case POSITIVE_OPTION.SF:
-                    temp = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == jj && x.m_eMuni == pArr[0].m_eMuni; });
+                    found = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == number && x.m_eMuni == pArr[0].m_eMuni; });
                     break;
             }
-            if (temp != -1)
+            if (found != -1)
             {
-                pArr[i] = MasterPai[temp];
+                pArr[i] = MasterPai[found];
             }
             else
             {
@@ -763,11 +763,11 @@ public class GameDealer : MonoBehaviour
     {        
         for (int i = 1; i < numbers; i++)
         {
-            int temp = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == pArr[0].m_nNumber; });
-            if (temp != -1)
+            int found = MasterPai.FindIndex(index, delegate(Pai x) { return x.m_nNumber == pArr[0].m_nNumber; });
+            if (found != -1)
             {
-                pArr[i] = MasterPai[temp];
-                index = temp+1;
+                pArr[i] = MasterPai[found];
+                index = found+1;
             }
             else
             {
@@ -994,7 +994,7 @@ public class GameDealer : MonoBehaviour
     {
         foreach (Pai p in MasterPai)
         {
-            ((Piece)p.GetPiece()).AddEndGameAnimation();
+            p.GetPiece().AddEndGameAnimation();
         }
     }
     private void CalculateResult()
@@ -1179,21 +1179,21 @@ public class GameDealer : MonoBehaviour
     {
         m_LastPai = jokbo;
         // Every tile is first reset to normal, and then only the last play is highlighted.
-        foreach (Pai piece in MasterPai)
+        foreach (Pai pai in MasterPai)
         {
-            Piece pp = (Piece)piece.GetPiece();
+            Piece piece = pai.GetPiece();
             PieceAnimation part = new PieceAnimation(PieceAnimation.E_STATE.NORMAL, 0.1f);
             part.SetPiceState(PieceAnimation.E_PIECE_STATE.NORMAL);
 
-            pp.AddAmimation(part);
+            piece.AddAmimation(part);
         }
-        foreach (Pai piece in jokbo)
+        foreach (Pai pai in jokbo)
         {
-            Piece pp = (Piece)MasterPai.Get(piece).GetPiece();
+            Piece piece = MasterPai.Get(pai).GetPiece();
             PieceAnimation part = new PieceAnimation(PieceAnimation.E_STATE.NORMAL, 0.1f);
             part.SetPiceState(PieceAnimation.E_PIECE_STATE.LAST_DROP);
 
-            pp.AddAmimation(part);
+            piece.AddAmimation(part);
         }
     }
     public void ExitGame()
@@ -1264,40 +1264,40 @@ public class GameDealer : MonoBehaviour
     {
         m_EPlayState = E_PLAYSTATE.PLAY;
 
-        GamePlayer pp = PlayerList[n];
+        GamePlayer player = PlayerList[n];
 
         // n is the server seat index, which matches the PlayerList order set in InitMultiGame.
-        UserInfo UI = GD.g_UserInfos[n];
+        UserInfo userInfo = GD.g_UserInfos[n];
 
-        for (int j = 0; j < UI.nCardCount; j++)
+        for (int j = 0; j < userInfo.nCardCount; j++)
         {
-            Pai p = Pai.IndexToPai(UI.nCardIndex[j]);
+            Pai p = Pai.IndexToPai(userInfo.nCardIndex[j]);
             Pai p2 = new Pai(p.m_nNumber, p.m_eMuni, true);
-            pp.AddPai(p2);
+            player.AddPai(p2);
             MasterPai.Add(p2);
         }
         // In multiplayer MasterPai only holds the tiles this client was sent, so a full 52-tile
         // reference list is built separately. Each call clears and rebuilds it.
         InitAllHandPai();
-        pp.DistributeDone();
+        player.DistributeDone();
     }
 
     internal void PlayerTurn(byte PlayerIndex, bool bIsBoss)
     {
-        GamePlayer pp = PlayerList[PlayerIndex];
+        GamePlayer player = PlayerList[PlayerIndex];
         if (bIsBoss)
         {
             SetAllState(GamePlayer.E_STATE.WAITING);
             // StartCoroutine runs SetFirst up to its first yield at once, so it reads AllPassFlag
             // before the line below clears it. If the reset moved above this call, the 4.5 s wait
             // would never happen.
-            StartCoroutine(SetFirst(pp));
+            StartCoroutine(SetFirst(player));
         }
         else
         {
-            GameUIManager.instance.SetTurn(pp.m_ePosition);
+            GameUIManager.instance.SetTurn(player.m_ePosition);
             NumberPannel.instance.SetTimer(14.9f);
-            pp.TurnStart();
+            player.TurnStart();
         }
         AllPassFlag = false;
     }
@@ -1319,11 +1319,11 @@ public class GameDealer : MonoBehaviour
 
     internal void DropPaiNetWork(short nGameIndex, Jokbo j, bool bAllPass)
     {
-        GamePlayer pp = PlayerList[nGameIndex];
+        GamePlayer player = PlayerList[nGameIndex];
         GD.LOG(TAG, "DropPaiNetWork nGameIndex:" + nGameIndex);
-        pp.DropFromNet(j, bAllPass);
+        player.DropFromNet(j, bAllPass);
 
-        if (pp.m_HandPai.Count == 1)
+        if (player.m_HandPai.Count == 1)
         {
             GameSoundManager.instance.PlayOneShot(E_SOUND.SND_ONE_TILE);
             BGMManager.instance.SetOnePai();
@@ -1366,9 +1366,9 @@ public class GameDealer : MonoBehaviour
 
         if (CheckCountAllPass(dropPai, position)) return true;
 
-        Jokbo temp = AI.GetHighPaiThan(AllHandPai, dropPai);
+        Jokbo answer = AI.GetHighPaiThan(AllHandPai, dropPai);
 
-        if (temp == null)
+        if (answer == null)
         {
             return true;
         }
