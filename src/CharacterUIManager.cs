@@ -244,7 +244,7 @@ public partial class CharacterUIManager : MonoBehaviour {
         // Pooled objects are reused first. A new one is instantiated only when the pool is empty.
         if (pool.transform.childCount == 0)
         {
-            obj = Instantiate(prefab) as GameObject;
+            obj = Instantiate(prefab);
             obj.transform.position = prefab.transform.position;
         }
         else 
@@ -377,7 +377,7 @@ public partial class CharacterUIManager : MonoBehaviour {
 
         // Only bag mode refreshes the side panel. It shows the equipped character, or clears the
         // panel when none is in the list.
-        switch ((State)m_State)
+        switch (m_State)
         { 
             case State.BAG:
                 if (info != null)
@@ -393,7 +393,7 @@ public partial class CharacterUIManager : MonoBehaviour {
 
     internal void OnClick(CharacterItem characterItem)
     {
-        switch ((State)m_State)
+        switch (m_State)
         {
             case State.BAG:
                 CharacterBagManager.instance.OnClickCharacterItem(characterItem);
@@ -415,7 +415,7 @@ public partial class CharacterUIManager : MonoBehaviour {
     /// </summary>
     internal void OnClickDisable(CharacterItem characterItem)
     {
-        switch ((State)m_State)
+        switch (m_State)
         {
             case State.BAG:
                 CharacterBagManager.instance.OnClickCharacterItem(characterItem);
