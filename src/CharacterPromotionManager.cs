@@ -93,7 +93,7 @@ public class CharacterPromotionManager : MonoBehaviour
             SetSubItem(characterItem);
             // A preview is only requested once both characters are chosen. With only a main
             // character, UpdateUI shows its current stats.
-            RequestIntensifyCompute(); 
+            RequestPromotionCompute(); 
         }
     }
     
@@ -217,7 +217,7 @@ public class CharacterPromotionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// This sends the same compute packet as RequestIntensifyCompute, but with run type 1 instead
+    /// This sends the same compute packet as RequestPromotionCompute, but with run type 1 instead
     /// of 0. The server reply comes back through RecvCharacterSynthesis with nRunType 1, which
     /// starts the effect and the result popup.
     /// </summary>
@@ -299,7 +299,7 @@ public class CharacterPromotionManager : MonoBehaviour
 
         }
         // With both flags now false, this only clears the UI.
-        RequestIntensifyCompute();
+        RequestPromotionCompute();
     }
 
     public void OnClickSubIcon()
@@ -312,10 +312,10 @@ public class CharacterPromotionManager : MonoBehaviour
             // Re-enables the sub character's entry in the list so it can be picked again.
             CharacterUIManager.instance.ResetDisable(m_CharacterItem2.m_charcter);
         }
-        RequestIntensifyCompute();
+        RequestPromotionCompute();
     }
 
-    private void RequestIntensifyCompute()
+    private void RequestPromotionCompute()
     {
         // The sub flag can only be set after the main flag, so both indices are valid here. Run
         // type 0 asks the server for a preview only.
