@@ -81,17 +81,17 @@ public class CharacterTicketUIManager : MonoBehaviour
 	}
 
 	long m_ClickItemIdx;
-	internal void OnClickOpenOne (long m_nItemIdx)
+	internal void OnClickOpenOne (long nItemIdx)
 	{
 		// Asks for one ticket from this pack and registers a wait under the key CharacterTicket.
-		CSR_CP_CHARACTER_PACK_INJECT.Set (m_nItemIdx, 1);
+		CSR_CP_CHARACTER_PACK_INJECT.Set (nItemIdx, 1);
 		SocketManager.SendPacket (COMM_MSG.CSR_CP_CHARACTER_PACK_INJECT);
 		LoadingCircleManager.instance.AddWait ("CharacterTicket"); 
 	}
 	
-	internal void OnClickOpenTen (long m_nItemIdx)
+	internal void OnClickOpenTen (long nItemIdx)
 	{
-		CSR_CP_CHARACTER_PACK_INJECT.Set (m_nItemIdx, 10);
+		CSR_CP_CHARACTER_PACK_INJECT.Set (nItemIdx, 10);
 		SocketManager.SendPacket (COMM_MSG.CSR_CP_CHARACTER_PACK_INJECT);
 		LoadingCircleManager.instance.AddWait ("CharacterTicket"); 
 	}

@@ -81,10 +81,10 @@ public class TableTileUIManager : MonoBehaviour
 	/// <summary>
 	/// Stores the index for RecvCharacterPackSet, and a second click before then replaces it.
 	/// </summary>
-	internal void OnClickItem (long m_nItemIdx)
+	internal void OnClickItem (long nItemIdx)
 	{
-		m_ClickItemIdx = m_nItemIdx;
-		COMMON_PACKET.Set (m_nItemIdx);
+		m_ClickItemIdx = nItemIdx;
+		COMMON_PACKET.Set (nItemIdx);
 		SocketManager.SendPacket (COMM_MSG.CSR_CP_TILE_PACK_SET);
 	}
 	
