@@ -601,7 +601,7 @@ public class CharacterIntensifyManager : MonoBehaviour
             float timeRetio = (totalTime - time) / totalTime;
             num = startNum + (int)((endNum - startNum) * timeRetio);
 
-            m_ImageTextBarBlue.fillAmount = (float)(num % 100) * 0.01f;
+            m_ImageTextBarBlue.fillAmount = (num % 100) * 0.01f;
 
 			oldLevel = level;
 			level = num / 100;
