@@ -246,8 +246,8 @@ public class CharacterPromotionManager : MonoBehaviour
         // the effect plays over their icons.
         float showTime = 1.7f;
 
-        Transform[] mCharacterTransform = { m_CharacterItem1.transform.FindChild("Layout_CharacterView").FindChild("Panel_Icon").transform, m_CharacterItem2.transform.FindChild("Layout_CharacterView").FindChild("Panel_Icon").transform };
-        StartCoroutine(ParticleUIManager.instance.ShowEffectPromotion( mCharacterTransform ));
+        Transform[] iconTransforms = { m_CharacterItem1.transform.FindChild("Layout_CharacterView").FindChild("Panel_Icon").transform, m_CharacterItem2.transform.FindChild("Layout_CharacterView").FindChild("Panel_Icon").transform };
+        StartCoroutine(ParticleUIManager.instance.ShowEffectPromotion( iconTransforms ));
 
         return showTime;
     }
