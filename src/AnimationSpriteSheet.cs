@@ -16,15 +16,15 @@ public class AnimationSpriteSheet : MonoBehaviour
 		{
 			// Frame index comes from global time, wrapped to the sheet. Example: a 4x2 sheet at 10
 			// fps at time 1.25 gives 12 % 8 = 4, which is column 0, row 1.
-			int num = (int)(Time.time * this.fps);
-			num %= this.uvX * this.uvY;
-			Vector2 vector = new Vector2(1f / (float)this.uvX, 1f / (float)this.uvY);
-			int num2 = num % this.uvX;
-			int num3 = num / this.uvX;
+			int frame = (int)(Time.time * this.fps);
+			frame %= this.uvX * this.uvY;
+			Vector2 size = new Vector2(1f / this.uvX, 1f / this.uvY);
+			int column = frame % this.uvX;
+			int row = frame / this.uvX;
 			// Rows count down from the top of the texture.
-			Vector2 value = new Vector2((float)num2 * vector.x, 1f - vector.y - (float)num3 * vector.y);
-			base.renderer.material.SetTextureOffset("_MainTex", value);
-			base.renderer.material.SetTextureScale("_MainTex", vector);
+			Vector2 offset = new Vector2(column * size.x, 1f - size.y - row * size.y);
+			base.renderer.material.SetTextureOffset("_MainTex", offset);
+			base.renderer.material.SetTextureScale("_MainTex", size);
 		}
 	}
 
