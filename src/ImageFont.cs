@@ -67,29 +67,29 @@ public class ImageFont : MonoBehaviour {
         {
             return;
         }
-        long num = 0;
+        long magnitude = 0;
         bool sign = true;
         if (m_VisibleValue > 0)
         {
             sign = true;
-            num = m_VisibleValue;
+            magnitude = m_VisibleValue;
         }
         else if (m_VisibleValue < 0)
         {
             sign = false;
-            num = -m_VisibleValue;
+            magnitude = -m_VisibleValue;
         }
         else {
             sign = true;
-            num = 0;
+            magnitude = 0;
         }
-        long num2 = num;
+        long rest = magnitude;
         // Comma slot i is shown only when the number has a digit above its (i+1)th group of three.
         // For example, 1234567 shows commas 0 and 1, and 999 shows none.
         for (int i = 0; i < m_CommaImage.Length; i++)
         {
-            num2 /= 1000;
-            if (num2 != 0)
+            rest /= 1000;
+            if (rest != 0)
             {
                 m_CommaImage[i].sprite = m_SpriteFont.m_SpriteComma;
                 m_CommaImage[i].gameObject.SetActive(true);
@@ -107,11 +107,11 @@ public class ImageFont : MonoBehaviour {
         // remaining slots depends on m_eType.
         for (int i = 0; i < m_FontImage.Length;i++)
         {
-            if (num != 0)
+            if (magnitude != 0)
             {
-                m_FontImage[i].sprite = m_SpriteFont.m_SpriteDigit[num % 10];
+                m_FontImage[i].sprite = m_SpriteFont.m_SpriteDigit[magnitude % 10];
                 m_FontImage[i].gameObject.SetActive(true);
-                num /= 10;
+                magnitude /= 10;
             }
             else 
             {
