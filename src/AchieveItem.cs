@@ -180,7 +180,7 @@ public class AchieveItem : MonoBehaviour {
             Panel_Complete.SetActive(false);
 
 
-            Panel_Progress.transform.FindChild("Image_Bar").GetComponent<Image>().fillAmount = (float)m_nValue/(float)m_nMax;
+            Panel_Progress.transform.FindChild("Image_Bar").GetComponent<Image>().fillAmount = (float)m_nValue/m_nMax;
             Panel_Progress.transform.FindChild("Text").GetComponent<Text>().text = m_nValue.ToString() + " / " + m_nMax.ToString();
         }
     }

@@ -39,7 +39,7 @@ public class BannerUIManager : MonoBehaviour ,DragSnapperCallback
             // the lookup runs again after a scene reload.
             if(m_instance == false)
             {
-                m_instance = GameObject.FindObjectOfType<BannerUIManager>() as BannerUIManager;
+                m_instance = GameObject.FindObjectOfType<BannerUIManager>();
             }
             return m_instance;
         }
@@ -225,7 +225,7 @@ public class BannerUIManager : MonoBehaviour ,DragSnapperCallback
 
     public void OnClickLeft()
     {
-        m_Page = Mathf.Max(m_Page - 1, (int)0);
+        m_Page = Mathf.Max(m_Page - 1, 0);
         SetPage(m_Page);
     }
 

@@ -216,7 +216,7 @@ public class ImageFont : MonoBehaviour {
                 yield return new WaitForSeconds(0.05f);
                 // Step i shows i/n of the target. This means the loop ends just below the target,
                 // and the lines after it set the exact value.
-                m_VisibleValue = (int)((1.0f / (float)(n)) * (float)(i) * (float)(m_TrueValue));
+                m_VisibleValue = (int)((1.0f / n) * i * m_TrueValue);
                 UpdateUI();
 
             }

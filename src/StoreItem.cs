@@ -60,9 +60,9 @@ public class StoreItem : MonoBehaviour
 		m_TextLimit = transform.FindChild("Panel_Right").FindChild("Panel_TimeLimit").FindChild("Text").GetComponent<Text>();
 		m_TextContents = transform.FindChild("Panel_Text").FindChild("Panel_TextBottom").FindChild("Text").GetComponent<Text>();
 	
-		objButtonBuy = (GameObject)transform.FindChild("Panel_Right").FindChild("Button_Buy").gameObject;
-		objTimeLimit = (GameObject)transform.FindChild("Panel_Right").FindChild("Panel_TimeLimit").gameObject;
-		objPanel_Price = (GameObject)transform.FindChild("Panel_Text").FindChild("Panel_TextTop").FindChild("Panel_Price").gameObject;
+		objButtonBuy = transform.FindChild("Panel_Right").FindChild("Button_Buy").gameObject;
+		objTimeLimit = transform.FindChild("Panel_Right").FindChild("Panel_TimeLimit").gameObject;
+		objPanel_Price = transform.FindChild("Panel_Text").FindChild("Panel_TextTop").FindChild("Panel_Price").gameObject;
 	}
 
 	internal void Set(long nItemIdx, string strSKU, int nLvLow, 
@@ -89,10 +89,10 @@ public class StoreItem : MonoBehaviour
 		{
 			int nMinute = nDate;
 			
-			m_day = (int)(nMinute / 1440);														//시간(분)
+			m_day = nMinute / 1440;														//시간(분)
 			nMinute -= m_day * 1440;
 			
-			m_hour = (int)(nMinute / 60);
+			m_hour = nMinute / 60;
 			nMinute -= m_hour * 60;
 			m_min = nMinute;
 

@@ -122,7 +122,7 @@ public class TopUIManaer : MonoBehaviour
 			if(LoginInfo.nExpMax != 0) {
 				// Casting to float avoids integer division, so 30 of 120 fills 0.25. A max of 0
 				// shows a full bar and the text MAX.
-				Image_FillExp.fillAmount = (float)(LoginInfo.nExpPoint / (float)LoginInfo.nExpMax);
+				Image_FillExp.fillAmount = LoginInfo.nExpPoint / (float)LoginInfo.nExpMax;
 			} else {
 				Image_FillExp.fillAmount = 1.0f;
 			}
