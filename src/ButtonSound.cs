@@ -7,8 +7,8 @@ public class ButtonSound : MonoBehaviour, IPointerClickHandler, IEventSystemHand
 	public void OnPointerClick(PointerEventData eventData)
 	{
 		// Needs a Button on the same object. Clicks on a non-interactable button make no sound.
-		Button component = base.GetComponent<Button>();
-		if (component.interactable)
+		Button button = base.GetComponent<Button>();
+		if (button.interactable)
 		{
 			GameSoundManager.instance.PlayButtonClick();
 		}

@@ -44,8 +44,8 @@ public class SplashLoading : MonoBehaviour {
     {
         if (m_bShow)
         {
-            int temp = (int)(Time.time * 4.0f) % 4;
-            switch (temp)
+            int dots = (int)(Time.time * 4.0f) % 4;
+            switch (dots)
             {
                 case 0:
                     Image_Point1.enabled = false;

@@ -23,9 +23,9 @@ public class Waiting : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		int num = (int)Time.time % 4;
+		int dots = (int)Time.time % 4;
 
-		switch(num)
+		switch(dots)
 		{
 		case 0:
 			imageDot1.enabled = false;
