@@ -58,9 +58,8 @@ public class MyButton : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler
     {
         if (bEnable)
         {
-            Button but = button;
             // The click sound plays only when released over a button that is still interactable.
-            if (but.interactable == true && bEntered == true)
+            if (button.interactable == true && bEntered == true)
             {
                 GameSoundManager.instance.PlayButtonClick();
             }
