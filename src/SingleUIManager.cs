@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class SingleUIManager : MonoBehaviour {
 	private Text m_TextRecord;
-	private Text m_TextEarnGold;
+	private Text m_TextWinningCount;
 	private	ImageSelecter	m_ISTraining;
 	private Text m_TextChallengeLevel;
 	private Text m_TextTotalGameMoney;
@@ -41,7 +41,7 @@ public class SingleUIManager : MonoBehaviour {
 	/// </summary>
 	void Init () {
 		m_TextRecord		= transform.FindChild("Panel_Left").FindChild("Image_Record").FindChild("Text_Record").GetComponent<Text>();
-		m_TextEarnGold		= transform.FindChild("Panel_Left").FindChild("Image_WinningCount").FindChild("Text_WinningCount").GetComponent<Text>();
+		m_TextWinningCount		= transform.FindChild("Panel_Left").FindChild("Image_WinningCount").FindChild("Text_WinningCount").GetComponent<Text>();
 		m_ISTraining		= transform.FindChild("Panel_Right").FindChild("Image_Trainning").FindChild("Image_Training").GetComponent<ImageSelecter>();
 		m_TextChallengeLevel= transform.FindChild("Panel_Right").FindChild("Image_ChallengeLevel").FindChild("Text_ChallengeLevel").GetComponent<Text>();
 		
@@ -54,7 +54,7 @@ public class SingleUIManager : MonoBehaviour {
 		// 전체 통산 기록 게임수 승수
 		m_TextRecord.text		= string.Format(MyLocalize.Get("N전N승(싱글)"), SingleModeInfo.nGameCount, SingleModeInfo.nWinCount);
 		// 연속승리
-		m_TextEarnGold.text		= string.Format(MyLocalize.Get("N연승"), SingleModeInfo.nWinningCount);
+		m_TextWinningCount.text		= string.Format(MyLocalize.Get("N연승"), SingleModeInfo.nWinningCount);
 		// 연습모드
 		m_ISTraining.SetImageIndex(SingleModeInfo.nTraining > 0 ? 1 : 0);
 		// 너비스타 달성상황 (폰트 없음)
