@@ -55,7 +55,7 @@ public class AchieveManager : MonoBehaviour
         m_AchiItemList.Add(item);
     }
 
-    internal void TrophyConfirm(long m_nPostIdx)
+    internal void TrophyConfirm(long nTrophyIdx)
     {
         OpenAchieve();
     }

@@ -69,9 +69,9 @@ public class MailBoxManager : MonoBehaviour
 		m_TextMailCount.text = m_MailItemList.Count.ToString();
 	}
 
-	internal void RemoveItem(long m_nPostIdx)
+	internal void RemoveItem(long nPostIdx)
 	{
-		GameObject item = m_MailItemList.Find (x => x.GetComponent<MailItem>().m_nPostIdx == m_nPostIdx);
+		GameObject item = m_MailItemList.Find (x => x.GetComponent<MailItem>().m_nPostIdx == nPostIdx);
 		if(item != null) {
 			item.transform.SetParent(pool.transform);
 			item.gameObject.SetActive(false);

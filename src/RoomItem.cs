@@ -44,19 +44,19 @@ public class RoomItem : MonoBehaviour
         UpdateUI();
     }
 
-    IEnumerator SetImage(UnityEngine.UI.Image m_ImagePlayer, PlayerInfo playerInfo)
+    IEnumerator SetImage(UnityEngine.UI.Image image, PlayerInfo playerInfo)
     {
         GD.LOG("SetImage", "playerInfo " + playerInfo.strPhotoUrl);
         if (playerInfo.strPhotoUrl.Equals(string.Empty))
         {
-            m_ImagePlayer.sprite = GD.DefaultCaracterSprite(playerInfo.nSex == 1);
+            image.sprite = GD.DefaultCaracterSprite(playerInfo.nSex == 1);
         }
         else
         {
 
             WWW www = new WWW(playerInfo.strPhotoUrl);
             yield return www;
-            m_ImagePlayer.sprite = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2());
+            image.sprite = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2());
         }
     }
 

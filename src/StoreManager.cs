@@ -60,24 +60,24 @@ public class StoreManager : MonoBehaviour
 	                           long nGold, long nDia, int nCnt, long nMoney,
 	                           string strIconName, string strStartDate, string strEndDate, int nDate)
 	{
-		GameObject instance;
+		GameObject item;
 
 		if(pool.transform.childCount == 0)
 		{
-			instance = Instantiate(prefab) as GameObject;
+			item = Instantiate(prefab) as GameObject;
 		}
 		else
 		{
-			instance = pool.transform.GetChild(0).gameObject;
-			instance.gameObject.SetActive(true);
+			item = pool.transform.GetChild(0).gameObject;
+			item.gameObject.SetActive(true);
 		}
 
-        StoreItem storeItem = instance.GetComponent<StoreItem>();
+        StoreItem storeItem = item.GetComponent<StoreItem>();
         storeItem.Set(nItemIdx, strSKU, nLvLow, strItemName, strItemDesc, nItemType, nGold, nDia, nCnt, nMoney, strIconName, strStartDate, strEndDate, nDate);
 
-		instance.transform.SetParent(transform);
-		instance.transform.localScale = new Vector3(1f, 1f, 1f);
-		m_StoreItemList.Add(instance);
+		item.transform.SetParent(transform);
+		item.transform.localScale = new Vector3(1f, 1f, 1f);
+		m_StoreItemList.Add(item);
 	}
 
 	internal void BuyItem()
