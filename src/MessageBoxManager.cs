@@ -206,7 +206,7 @@ public class MessageBoxManager : MonoBehaviour
         // On a version mismatch, the store page opens before the quit.
         if (msg.Equals(E_MESSAGE.LOGIN_ERROR_MISS_VERSION))
         {
-            Application.OpenURL("market://details?id=com.TelraRen.Lexio");
+            Application.OpenURL(GD.AppLink);
         }
         Application.Quit();
 

@@ -15,7 +15,7 @@ public class RoomItem : MonoBehaviour
     private Text m_Price;
     private Text m_TextRoomNumber;
 
-    private UnityEngine.UI.Image[] m_ImagePlayer = new UnityEngine.UI.Image[4];
+    private UnityEngine.UI.Image[] m_ImagePlayer = new UnityEngine.UI.Image[GD.DF_MAX_USER_COUNT];
 
     private Sprite m_baceSprite;
     public RoomItem()
@@ -87,7 +87,7 @@ public class RoomItem : MonoBehaviour
         m_Price.text = m_RoomInfo.lBaseCredit.ToString();
         m_TextRoomNumber.text = m_RoomInfo.nChannel.ToString() + "-" + m_RoomInfo.nNumber.ToString();
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GD.DF_MAX_USER_COUNT; i++)
         {
             // A slot whose nIndex is 99 shows the base sprite as an empty seat.
             if(m_RoomInfo.user[i].nIndex!=99)

@@ -109,7 +109,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.DIA_N_GOLD;
-		COMMON_PACKET.Set(1);														//일반 상품
+		COMMON_PACKET.Set((int)ShopType.DIA_N_GOLD);														//일반 상품
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 		SoomlaStore.StartIabServiceInBg();
@@ -129,7 +129,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.DIA_N_GOLD;
-		COMMON_PACKET.Set(1);														//일반 상품
+		COMMON_PACKET.Set((int)ShopType.DIA_N_GOLD);														//일반 상품
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 	}
@@ -141,7 +141,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.ITEM;
-		COMMON_PACKET.Set(6);														//기원석으로 구매
+		COMMON_PACKET.Set((int)ShopType.ITEM);														//기원석으로 구매
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 	}
@@ -153,7 +153,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.CHARATER;
-		COMMON_PACKET.Set(20);														//캐릭터 구매
+		COMMON_PACKET.Set((int)ShopType.CHARATER);														//캐릭터 구매
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 	}
@@ -165,7 +165,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.FREE;
-		COMMON_PACKET.Set(3);														//무료 상품
+		COMMON_PACKET.Set((int)ShopType.FREE);														//무료 상품
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 	}
