@@ -134,11 +134,11 @@ public class ChannelManager : MonoBehaviour
     /// </summary>
     internal void AddRoom(RoomInfo roomInfo)
     {
-        GameObject obj = FindRoom(roomInfo.nChannel, roomInfo.nNumber);
+        GameObject item = FindRoom(roomInfo.nChannel, roomInfo.nNumber);
 
-        if (obj != null)
+        if (item != null)
         {
-            obj.GetComponent<RoomItem>().SetRoomInfo(roomInfo);
+            item.GetComponent<RoomItem>().SetRoomInfo(roomInfo);
 
             return;
         }
@@ -146,24 +146,24 @@ public class ChannelManager : MonoBehaviour
         // Slot 가져오기
         if (pool.transform.childCount == 0)
         {
-            obj = Instantiate(prefab) as GameObject;
+            item = Instantiate(prefab) as GameObject;
         }
         else
         {
-            obj = pool.transform.GetChild(0).gameObject;
+            item = pool.transform.GetChild(0).gameObject;
         }
 
-        obj.gameObject.GetComponent<UnityEngine.UI.Image>().enabled = true;
-        obj.GetComponent<RoomItem>().SetRoomInfo(roomInfo);
-        obj.transform.SetParent(transform);
+        item.gameObject.GetComponent<UnityEngine.UI.Image>().enabled = true;
+        item.GetComponent<RoomItem>().SetRoomInfo(roomInfo);
+        item.transform.SetParent(transform);
         // Scale is reset after SetParent because parenting keeps world scale by default.
-        obj.transform.localScale = new Vector3(1f, 1f, 1f);
+        item.transform.localScale = new Vector3(1f, 1f, 1f);
 
-        m_RoomList.Add(obj);
+        m_RoomList.Add(item);
 
 
         // For example, channel 2 room 15 is named "Room2-15".
-        obj.name = "Room" + roomInfo.nChannel.ToString() + "-" + roomInfo.nNumber.ToString();
+        item.name = "Room" + roomInfo.nChannel.ToString() + "-" + roomInfo.nNumber.ToString();
 
 
         switch (m_eViewType)
@@ -193,14 +193,14 @@ public class ChannelManager : MonoBehaviour
     /// </summary>
     internal void RemoveRoom(byte nChannel, short Fieldnumber)
     {
-        GameObject obj = FindRoom(nChannel, Fieldnumber);
+        GameObject item = FindRoom(nChannel, Fieldnumber);
 
-        if (obj == null) return;
+        if (item == null) return;
 
-        m_RoomList.Remove(obj);
+        m_RoomList.Remove(item);
 
-        obj.transform.position = pool.transform.position;
-        obj.transform.SetParent(pool.transform);
+        item.transform.position = pool.transform.position;
+        item.transform.SetParent(pool.transform);
     }
 
     /// <summary>
@@ -299,11 +299,11 @@ public class ChannelManager : MonoBehaviour
         byte CH = packet.GetByte();
         short NO = packet.GetShort();
 
-        GameObject obj = FindRoom(CH, NO);
+        GameObject item = FindRoom(CH, NO);
 
-        if (obj == null) return;
+        if (item == null) return;
 
-        RoomItem roomItem = obj.GetComponent<RoomItem>();
+        RoomItem roomItem = item.GetComponent<RoomItem>();
         roomItem.m_RoomInfo.bIsPlaying = packet.GetBoolean();
 
         roomItem.UpdateUI();
@@ -316,9 +316,9 @@ public class ChannelManager : MonoBehaviour
         byte CH = packet.GetByte();
         short NO = packet.GetShort();
 
-        GameObject obj = FindRoom(CH, NO);
+        GameObject item = FindRoom(CH, NO);
 
-        if (obj == null)
+        if (item == null)
         {
             RoomInfo roomInfo = new RoomInfo();
 
@@ -358,7 +358,7 @@ public class ChannelManager : MonoBehaviour
         }
         else
         {
-            RoomItem roomItem = obj.GetComponent<RoomItem>();
+            RoomItem roomItem = item.GetComponent<RoomItem>();
             RoomInfo roomInfo = roomItem.m_RoomInfo;
 
             // 기본정보 읽기
