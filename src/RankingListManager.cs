@@ -26,32 +26,30 @@ public class RankingListManager : MonoBehaviour
 
     internal void AddItem(int nNo, long nSeq, string strNick, long nTmoney, string strPhotoURL, short nSex)
     {
-        GameObject obj;
-        obj = Instantiate(prefab) as GameObject;
+        GameObject item = Instantiate(prefab) as GameObject;
 
         // Activated before Set because RankingItem assigns its texts in Awake, and StartCoroutine
         // needs an active object.
-        obj.SetActive(true);
-        obj.GetComponent<RankingItem>().Set( nNo,  strNick,  nTmoney, strPhotoURL,nSex);
-        obj.transform.SetParent(transform);
+        item.SetActive(true);
+        item.GetComponent<RankingItem>().Set( nNo,  strNick,  nTmoney, strPhotoURL,nSex);
+        item.transform.SetParent(transform);
         // Scale is reset because SetParent keeps world scale.
-        obj.transform.localScale = new Vector3(1f, 1f, 1f);
+        item.transform.localScale = new Vector3(1f, 1f, 1f);
 
-        m_ItemList.Add(obj);
+        m_ItemList.Add(item);
     }
 
 
 
     internal void AddLine()
     {
-        GameObject obj;
-        obj = Instantiate(ObjLine) as GameObject;
+        GameObject line = Instantiate(ObjLine) as GameObject;
 
-        obj.SetActive(true);
-        obj.transform.SetParent(transform);
-        obj.transform.localScale = new Vector3(1f, 1f, 1f);
+        line.SetActive(true);
+        line.transform.SetParent(transform);
+        line.transform.localScale = new Vector3(1f, 1f, 1f);
 
-        m_ItemList.Add(obj);
+        m_ItemList.Add(line);
     }
 
     internal void RecvListDone()
