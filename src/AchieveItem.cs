@@ -133,8 +133,8 @@ public class AchieveItem : MonoBehaviour {
 
                 if(m_ImageIcon.sprite == null)
                 {
-                    string temp = m_strIcon.Split('.')[0];
-                    m_ImageIcon.sprite = Resources.Load<Sprite>("Image/Common/ICon/Trophy/" + temp);
+                    string iconName = m_strIcon.Split('.')[0];
+                    m_ImageIcon.sprite = Resources.Load<Sprite>("Image/Common/ICon/Trophy/" + iconName);
                 }
                 break;
         }

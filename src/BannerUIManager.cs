@@ -114,10 +114,10 @@ public class BannerUIManager : MonoBehaviour ,DragSnapperCallback
 
 
 
-        WWW fm = new WWW(strBannerUrl);
+        WWW www = new WWW(strBannerUrl);
 
-        yield return fm;
-        string xml = fm.text;
+        yield return www;
+        string xml = www.text;
         GD.LOG(TAG, xml);
 
         if (XmlParse(xml))

@@ -158,8 +158,8 @@ public class MyLocalize : MonoBehaviour
     /// </summary>
     private void ReLoad()
     {
-        var tempText = GetComponent<Text>();
-        tempText.text = Get(tempText.text);
+        var label = GetComponent<Text>();
+        label.text = Get(label.text);
     }
 
     static void LoadXml()
@@ -183,32 +183,32 @@ public class MyLocalize : MonoBehaviour
     /// </summary>
     private static void ReadSub(XmlReader reader)
     {
-        Term temp = null;
+        Term term = null;
         try
         {
             reader.ReadToFollowing("Key");
-            temp = new Term(reader.ReadElementContentAsString());
+            term = new Term(reader.ReadElementContentAsString());
 
             reader.ReadToFollowing("English");
-            temp.StrEnglish = reader.ReadElementContentAsString();
+            term.StrEnglish = reader.ReadElementContentAsString();
 
             reader.ReadToFollowing("Korean");
-            temp.StrKorean = reader.ReadElementContentAsString();
+            term.StrKorean = reader.ReadElementContentAsString();
 
             reader.ReadToFollowing("Chinese");
-            temp.StrChinese = reader.ReadElementContentAsString();
+            term.StrChinese = reader.ReadElementContentAsString();
 
             reader.ReadToFollowing("Japanese");
-            temp.StrJapanese = reader.ReadElementContentAsString();
+            term.StrJapanese = reader.ReadElementContentAsString();
         }
         catch (Exception e)
         {
             GD.LOG(TAG, "Exception 발생" + e.ToString());
         }
 
-        if (temp != null)
+        if (term != null)
         {
-            terms.Add(temp.Key, temp);
+            terms.Add(term.Key, term);
         }
     }
 }
