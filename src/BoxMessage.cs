@@ -46,10 +46,10 @@ public class BoxMessage
         this.m_eMsgType = E_MSG_TYPE.OK;
     }
 
-    public BoxMessage(string msg, E_MSG_TYPE e_MSG_TYPE)
+    public BoxMessage(string msg, E_MSG_TYPE eMsgType)
     {
         this.m_Message = msg;
-        this.m_eMsgType = e_MSG_TYPE;
+        this.m_eMsgType = eMsgType;
     }
 
     /// <summary>

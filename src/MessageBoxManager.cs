@@ -75,13 +75,13 @@ public class MessageBoxManager : MonoBehaviour
     /// than OK and YES_NO show no button, leaving nothing to dismiss the message through these
     /// handlers.
     /// </summary>
-    private void SetButtonUI(BoxMessage.E_MSG_TYPE e_MSG_TYPE)
+    private void SetButtonUI(BoxMessage.E_MSG_TYPE eMsgType)
     {
         m_ButtonOK.gameObject.SetActive(false);
         m_ButtonYes.gameObject.SetActive(false);
         m_ButtonNo.gameObject.SetActive(false);
 
-        switch (e_MSG_TYPE)
+        switch (eMsgType)
         {
             case BoxMessage.E_MSG_TYPE.OK:
                 m_ButtonOK.gameObject.SetActive(true);

@@ -202,13 +202,13 @@ class StateManager : MonoBehaviour
 		{
 			if( LoginInfo.GameMoney <= 0 )
 			{
-				BoxMessage BoxMessage = new BoxMessage(MyLocalize.Get("게임머니를 모두 잃으셨습니다."), BoxMessage.E_MSG_TYPE.OK );
-				MessageBoxManager.instance.AddMessage( BoxMessage );
+				BoxMessage boxMessage = new BoxMessage(MyLocalize.Get("게임머니를 모두 잃으셨습니다."), BoxMessage.E_MSG_TYPE.OK );
+				MessageBoxManager.instance.AddMessage( boxMessage );
 			}
 			else if( LoginInfo.GameMoney < 10000 )
 			{
-				BoxMessage BoxMessage = new BoxMessage(MyLocalize.Get("10,000골드 이하 입장불가."), BoxMessage.E_MSG_TYPE.OK );
-				MessageBoxManager.instance.AddMessage( BoxMessage );
+				BoxMessage boxMessage = new BoxMessage(MyLocalize.Get("10,000골드 이하 입장불가."), BoxMessage.E_MSG_TYPE.OK );
+				MessageBoxManager.instance.AddMessage( boxMessage );
 			}
 		}
 	}
@@ -309,9 +309,9 @@ class StateManager : MonoBehaviour
 				yield break;
 
 			b_ExitPopup = true;
-			BoxMessage BoxMessage = new BoxMessage(MyLocalize.Get("게임을 종료하시겠습니까?"), BoxMessage.E_MSG_TYPE.YES_NO );
-			yield return StartCoroutine(MessageBoxManager.instance.AddMessageCoroutine(BoxMessage));
-			if( BoxMessage.m_eReturn == BoxMessage.E_MSG_RETRUN.YES )
+			BoxMessage boxMessage = new BoxMessage(MyLocalize.Get("게임을 종료하시겠습니까?"), BoxMessage.E_MSG_TYPE.YES_NO );
+			yield return StartCoroutine(MessageBoxManager.instance.AddMessageCoroutine(boxMessage));
+			if( boxMessage.m_eReturn == BoxMessage.E_MSG_RETRUN.YES )
 			{
 				ExitGame();
 			}
