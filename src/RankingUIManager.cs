@@ -222,8 +222,7 @@ public class RankingUIManager : MonoBehaviour {
         if (m_bLoadSingle) return;
         m_bLoadSingle = true;
 
-        IEnumerator e = RecvRankingSingleListCoroutine(packet);
-        StartCoroutine(e);
+        StartCoroutine(RecvRankingSingleListCoroutine(packet));
     }
 
     IEnumerator RecvRankingSingleListCoroutine(Packet packet)
@@ -453,8 +452,7 @@ public class RankingUIManager : MonoBehaviour {
         if (m_bLoadMulti) return;
         m_bLoadMulti = true;
 
-        IEnumerator e = RecvRankingMultiCoroutine(packet);
-        StartCoroutine(e);
+        StartCoroutine(RecvRankingMultiCoroutine(packet));
     }
 
     /// <summary>

@@ -104,8 +104,7 @@ public class RoomItem : MonoBehaviour
                         // The photo URL is used as a Resources path under Image/Character/, taking
                         // the asset's second sprite. A missing asset or a single sprite throws and
                         // falls back to the default sprite.
-                        Sprite SP = Resources.LoadAll<Sprite>("Image/Character/" + m_RoomInfo.user[i].strPhotoUrl)[1];
-                        m_ImagePlayer[i].sprite = SP;
+                        m_ImagePlayer[i].sprite = Resources.LoadAll<Sprite>("Image/Character/" + m_RoomInfo.user[i].strPhotoUrl)[1];
                     }
                     catch (Exception)
                     {
