@@ -15,7 +15,7 @@ public class RoomItem : MonoBehaviour
     private Text m_Price;
     private Text m_TextRoomNumber;
 
-    private UnityEngine.UI.Image[] m_ImagePlayer = new UnityEngine.UI.Image[4];
+    private UnityEngine.UI.Image[] m_ImagePlayer = new UnityEngine.UI.Image[GD.DF_MAX_USER_COUNT];
 
     private Sprite m_baceSprite;
     public RoomItem()
@@ -44,19 +44,19 @@ public class RoomItem : MonoBehaviour
         UpdateUI();
     }
 
-    IEnumerator SetImage(UnityEngine.UI.Image m_ImagePlayer, PlayerInfo playerInfo)
+    IEnumerator SetImage(UnityEngine.UI.Image image, PlayerInfo playerInfo)
     {
         GD.LOG("SetImage", "playerInfo " + playerInfo.strPhotoUrl);
         if (playerInfo.strPhotoUrl.Equals(string.Empty))
         {
-            m_ImagePlayer.sprite = GD.DefaultCaracterSprite(playerInfo.nSex == 1);
+            image.sprite = GD.DefaultCaracterSprite(playerInfo.nSex == 1);
         }
         else
         {
 
             WWW www = new WWW(playerInfo.strPhotoUrl);
             yield return www;
-            m_ImagePlayer.sprite = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2());
+            image.sprite = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2());
         }
     }
 
@@ -87,7 +87,7 @@ public class RoomItem : MonoBehaviour
         m_Price.text = m_RoomInfo.lBaseCredit.ToString();
         m_TextRoomNumber.text = m_RoomInfo.nChannel.ToString() + "-" + m_RoomInfo.nNumber.ToString();
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GD.DF_MAX_USER_COUNT; i++)
         {
             // A slot whose nIndex is 99 shows the base sprite as an empty seat.
             if(m_RoomInfo.user[i].nIndex!=99)
@@ -104,8 +104,7 @@ public class RoomItem : MonoBehaviour
                         // The photo URL is used as a Resources path under Image/Character/, taking
                         // the asset's second sprite. A missing asset or a single sprite throws and
                         // falls back to the default sprite.
-                        Sprite SP = Resources.LoadAll<Sprite>("Image/Character/" + m_RoomInfo.user[i].strPhotoUrl)[1];
-                        m_ImagePlayer[i].sprite = SP;
+                        m_ImagePlayer[i].sprite = Resources.LoadAll<Sprite>("Image/Character/" + m_RoomInfo.user[i].strPhotoUrl)[1];
                     }
                     catch (Exception)
                     {

@@ -60,24 +60,24 @@ public class StoreManager : MonoBehaviour
 	                           long nGold, long nDia, int nCnt, long nMoney,
 	                           string strIconName, string strStartDate, string strEndDate, int nDate)
 	{
-		GameObject instance;
+		GameObject item;
 
 		if(pool.transform.childCount == 0)
 		{
-			instance = Instantiate(prefab) as GameObject;
+			item = Instantiate(prefab) as GameObject;
 		}
 		else
 		{
-			instance = pool.transform.GetChild(0).gameObject;
-			instance.gameObject.SetActive(true);
+			item = pool.transform.GetChild(0).gameObject;
+			item.gameObject.SetActive(true);
 		}
 
-        StoreItem storeItem = instance.GetComponent<StoreItem>();
+        StoreItem storeItem = item.GetComponent<StoreItem>();
         storeItem.Set(nItemIdx, strSKU, nLvLow, strItemName, strItemDesc, nItemType, nGold, nDia, nCnt, nMoney, strIconName, strStartDate, strEndDate, nDate);
 
-		instance.transform.SetParent(transform);
-		instance.transform.localScale = new Vector3(1f, 1f, 1f);
-		m_StoreItemList.Add(instance);
+		item.transform.SetParent(transform);
+		item.transform.localScale = new Vector3(1f, 1f, 1f);
+		m_StoreItemList.Add(item);
 	}
 
 	internal void BuyItem()
@@ -109,7 +109,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.DIA_N_GOLD;
-		COMMON_PACKET.Set(1);														//일반 상품
+		COMMON_PACKET.Set((int)ShopType.DIA_N_GOLD);														//일반 상품
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 		SoomlaStore.StartIabServiceInBg();
@@ -129,7 +129,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.DIA_N_GOLD;
-		COMMON_PACKET.Set(1);														//일반 상품
+		COMMON_PACKET.Set((int)ShopType.DIA_N_GOLD);														//일반 상품
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 	}
@@ -141,7 +141,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.ITEM;
-		COMMON_PACKET.Set(6);														//기원석으로 구매
+		COMMON_PACKET.Set((int)ShopType.ITEM);														//기원석으로 구매
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 	}
@@ -153,7 +153,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.CHARATER;
-		COMMON_PACKET.Set(20);														//캐릭터 구매
+		COMMON_PACKET.Set((int)ShopType.CHARATER);														//캐릭터 구매
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 	}
@@ -165,7 +165,7 @@ public class StoreManager : MonoBehaviour
 	{
 		Reset();
 		m_ShopType = ShopType.FREE;
-		COMMON_PACKET.Set(3);														//무료 상품
+		COMMON_PACKET.Set((int)ShopType.FREE);														//무료 상품
 		SocketManager.SendPacket(COMM_MSG.CSR_CP_SHOP_LIST);
 		LoadingCircleManager.instance.AddWait("SHOP_LIST");
 	}
