@@ -1,5 +1,5 @@
 // The host's stand-in for the game's one Unity scene: it makes the scene's objects with their components, wires the
-// few references between the game's own components that the jobs need, and wakes them all as Unity loads a scene.
+// few references between the game's own components that the scripts need, and wakes them all as Unity loads a scene.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -117,7 +117,7 @@ public static class GameScene
         Transform held = Go("Prefabs", s_Root).transform;
         held.gameObject.SetActive(false);
 
-        // Issue 11 (online rooms and hands): the inspector links of the room list and the room screen.
+        // Online rooms and hands: the inspector links of the room list and the room screen.
         channels.prefab = Go("RoomItem", held);
         channels.pool.transform.SetParent(s_Root, false);           // parked and filtered-out rows lie off the list
         channels.tempChannel.transform.SetParent(s_Root, false);
@@ -132,12 +132,12 @@ public static class GameScene
         Popup("Canvas_Finger", tile.transform);                         // the hint finger starts hidden
         dealer.Piece = dealer.Piece2 = tile;
 
-        // Issue 12 (shop).
+        // The shop.
         StoreManager store = shop.transform.Find("Store").GetComponent<StoreManager>();
         store.pool = Go("StorePool", shop.transform);
         store.prefab = Go("StoreItem", held);
 
-        // Issue 14 (mail, trophies, ranking).
+        // Mail, trophies, ranking.
         MailBoxManager mailBox = mail.transform.Find("Panel_MailBox/Contents").GetComponent<MailBoxManager>();
         mailBox.pool = Go("MailPool", mail.transform);
         mailBox.prefab = Go("MailItem", held);
@@ -160,7 +160,7 @@ public static class GameScene
         Transform tiers = ranking.transform.Find("Ranking/Panel_Ranking/Layout_Ranking/Panel_Main/Panel_Info/Layout_Right/Panel_Main/Panel_List");
         for (int i = 0; i < 14; i++) Go("Panel_Item", Go("Panel_" + i, tiers).transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>().enabled = false;
 
-        // Issue 13: the scene holds the promotion result popup hidden (OpenPromotionPopup shows it, OnClickOk hides it)
+        // The scene holds the promotion result popup hidden (OpenPromotionPopup shows it, OnClickOk hides it)
         // and the ticket-opening canvas off (Show turns it on, Close off).
         character.transform.Find("Panel_PromotionPopup").gameObject.SetActive(false);
         mainUI.transform.Find("CharacterTicketPopup").GetComponent<Canvas>().enabled = false;
@@ -172,7 +172,7 @@ public static class GameScene
         themes.pool = Go("ThemePool", lobby.transform);
         themes.prefab = Go("ThemeRow", held);
 
-        // Issue 10 (single-player): the drop and pass buttons' tutorial fingers are off until the tutorial points; the
+        // Single-player: the drop and pass buttons' tutorial fingers are off until the tutorial points; the
         // tutorial's message box is a canvas of its own.
         foreach (string button in new[] { "Button_Drop", "Button_Pass" })
             Go("Canvas_Finger", gameUIManager.transform.Find(button), typeof(Canvas)).GetComponent<Canvas>().enabled = false;

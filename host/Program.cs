@@ -158,11 +158,11 @@ public static class Command
                     : 1f - scroll.verticalNormalizedPosition) * Mathf.Max(pages.itemCount - 1, 0)) + 1) + "/" + pages.itemCount);
                 UnityEngine.UI.Image image = c as UnityEngine.UI.Image;
                 if (image != null && image.enabled && image.sprite != null && image.sprite.texture != null) items.Add(Path(c, canvas) + ": picture " + image.sprite.name);
-                else if (image != null && image.enabled && image.sprite != null && (c.name == "Image_Photo" || c.name == "Image_Character" // issue 13: the top bar's
+                else if (image != null && image.enabled && image.sprite != null && (c.name == "Image_Photo" || c.name == "Image_Character" // the top bar's
                     && c.GetComponentInParent<CharacterItem>() == null && c.transform.parent.GetComponents<UnityEngine.UI.Image>().All(p => p.enabled))) // and drawn characters'
                     items.Add(Path(c, canvas) + " <" + image.sprite.name + ">");
             }
-            string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>() // and those of its open panels (issue 12: the VIP panel has no text)
+            string managers = string.Join(" ", canvas.GetComponents<MonoBehaviour>() // and those of its open panels (the VIP panel has no text)
                 .Concat(canvas.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).SelectMany(t => t.GetComponents<MonoBehaviour>())).Where(m => m.GetType().Assembly == typeof(GameDealer).Assembly).Select(m => m.GetType().Name));
             sb.AppendLine("[" + Path(canvas, null) + "] " + managers);
             foreach (string s in items) sb.AppendLine("  " + s);
@@ -175,7 +175,7 @@ public static class Command
         List<Tuple<string, Vector3, string>> tiles = new List<Tuple<string, Vector3, string>>();
         for (int i = 0; i < pieces.Length; i++)
         {
-            // Issue 10: the face is the material that holds a texture; a hand's tile faded out (or not yet in) says
+            // The face is the material that holds a texture; a hand's tile faded out (or not yet in) says
             // "faded". A seat's hand stands facing its owner, so only the user's own hand shows its faces. A seat's played
             // tiles (still under its hand object) say "played"; selected and glowing (hint, last play) tiles say so.
             Material face = pieces[i].GetComponentsInChildren<Renderer>().SelectMany(x => x.materials).LastOrDefault(x => x.mainTexture != null);
@@ -196,9 +196,9 @@ public static class Command
             Renderer r = l.transform.Find("Light").GetComponent<Renderer>();
             if (r.enabled && r.material.mainTexture != null) sb.AppendLine("  light " + l.name + ": " + r.material.mainTexture.name);
         }
-        TableUIManager table = UnityEngine.Object.FindObjectOfType<TableUIManager>(); // issue 13: the table model's theme textures
+        TableUIManager table = UnityEngine.Object.FindObjectOfType<TableUIManager>(); // the table model's theme textures
         if (table != null) sb.AppendLine("  table: " + string.Join(" ", table.transform.Find("table/Object008").renderer.materials.Select(m => m.mainTexture == null ? "-" : m.mainTexture.name)));
-        // Issue 13: the visible character, ticket and theme rows, with the index `Type[n].Method` takes, their texts and marks.
+        // The visible character, ticket and theme rows, with the index `Type[n].Method` takes, their texts and marks.
         foreach (Type t in new[] { typeof(CharacterItem), typeof(CharacterTicketItem), typeof(TableTileItem) })
         {
             Component[] rows = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToArray();

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 13 jobs: characters (list, equip, sell, intensify, promotion), tickets, table and tile themes. A new
+// Characters (list, equip, sell, intensify, promotion), tickets, table and tile themes. A new
 // guest of the server stand-in owns Fox 1* Lv1 (equipped), Owl 1* Lv3, Rabbit 1* Lv1, two Cats 2* Lv10 and
 // Bear 1* Lv2, three "Character Ticket"s and one "Gold Character Ticket".
 public class CharacterJobTests

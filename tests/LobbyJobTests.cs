@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 9 jobs 5-8: settings, how to play, lobby banners, sound; from the start, with the typed lines.
+// Settings, how to play, lobby banners, sound; from the start, with the typed lines.
 public class LobbyJobTests
 {
     [Fact]

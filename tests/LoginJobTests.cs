@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 9 jobs: start, log in, lobby, views, version gate.
+// Start, log in, lobby, views, version gate.
 public class LoginJobTests
 {
     /// <summary>The message box's text while it shows.</summary>

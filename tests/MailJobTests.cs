@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 14 jobs: mailbox, trophies and ranking, from the README's start with typed taps (the server stand-in's
+// Mailbox, trophies and ranking, from the README's start with typed taps (the server stand-in's
 // data/mail.txt, trophies.txt, ranking.txt and web/rankreward.xml give the rows).
 public class MailJobTests
 {

@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Issue 11 jobs: online rooms and hands. The server stand-in's own seats pass every turn; a second
+// Online rooms and hands. The server stand-in's own seats pass every turn; a second
 // device is a Peer on its own connection.
 public class MultiJobTests : IDisposable
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 12 jobs: shop list per tab, buy with gold/dia, buy with real money (billing unpaid), the VIP panel.
+// Shop list per tab, buy with gold/dia, buy with real money (billing unpaid), the VIP panel.
 // The server stand-in's shop (stubs/GameServer/data/shop.txt): tab 1 = 30 Dia (cash, DM1, idx 101), 10,000 Gold
 // (10 dia), 60,000 Gold (50 dia); tab 20 ends with the Owl at 1,000,000 gold; a new player has 200000 gold, 50 dia.
 public class ShopJobTests

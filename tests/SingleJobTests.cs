@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 10 jobs: the single-player challenge and tutorial against the AI, leaving, the turn timer and the hints,
+// The single-player challenge and tutorial against the AI, leaving, the turn timer and the hints,
 // typed as the README's start takes them. A tile line of `show` reads "tap Piece[i] <parent path> <face> [marks] at ...".
 public class SingleJobTests
 {

@@ -4,7 +4,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the start-up brings up the login screen and each loader's page arrives from the server stand-in.
+// The start-up brings up the login screen and each loader's page arrives from the server stand-in.
 public class StartupTests
 {
     [Fact]
