@@ -24,7 +24,7 @@ public class Packet
     public void SetID( COMM_MSG nID )
     {
         m_Header = new PacketHeader();
-        m_nDataSize = 32767;
+        m_nDataSize = GD.DF_DEFAULT_BUFFER_SIZE;
         m_bIsEncrypted = false;
         m_bIsDecrypted = false;
         if (0 < m_nDataSize)
@@ -176,7 +176,7 @@ public class Packet
             GD.LOG(TAG, "Packet Add s = null");
             return;
         }
-        if (nSizeB >= 20480)
+        if (nSizeB >= GD.DF_MAX_STRING_SIZE)
         {
             GD.LOG(TAG, "Packet Add s.Length >= GD.DF_MAX_STRING_SIZE");
             return;
@@ -519,7 +519,7 @@ public class Packet
         m_nDataSize = CPacket.TCPIP_HEADER_SIZE; // 4 bytes
 
         m_Header.set( m_pData );
-        m_Header.m_nID = (short)30591;
+        m_Header.m_nID = GD.UNIQUE_MSG_ID;
         m_Header.m_nSize = CPacket.TCPIP_HEADER_SIZE;
         m_Header.setObjectToB();
         m_Header.BToSource(m_pData, 0);
@@ -547,7 +547,7 @@ public class Packet
 
         m_Header.set( m_pData );
 
-        Decrypt(93285745);
+        Decrypt(GD.DF_PACKET_ENCRYPT_VARIABLE);
         m_nRecvOffset = CPacket.TCPIP_HEADER_SIZE; // 4 bytes
         m_nDataSize = m_Header.m_nSize;
         return true;  

@@ -2382,7 +2382,7 @@ class SocketManager
 
             // Only this game code triggers the switch. Other entries are logged and skipped, but
             // their fields are still read so the next entry starts at the right offset.
-            if (sGameCode.Equals("LEXIO"))
+            if (sGameCode.Equals(GD.g_GameCode))
             {
                 ServerInfo.GameIP = GameIP;
                 ServerInfo.GamePort = GamePort;
