@@ -3,7 +3,7 @@ public class PlayRoomInfo
 	/// <summary>
 	/// Four seats, one per player in the room. Slots hold whatever PlayerInfo the caller stores.
 	/// </summary>
-	public static PlayerInfo[] users = new PlayerInfo[4];
+	public static PlayerInfo[] users = new PlayerInfo[GD.DF_MAX_USER_COUNT];
 
 	public static long nBaseMoney;
 

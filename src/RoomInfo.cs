@@ -23,17 +23,17 @@ public class RoomInfo
 		lBaseCredit = 0;
 		nNumber = 0;
 		strTitle = string.Empty;
-		// The seat array and both loops are fixed at 4, so changing this value alone does not
-		// resize the seats.
-		nMaxUsers = 4;
+		// The seat array and both loops take the same constant, but changing this field alone does
+		// not resize the seats.
+		nMaxUsers = GD.DF_MAX_USER_COUNT;
 		bIsPlaying = false;
 		bLock = false;
 
 		nUserCount = 0;
 		// Replaces the seats with four new players, each with a fresh random photo; held
 		// references to the old players stop tracking this room.
-		user = new PlayerInfo[4];
-		for(byte i=0; i<4; ++i)
+		user = new PlayerInfo[GD.DF_MAX_USER_COUNT];
+		for(byte i=0; i<GD.DF_MAX_USER_COUNT; ++i)
 		{
 			user[i] = new PlayerInfo();
 		}
@@ -51,7 +51,7 @@ public class RoomInfo
 		sLog.Append("bLock:" + bLock + "\n");
 		sLog.Append("nUserCount:" + nUserCount + "\n");
 
-		for(byte i=0; i<4; ++i)
+		for(byte i=0; i<GD.DF_MAX_USER_COUNT; ++i)
 		{
 			sLog.Append(user[i].GetInfoString());
 		}
