@@ -27,54 +27,12 @@ public class PlayRoomInfo
 	public static string GetInfoString()
 	{
 		string text = string.Empty;
-		string text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"nBaseMoney:",
-			PlayRoomInfo.nBaseMoney,
-			"\n"
-		});
-		text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"nNumber:",
-			PlayRoomInfo.nNumber,
-			"\n"
-		});
-		text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"nGameIndex:",
-			PlayRoomInfo.nMyIndex,
-			"\n"
-		});
-		text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"nNextOverMoney:",
-			PlayRoomInfo.nNextOverMoney,
-			"\n"
-		});
-		text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"bLock:",
-			PlayRoomInfo.bLock,
-			"\n"
-		});
-		text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"nDealerIdx:",
-			PlayRoomInfo.nDealerIdx,
-			"\n"
-		});
+		text = text + "nBaseMoney:" + PlayRoomInfo.nBaseMoney + "\n";
+		text = text + "nNumber:" + PlayRoomInfo.nNumber + "\n";
+		text = text + "nGameIndex:" + PlayRoomInfo.nMyIndex + "\n";
+		text = text + "nNextOverMoney:" + PlayRoomInfo.nNextOverMoney + "\n";
+		text = text + "bLock:" + PlayRoomInfo.bLock + "\n";
+		text = text + "nDealerIdx:" + PlayRoomInfo.nDealerIdx + "\n";
 		return text;
 	}
 }

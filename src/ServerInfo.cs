@@ -64,32 +64,11 @@ public class ServerInfo
 	{
 		string text = string.Empty;
 		text = text + "MasterIP:" + ServerInfo.MasterIP + "\n";
-		string text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"MasterPort:",
-			ServerInfo.MasterPort,
-			"\n"
-		});
+		text = text + "MasterPort:" + ServerInfo.MasterPort + "\n";
 		text = text + "GameIP:" + ServerInfo.GameIP + "\n";
-		text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"GamePort:",
-			ServerInfo.GamePort,
-			"\n"
-		});
+		text = text + "GamePort:" + ServerInfo.GamePort + "\n";
 		text = text + "ChatIP:" + ServerInfo.ChatIP + "\n";
-		text2 = text;
-		text = string.Concat(new object[]
-		{
-			text2,
-			"ChatPort:",
-			ServerInfo.ChatPort,
-			"\n"
-		});
+		text = text + "ChatPort:" + ServerInfo.ChatPort + "\n";
 		text = text + "sVersion:" + ServerInfo.sVersion + "\n";
 		text = text + "CommunityAddr:" + ServerInfo.CommunityAddr + "\n";
 		text = text + "CouponAddr:" + ServerInfo.CouponAddr + "\n";
