@@ -36,7 +36,7 @@ class GD {
 	public const string g_BannerDataUrl_EN = "http://www.zenravan.example/lexio/lobbybanner_EN.asp"; // 로비배너 (영어)
 	public const string g_BannerDataUrl_ZH = "http://www.zenravan.example/lexio/lobbybanner_ZH.asp"; // 로비배너 (중국어)
 	public const string AppLink = "market://details?id=com.TelraRen.Lexio"; // 마켓
-	public const short UNIQUE_MSG_ID = (short)30591;
+	public const short UNIQUE_MSG_ID = 30591;
 	public const int g_MaxChallengeLevel = 51;
 	public static List<StageInfo> g_StageInfo;
 	public static List<AIInfo> g_AIInfo;

@@ -93,7 +93,7 @@ public class LoginManager : MonoBehaviour
             fadeTime -= Time.deltaTime;
             if(fadeTime > 0.0f)
             {
-                Color c = (Color)ImageBG.color;
+                Color c = ImageBG.color;
                 c.a = fadeTime;
                 ImageBG.color = c;
                 // The logo takes the background's whole colour, not only its alpha.

@@ -141,7 +141,7 @@ public class Packet
         // start of encrypt
         for (short i = 0; i < (GetSize() - CPacket.TCPIP_HEADER_SIZE); ++i)                                  // 전체 패킷 사이즈 - 4 (시작번호, 암호화 변수) = 전체 Data Size
         {
-            m_pData[CPacket.TCPIP_HEADER_SIZE + i] = (byte)((int)m_pData[CPacket.TCPIP_HEADER_SIZE + i] ^ nVariable);   // 4번지부터 Data Size(GetSize() - 4)만큼 암호화 변수로 xor 연산을 한다.
+            m_pData[CPacket.TCPIP_HEADER_SIZE + i] = (byte)(m_pData[CPacket.TCPIP_HEADER_SIZE + i] ^ nVariable);   // 4번지부터 Data Size(GetSize() - 4)만큼 암호화 변수로 xor 연산을 한다.
         }
         // end of encrypt
     }

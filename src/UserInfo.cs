@@ -70,7 +70,7 @@ public class UserInfo
 		stringBuilder.Append("bIsOpenedCard:" + this.bIsOpenedCard + "\n");
 		stringBuilder.Append("nCardCount:" + this.nCardCount + "\n");
 		// If nCardCount is above 13, this loop throws IndexOutOfRangeException.
-		for (int i = 0; i < (int)this.nCardCount; i++)
+		for (int i = 0; i < this.nCardCount; i++)
 		{
 			stringBuilder.Append("nCardIndex:" + this.nCardIndex[i] + "\n");
 		}
