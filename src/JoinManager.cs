@@ -16,11 +16,11 @@ public class JoinManager : MonoBehaviour
 	}
 	
 	private Canvas canvas;
-	private Toggle toggleMail;
+	private Toggle toggleMale;
 	private Text inputText;
 	private void Awake()
 	{
-		toggleMail = transform.FindChild ("Panel_Input").FindChild ("ToggleGroup").FindChild ("Toggle_M").GetComponent<Toggle> ();
+		toggleMale = transform.FindChild ("Panel_Input").FindChild ("ToggleGroup").FindChild ("Toggle_M").GetComponent<Toggle> ();
 		inputText = transform.FindChild("Panel_Input").FindChild("InputField").FindChild("Text").GetComponent<Text>();
 		canvas = transform.parent.GetComponent<Canvas>();
 		// The form starts hidden and appears only through Show.
@@ -37,7 +37,7 @@ public class JoinManager : MonoBehaviour
 		if (CheckNickName()) {
 			// The M toggle sends 1, anything else sends 2. The profile bar maps 1 to sex image 1
 			// and 2 to image 0.
-			short sex = toggleMail.isOn ? (short)1 : (short)2;
+			short sex = toggleMale.isOn ? (short)1 : (short)2;
 			CSR_AP_GLOBAL_MEMBER_UPDATE.Set (sex, inputText.text);
 			SocketManager.SendPacket(COMM_MSG.CSR_AP_GLOBAL_MEMBER_UPDATE);
 			LoadingCircleManager.instance.AddWait("MEMBER_UPDATE");
