@@ -1730,12 +1730,12 @@ class SocketManager
     static void RecvPlayFieldInfo(Packet packet)
     {
         byte nNewPlayer = packet.GetByte();
-        byte nGameIndex = packet.GetByte();
+        byte nCount = packet.GetByte();
 
         // All seats are cleared first, so seats missing from this packet end up empty.
         GD.UserInfoReset();
 
-        for (int i = 0; i < nGameIndex; i++)
+        for (int i = 0; i < nCount; i++)
         {
             byte nGameIdx = packet.GetByte();
             // An invalid seat stops the whole parse. User infos have already been reset and may be
