@@ -39,7 +39,7 @@ public class AIInfoLoader : MonoBehaviour
 		{
 			return;
 		}
-		GD.LOG("AIInfoLoader", "AIInfoLoader Init");
+		GD.LOG(TAG, "AIInfoLoader Init");
 		GD.g_AIInfo = new List<AIInfo>();
 		base.StartCoroutine(this.AIInfoRequest());
 	}
@@ -56,7 +56,7 @@ public class AIInfoLoader : MonoBehaviour
 		{
 			while (xmlReader.ReadToFollowing("ai"))
 			{
-				GD.LOG("AIInfoLoader", "Stage" + xmlReader.Name);
+				GD.LOG(TAG, "Stage" + xmlReader.Name);
 				if (!this.ReadAI(xmlReader.ReadSubtree()))
 				{
 					return false;
@@ -65,7 +65,7 @@ public class AIInfoLoader : MonoBehaviour
 		}
 		catch (Exception ex)
 		{
-			GD.LOG("AIInfoLoader", "Exception 발생" + ex.ToString());
+			GD.LOG(TAG, "Exception 발생" + ex.ToString());
 			result = false;
 		}
 		xmlReader.Close();
@@ -89,7 +89,7 @@ public class AIInfoLoader : MonoBehaviour
 		}
 		catch (Exception ex)
 		{
-			GD.LOG("AIInfoLoader", "Exception 발생" + ex.ToString());
+			GD.LOG(TAG, "Exception 발생" + ex.ToString());
 			result = false;
 		}
 		GD.g_AIInfo.Add(aIInfo);
@@ -122,7 +122,7 @@ public class AIInfoLoader : MonoBehaviour
 		yield return www;
 		string xml = www.text;
 		www.Dispose();
-		GD.LOG("AIInfoLoader", xml);
+		GD.LOG(TAG, xml);
 		this.XmlParse(xml);
 		// Set even when parsing fails, so Init will not start another download.
 		AIInfoLoader.m_bInited = true;

@@ -69,7 +69,7 @@ public class LoginInfo
 			// The cast does not check that the value names a defined E_TILE_TYPE member.
 			GD.g_eTileThema = (E_TILE_TYPE)value;
 			LoginInfo.nTile = value;
-			GD.LOG("LoginInfo", "Set E_TILE_TYPE :" + GD.g_eTileThema);
+			GD.LOG(TAG, "Set E_TILE_TYPE :" + GD.g_eTileThema);
 		}
 	}
 
@@ -81,7 +81,7 @@ public class LoginInfo
 		}
 		set
 		{
-			GD.LOG("LoginInfo", "Set nGameMoney :" + value);
+			GD.LOG(TAG, "Set nGameMoney :" + value);
 			LoginInfo.nGameMoney = value;
 		}
 	}
@@ -103,7 +103,7 @@ public class LoginInfo
 			// unchecked cast.
 			GD.g_eTableThema = (E_TABLE_TYPE)value;
 			LoginInfo.nBoard = value;
-			GD.LOG("LoginInfo", "Set E_TABLE_TYPE :" + GD.g_eTableThema);
+			GD.LOG(TAG, "Set E_TABLE_TYPE :" + GD.g_eTableThema);
 		}
 	}
 
