@@ -60,7 +60,7 @@ public class LoginInfo
 		{
 			if (LoginInfo.nTile == 0L)
 			{
-				return 1001L;
+				return (long)E_TILE_TYPE.WHITE;
 			}
 			return LoginInfo.nTile;
 		}
@@ -93,7 +93,7 @@ public class LoginInfo
 			// Same rule as Tile: a stored zero reads as 901.
 			if (LoginInfo.nBoard == 0L)
 			{
-				return 901L;
+				return (long)E_TABLE_TYPE.GREEN;
 			}
 			return LoginInfo.nBoard;
 		}
