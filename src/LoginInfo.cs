@@ -135,7 +135,7 @@ public class LoginInfo
 	/// </summary>
 	public static string GetInfoString()
 	{
-		string text = string.Concat(new object[]
+		return string.Concat(new object[]
 		{
 			"sID:",
 			LoginInfo.sID,
@@ -177,6 +177,5 @@ public class LoginInfo
 			LoginInfo.nBoard,
 			"\n"
 		});
-		return text;
 	}
 }

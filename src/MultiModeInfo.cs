@@ -31,7 +31,7 @@ public class MultiModeInfo
 	/// </summary>
 	public static string GetInfoString()
 	{
-		string text = string.Concat(new object[]
+		return string.Concat(new object[]
 		{
 			"nGameCount:",
 			MultiModeInfo.nGameCount,
@@ -45,6 +45,5 @@ public class MultiModeInfo
 			MultiModeInfo.nRanking,
 			"\n"
 		});
-		return text;
 	}
 }
