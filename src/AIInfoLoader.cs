@@ -79,20 +79,20 @@ public class AIInfoLoader : MonoBehaviour
 	private bool ReadAI(XmlReader reader)
 	{
 		bool result = true;
-		AIInfo aIInfo = new AIInfo();
+		AIInfo info = new AIInfo();
 		try
 		{
 			reader.ReadToFollowing("ainame");
-			aIInfo.m_Name = reader.ReadElementContentAsString();
+			info.m_Name = reader.ReadElementContentAsString();
 			reader.ReadToFollowing("aipicture");
-			aIInfo.m_Picture = reader.ReadElementContentAsString();
+			info.m_Picture = reader.ReadElementContentAsString();
 		}
 		catch (Exception ex)
 		{
 			GD.LOG(TAG, "Exception 발생" + ex.ToString());
 			result = false;
 		}
-		GD.g_AIInfo.Add(aIInfo);
+		GD.g_AIInfo.Add(info);
 		return result;
 	}
 

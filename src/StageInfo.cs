@@ -33,22 +33,22 @@ public class StageInfo
 		{
 			// Tries each value from D up to, but not including, MAX. The first value whose name
 			// equals the string is added.
-			for (POSITIVE_OPTION positive_OPTION = POSITIVE_OPTION.D; positive_OPTION < POSITIVE_OPTION.MAX; positive_OPTION++)
+			for (POSITIVE_OPTION option = POSITIVE_OPTION.D; option < POSITIVE_OPTION.MAX; option++)
 			{
-				if (strPositives[i].Equals(positive_OPTION.ToString()))
+				if (strPositives[i].Equals(option.ToString()))
 				{
-					this.m_Positives.Add(positive_OPTION);
+					this.m_Positives.Add(option);
 					break;
 				}
 			}
 		}
 		for (int j = 0; j < strNegatives.Length; j++)
 		{
-			for (NEGATIVE_OPTION negative_OPTION = NEGATIVE_OPTION.N2; negative_OPTION < NEGATIVE_OPTION.MAX; negative_OPTION++)
+			for (NEGATIVE_OPTION option = NEGATIVE_OPTION.N2; option < NEGATIVE_OPTION.MAX; option++)
 			{
-				if (strNegatives[j].Equals(negative_OPTION.ToString()))
+				if (strNegatives[j].Equals(option.ToString()))
 				{
-					this.m_Negatives.Add(negative_OPTION);
+					this.m_Negatives.Add(option);
 					break;
 				}
 			}
