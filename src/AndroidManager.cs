@@ -54,10 +54,7 @@ public class AndroidManager : MonoBehaviour
 			return;
 		}
 		MonoBehaviour.print("CallJavaFunc:" + strFuncName);
-		this.curActivity.Call(strFuncName, new object[]
-		{
-			strTemp
-		});
+		this.curActivity.Call(strFuncName, strTemp);
 	}
 
 	/// <summary>
