@@ -60,7 +60,7 @@ public class LoginInfo
 		{
 			if (LoginInfo.nTile == 0L)
 			{
-				return 1001L;
+				return (long)E_TILE_TYPE.WHITE;
 			}
 			return LoginInfo.nTile;
 		}
@@ -69,7 +69,7 @@ public class LoginInfo
 			// The cast does not check that the value names a defined E_TILE_TYPE member.
 			GD.g_eTileThema = (E_TILE_TYPE)value;
 			LoginInfo.nTile = value;
-			GD.LOG("LoginInfo", "Set E_TILE_TYPE :" + GD.g_eTileThema);
+			GD.LOG(TAG, "Set E_TILE_TYPE :" + GD.g_eTileThema);
 		}
 	}
 
@@ -81,7 +81,7 @@ public class LoginInfo
 		}
 		set
 		{
-			GD.LOG("LoginInfo", "Set nGameMoney :" + value);
+			GD.LOG(TAG, "Set nGameMoney :" + value);
 			LoginInfo.nGameMoney = value;
 		}
 	}
@@ -93,7 +93,7 @@ public class LoginInfo
 			// Same rule as Tile: a stored zero reads as 901.
 			if (LoginInfo.nBoard == 0L)
 			{
-				return 901L;
+				return (long)E_TABLE_TYPE.GREEN;
 			}
 			return LoginInfo.nBoard;
 		}
@@ -103,7 +103,7 @@ public class LoginInfo
 			// unchecked cast.
 			GD.g_eTableThema = (E_TABLE_TYPE)value;
 			LoginInfo.nBoard = value;
-			GD.LOG("LoginInfo", "Set E_TABLE_TYPE :" + GD.g_eTableThema);
+			GD.LOG(TAG, "Set E_TABLE_TYPE :" + GD.g_eTableThema);
 		}
 	}
 
@@ -135,7 +135,7 @@ public class LoginInfo
 	/// </summary>
 	public static string GetInfoString()
 	{
-		string text = string.Concat(new object[]
+		return string.Concat(new object[]
 		{
 			"sID:",
 			LoginInfo.sID,
@@ -177,6 +177,5 @@ public class LoginInfo
 			LoginInfo.nBoard,
 			"\n"
 		});
-		return text;
 	}
 }

@@ -1730,12 +1730,12 @@ class SocketManager
     static void RecvPlayFieldInfo(Packet packet)
     {
         byte nNewPlayer = packet.GetByte();
-        byte nGameIndex = packet.GetByte();
+        byte nCount = packet.GetByte();
 
         // All seats are cleared first, so seats missing from this packet end up empty.
         GD.UserInfoReset();
 
-        for (int i = 0; i < nGameIndex; i++)
+        for (int i = 0; i < nCount; i++)
         {
             byte nGameIdx = packet.GetByte();
             // An invalid seat stops the whole parse. User infos have already been reset and may be
@@ -2382,7 +2382,7 @@ class SocketManager
 
             // Only this game code triggers the switch. Other entries are logged and skipped, but
             // their fields are still read so the next entry starts at the right offset.
-            if (sGameCode.Equals("LEXIO"))
+            if (sGameCode.Equals(GD.g_GameCode))
             {
                 ServerInfo.GameIP = GameIP;
                 ServerInfo.GamePort = GamePort;

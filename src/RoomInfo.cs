@@ -1,49 +1,4 @@
-using UnityEngine;
 using System.Text;
-
-public class PlayerInfo
-{
-	public byte		nIndex;						// 유저번호
-	public string	sID;						// ID
-	public long		nCredit;					// 자산
-	public short	nLevel;						// 레벨
-	public short	nSex;						// 성별 : Male(0), Female(1)
-	public string	strPhotoUrl;
-
-	public PlayerInfo()
-	{
-		Reset();
-	}
-
-	/// <summary>
-	/// The int Random.Range excludes its max, picking entries 0 to 11, so GD.g_AIInfo must hold at
-	/// least 12 entries and be filled before any PlayerInfo or RoomInfo is built.
-	/// </summary>
-	public void Reset()
-	{
-		nIndex		= 99;
-		sID			= string.Empty;
-
-		nCredit		= 0;
-		nLevel		= 0;
-		nSex		= 0;
-		// AIInfo.cs에 있는 AI 정보를 랜덤으로 
-		strPhotoUrl		= GD.g_AIInfo[Random.Range(0, 12)].m_Picture;
-	}
-
-	public string GetInfoString()
-	{
-		StringBuilder sLog = new StringBuilder();
-		sLog.Append("sID:" + sID + "\n");
-		sLog.Append("nCredit:" + nCredit + "\n");
-		sLog.Append("nLevel:" + nLevel + "\n");
-		sLog.Append("nSex:" + nSex + "\n");
-		sLog.Append("strPhotoUrl:" + strPhotoUrl + "\n");
-
-		return sLog.ToString();
-	}
-}
-
 
 public class RoomInfo
 {
@@ -68,17 +23,17 @@ public class RoomInfo
 		lBaseCredit = 0;
 		nNumber = 0;
 		strTitle = string.Empty;
-		// The seat array and both loops are fixed at 4, so changing this value alone does not
-		// resize the seats.
-		nMaxUsers = 4;
+		// The seat array and both loops take the same constant, but changing this field alone does
+		// not resize the seats.
+		nMaxUsers = GD.DF_MAX_USER_COUNT;
 		bIsPlaying = false;
 		bLock = false;
 
 		nUserCount = 0;
 		// Replaces the seats with four new players, each with a fresh random photo; held
 		// references to the old players stop tracking this room.
-		user = new PlayerInfo[4];
-		for(byte i=0; i<4; ++i)
+		user = new PlayerInfo[GD.DF_MAX_USER_COUNT];
+		for(byte i=0; i<GD.DF_MAX_USER_COUNT; ++i)
 		{
 			user[i] = new PlayerInfo();
 		}
@@ -96,7 +51,7 @@ public class RoomInfo
 		sLog.Append("bLock:" + bLock + "\n");
 		sLog.Append("nUserCount:" + nUserCount + "\n");
 
-		for(byte i=0; i<4; ++i)
+		for(byte i=0; i<GD.DF_MAX_USER_COUNT; ++i)
 		{
 			sLog.Append(user[i].GetInfoString());
 		}
